@@ -1,0 +1,10 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+public class ConnectionErrorPopupController : MonoBehaviour
+{
+    public void Restart()
+    {
+        SceneManager.LoadScene(0);
+    }
+}

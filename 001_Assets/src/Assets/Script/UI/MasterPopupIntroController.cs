@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class MasterPopupIntroController : MonoBehaviour
+{
+    public void OnFeedbackClick()
+    {
+        HelpshiftStartup.ShowHelp();
+    }
+}

@@ -1,0 +1,49 @@
+using UnityEngine;
+
+public partial class EndgameStarController : MonoBehaviour
+{
+    [Header("Properties")]
+    public float speed;
+
+    private EndGameChest chest;
+    private bool move;
+    private bool drop;
+    private float dropTimer = 5f;
+
+	private void Update() {
+        if (this.move) {
+            transform.position = Vector2.MoveTowards(transform.position, chest.transform.position, speed * Time.deltaTime);
+
+            if (transform.position == chest.transform.position && chest.endGameController.StarChestTimeRem <= 0) {
+                move = false;
+                chest.IncStar();
+                Destroy(gameObject);
+            }
+            else if (transform.position == chest.transform.position && chest.endGameController.StarChestTimeRem > 0) {
+                move = false;
+                drop = true;
+                chest.IncStar();
+            }
+        }
+
+        if (drop) {
+            var position = transform.position;
+            position += dropSpeed * Time.deltaTime;
+            dropSpeed += dropAccel * Time.deltaTime;
+            transform.position = position;
+
+            dropTimer -= Time.deltaTime;
+            if (dropTimer < 0f) {
+                Destroy(gameObject );
+            }
+        }
+    }
+
+    public void SetChest(EndGameChest c) { chest = c; }
+    public void StartMove() { move = true; }
+
+    // Animation helper
+    public void EndAnim() {
+        GetComponent<Animator>().enabled = false;
+    }
+}

@@ -1,0 +1,9 @@
+using PlayFab;
+using UnityEngine;
+using UnityEngine.UI;
+
+public class LeaderboardCourseTab : MonoBehaviour
+{
+    [SerializeField] private string leaderboardKey;
+    public string LeaderboardKey => leaderboardKey;
+}

@@ -1,0 +1,19 @@
+using System;
+namespace NGCore.Data
+{
+    [Serializable]
+    public class Chest : Item
+    {
+        public int MinutesToOpen;
+        public bool Unlocking;
+        public DateTime UnlockedTime { get; set; }
+        public Chest()
+        {
+        }
+        public Chest(int minutes, bool unlocked)
+        {
+            MinutesToOpen = minutes;
+            this.Unlocking = unlocked;
+        }
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace NGCore.Data
+{
+    [Serializable]
+    public class IapItem : Item
+    {
+    }
+}
