@@ -1,6 +1,5 @@
 using System;
 using NGCore.Data;
-using NGTools;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;

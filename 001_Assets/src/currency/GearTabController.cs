@@ -253,22 +253,22 @@ public class GearTabController : MonoBehaviour
         switch (currentTab)
         {
             case Tabs.DRIVER:
-                items = DataStore.LocalPlayerData.Inventory.GetClubsOfType(ClubType.DRIVER);
+                items = DataStore.LocalPlayerData.Inventory.GetClubsOfType(ClubType.Driver);
                 break;
             case Tabs.WOOD:
-                items = DataStore.LocalPlayerData.Inventory.GetClubsOfType(ClubType.WOOD);
+                items = DataStore.LocalPlayerData.Inventory.GetClubsOfType(ClubType.Wood);
                 break;
             case Tabs.IRON:
-                items = DataStore.LocalPlayerData.Inventory.GetClubsOfType(ClubType.IRON);
+                items = DataStore.LocalPlayerData.Inventory.GetClubsOfType(ClubType.Iron);
                 break;
             case Tabs.NINJAIRON:
-                items = DataStore.LocalPlayerData.Inventory.GetClubsOfType(ClubType.NINJA_IRON);
+                items = DataStore.LocalPlayerData.Inventory.GetClubsOfType(ClubType.NinjaIron);
                 break;
             case Tabs.WEDGE:
-                items = DataStore.LocalPlayerData.Inventory.GetClubsOfType(ClubType.WEDGE);
+                items = DataStore.LocalPlayerData.Inventory.GetClubsOfType(ClubType.Wedge);
                 break;
             case Tabs.PUTTER:
-                items = DataStore.LocalPlayerData.Inventory.GetClubsOfType(ClubType.PUTTER);
+                items = DataStore.LocalPlayerData.Inventory.GetClubsOfType(ClubType.Putter);
                 break;
             default:
                 Debug.LogError($"No club type for tab {currentTab}");
@@ -294,22 +294,22 @@ public class GearTabController : MonoBehaviour
         switch (currentTab)
         {
             case Tabs.DRIVER:
-                SetupAllClubs(items, allClubs, ClubType.DRIVER);
+                SetupAllClubs(items, allClubs, ClubType.Driver);
                 break;
             case Tabs.WOOD:
-                SetupAllClubs(items, allClubs, ClubType.WOOD);
+                SetupAllClubs(items, allClubs, ClubType.Wood);
                 break;
             case Tabs.IRON:
-                SetupAllClubs(items, allClubs, ClubType.IRON);
+                SetupAllClubs(items, allClubs, ClubType.Iron);
                 break;
             case Tabs.NINJAIRON:
-                SetupAllClubs(items, allClubs, ClubType.NINJA_IRON);
+                SetupAllClubs(items, allClubs, ClubType.NinjaIron);
                 break;
             case Tabs.WEDGE:
-                SetupAllClubs(items, allClubs, ClubType.WEDGE);
+                SetupAllClubs(items, allClubs, ClubType.Wedge);
                 break;
             case Tabs.PUTTER:
-                SetupAllClubs(items, allClubs, ClubType.PUTTER);
+                SetupAllClubs(items, allClubs, ClubType.Putter);
                 break;
         }
     }

@@ -4,7 +4,7 @@ using Data = NGCore.Data;
 public static class EquipmentDefs {
 	public static ClubStats GetClubStats(Data.GolfClub g, int tier)
 	{
-		if (g.ClubType == Data.ClubType.PT)
+		if (g.ClubType == Data.ClubType.Putter)
 			return defaultPutter;
 
 		return new ClubStats {

@@ -42,7 +42,7 @@ public class DailyChallengeData
     {
         NGCore.DailyChallenge.DailyChallenge currentChallenge = DataStore.LocalPlayerData.DailyChallenge;
 
-        if (currentChallenge.ObjectiveType == NGCore.DailyChallenge.DailyChallengeObjective.CompleteHoleWithinPar)
+        if (currentChallenge.ObjectiveType == NGCore.DailyChallenge.DailyChallengeObjective.MakePar)
         {
             int strokes = stats.Strokes;
             Hole hole = DataStore.ResortData.Resorts.Find(r => r.ID == currentChallenge.ResortID).Holes.Find(h => h.ID == currentChallenge.HoleID);

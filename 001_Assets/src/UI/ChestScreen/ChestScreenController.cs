@@ -177,7 +177,7 @@ public class ChestScreenController : MonoBehaviour
             else if (reward.Type == ChestReward.RewardType.SHARD)
             {
                 Shard s = reward.Shard;
-                if (s.ShardType == ShardTypes.Club)
+                if (s.ShardType == ShardTypes.GolfClub)
                 {
                     if (DataStore.ClubCatalog.TryGetItemById(s.ShardItemID, out GolfClub c))
                     {

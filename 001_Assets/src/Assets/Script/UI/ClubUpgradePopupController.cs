@@ -158,7 +158,7 @@ public class ClubUpgradePopupController : MonoBehaviour
 
         CloudScriptFunctions.UpgradeItem(
             DataStore.LocalPlayerData.Inventory.GetShardItem(_club.CatalogData),
-            ShardTypes.the_originals,
+            ShardTypes.GolfClub,
             () => 
                 {
                     _isWaitingForServer = false;

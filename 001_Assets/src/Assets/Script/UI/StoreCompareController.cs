@@ -68,7 +68,7 @@ public class StoreCompareController : MonoBehaviour
             {
                 goldPrice = cost.Amount;
             }
-            else if (cost.Currency == CurrencyType.Gem)
+            else if (cost.Currency == CurrencyType.Gems)
             {
                 gemPrice = cost.Amount;
             }

@@ -342,7 +342,7 @@ public static class CloudScriptFunctions
             
             switch (type)
             {
-                case ShardTypes.CLUB_SHARD:
+                case ShardTypes.GolfClub:
                     foreach (var club in DataStore.LocalPlayerData.Inventory.Clubs)
                     {
                         if (club.CatalogData.ItemId == itemId)
@@ -362,7 +362,7 @@ public static class CloudScriptFunctions
                         }
                     }
                     break;
-                case ShardTypes.WEAPON_SHARD:
+                case ShardTypes.Weapon:
                     foreach (var weapon in DataStore.LocalPlayerData.Inventory.Weapons)
                     {
                         if (weapon.CatalogData.ItemId == itemId)
@@ -390,7 +390,7 @@ public static class CloudScriptFunctions
                         }
                     }
                     break;
-                case ShardTypes.SKIN_SHARD:
+                case ShardTypes.Skin:
                     foreach (var weapon in DataStore.LocalPlayerData.Inventory.Weapons)
                     {
                         if (weapon.CatalogData.ItemId == itemId)

@@ -763,22 +763,22 @@ public partial class GolfController : MonoBehaviour
             xtraLevelMod = (Convert.ToInt32(CurrentClub.InstanceData.CustomData["Level"])-1) * 0.02f;
         }
 
-        if (CurrentClub.CatalogData.ClubType == ClubType.DRIVER)
+        if (CurrentClub.CatalogData.ClubType == ClubType.Driver)
         {
             ball.currentClubProto.forwardVel = EquipmentDefs.driverProto.x + EquipmentDefs.driverProtoInc.x * (xtraLevelMod + clubPowerMod);
             ball.currentClubProto.loftVel = EquipmentDefs.driverProto.y + EquipmentDefs.driverProtoInc.y * (xtraLevelMod + clubPowerMod);
         }
-        else if (CurrentClub.CatalogData.ClubType == ClubType.IRON)
+        else if (CurrentClub.CatalogData.ClubType == ClubType.Iron)
         {
             ball.currentClubProto.forwardVel = EquipmentDefs.ironProto.x + EquipmentDefs.ironProtoInc.x * (xtraLevelMod + clubPowerMod);
             ball.currentClubProto.loftVel = EquipmentDefs.ironProto.y + EquipmentDefs.ironProtoInc.y * (xtraLevelMod + clubPowerMod);
         }
-        else if (CurrentClub.CatalogData.ClubType == ClubType.NINJANIRON)
+        else if (CurrentClub.CatalogData.ClubType == ClubType.NinjaIron)
         {
             ball.currentClubProto.forwardVel = EquipmentDefs.ninjaIronProto.x + EquipmentDefs.ninjaIronProtoInc.x * (xtraLevelMod + clubPowerMod);
             ball.currentClubProto.loftVel = EquipmentDefs.ninjaIronProto.y + EquipmentDefs.ninjaIronProtoInc.y * (xtraLevelMod + clubPowerMod);
         }
-        else if (CurrentClub.CatalogData.ClubType == ClubType.WOOD)
+        else if (CurrentClub.CatalogData.ClubType == ClubType.Wood)
         {
             ball.currentClubProto.forwardVel = EquipmentDefs.woodProto.x + EquipmentDefs.woodProtoInc.x * (xtraLevelMod + clubPowerMod);
             ball.currentClubProto.loftVel = EquipmentDefs.woodProto.y + EquipmentDefs.woodProtoInc.y * (xtraLevelMod + clubPowerMod);
@@ -998,22 +998,22 @@ public partial class GolfController : MonoBehaviour
                 Vector3 ballPos = ball.transform.position;
                 switch (CurrentClub.CatalogData.ClubType)
                 {
-                    case ClubType.DRIVER:
+                    case ClubType.Driver:
                         golfParticleController.PlayImpactDriver(ballPos);
                         break;
-                    case ClubType.IRON:
+                    case ClubType.Iron:
                         golfParticleController.PlayImpactIron(ballPos);
                         break;
-                    case ClubType.NINJANIRON:
+                    case ClubType.NinjaIron:
                         golfParticleController.PlayImpactNinjaIron(ballPos);
                         break;
-                    case ClubType.WOOD:
+                    case ClubType.Wood:
                         golfParticleController.PlayImpactWood(ballPos);
                         break;
-                    case ClubType.WEDGE:
+                    case ClubType.Wedge:
                         golfParticleController.PlayImpactWedge(ballPos);
                         break;
-                    case ClubType.PUTTER:
+                    case ClubType.Putter:
                         golfParticleController.PlayImpactPutter(ballPos);
                         break;
                 };
@@ -1285,14 +1285,14 @@ public partial class GolfController : MonoBehaviour
     {
         playerClubs.Clear();
 
-        playerClubs.Add(ClubType.PUTTER, DataStore.LocalPlayerData.Inventory.CurrentPutter);
-        playerClubs.Add(ClubType.DRIVER, DataStore.LocalPlayerData.Inventory.CurrentDriver);
-        playerClubs.Add(ClubType.WOOD, DataStore.LocalPlayerData.Inventory.CurrentWood);
-        playerClubs.Add(ClubType.IRON, DataStore.LocalPlayerData.Inventory.CurrentIron);
-        playerClubs.Add(ClubType.NINJANIRON, DataStore.LocalPlayerData.Inventory.CurrentNinjaIron);
-        playerClubs.Add(ClubType.WEDGE, DataStore.LocalPlayerData.Inventory.CurrentWedge);
+        playerClubs.Add(ClubType.Putter, DataStore.LocalPlayerData.Inventory.CurrentPutter);
+        playerClubs.Add(ClubType.Driver, DataStore.LocalPlayerData.Inventory.CurrentDriver);
+        playerClubs.Add(ClubType.Wood, DataStore.LocalPlayerData.Inventory.CurrentWood);
+        playerClubs.Add(ClubType.Iron, DataStore.LocalPlayerData.Inventory.CurrentIron);
+        playerClubs.Add(ClubType.NinjaIron, DataStore.LocalPlayerData.Inventory.CurrentNinjaIron);
+        playerClubs.Add(ClubType.Wedge, DataStore.LocalPlayerData.Inventory.CurrentWedge);
 
-        SetCurrentClub(playerClubs[ClubType.DRIVER]);
+        SetCurrentClub(playerClubs[ClubType.Driver]);
     }
 
     public void SetCurrentClub(InventoryItem<NGCore.Data.GolfClub> club, bool noSound = false)
@@ -1321,43 +1321,43 @@ public partial class GolfController : MonoBehaviour
 
     public void SetClubDriver()
     {
-        SetCurrentClub(playerClubs[ClubType.DRIVER]);
-        golfNinja.SwapClubModel(playerClubs[ClubType.DRIVER].CatalogData);
+        SetCurrentClub(playerClubs[ClubType.Driver]);
+        golfNinja.SwapClubModel(playerClubs[ClubType.Driver].CatalogData);
         guideChanged = true;
     }
 
     public void SetClubIron()
     {
-        SetCurrentClub(playerClubs[ClubType.IRON]);
-        golfNinja.SwapClubModel(playerClubs[ClubType.IRON].CatalogData);
+        SetCurrentClub(playerClubs[ClubType.Iron]);
+        golfNinja.SwapClubModel(playerClubs[ClubType.Iron].CatalogData);
         guideChanged = true;
     }
 
     public void SetClubWedge()
     {
-        SetCurrentClub(playerClubs[ClubType.WEDGE]);
-        golfNinja.SwapClubModel(playerClubs[ClubType.WEDGE].CatalogData);
+        SetCurrentClub(playerClubs[ClubType.Wedge]);
+        golfNinja.SwapClubModel(playerClubs[ClubType.Wedge].CatalogData);
         guideChanged = true;
     }
 
     public void SetClubPutter()
     {
-        SetCurrentClub(playerClubs[ClubType.PUTTER]);
-        golfNinja.SwapClubModel(playerClubs[ClubType.PUTTER].CatalogData);
+        SetCurrentClub(playerClubs[ClubType.Putter]);
+        golfNinja.SwapClubModel(playerClubs[ClubType.Putter].CatalogData);
         guideChanged = true;
     }
 
     public void SetClubNinjaIron()
     {
-        SetCurrentClub(playerClubs[ClubType.NINJANIRON]);
-        golfNinja.SwapClubModel(playerClubs[ClubType.NINJANIRON].CatalogData);
+        SetCurrentClub(playerClubs[ClubType.NinjaIron]);
+        golfNinja.SwapClubModel(playerClubs[ClubType.NinjaIron].CatalogData);
         guideChanged = true;
     }
 
     public void SetClubWood()
     {
-        SetCurrentClub(playerClubs[ClubType.WOOD]);
-        golfNinja.SwapClubModel(playerClubs[ClubType.WOOD].CatalogData);
+        SetCurrentClub(playerClubs[ClubType.Wood]);
+        golfNinja.SwapClubModel(playerClubs[ClubType.Wood].CatalogData);
         guideChanged = true;
     }
 
@@ -1373,14 +1373,14 @@ public partial class GolfController : MonoBehaviour
     {
         playerClubs.Clear();
 
-        playerClubs.Add(ClubType.DRIVER, new InventoryItem<NGCore.Data.GolfClub>(d, new ItemInstance()));
-        playerClubs.Add(ClubType.WOOD, new InventoryItem<NGCore.Data.GolfClub>(w, new ItemInstance()));
-        playerClubs.Add(ClubType.IRON, new InventoryItem<NGCore.Data.GolfClub>(i, new ItemInstance()));
-        playerClubs.Add(ClubType.NINJANIRON, new InventoryItem<NGCore.Data.GolfClub>(ni, new ItemInstance()));
-        playerClubs.Add(ClubType.WEDGE, new InventoryItem<NGCore.Data.GolfClub>(we, new ItemInstance()));
-        playerClubs.Add(ClubType.PUTTER, new InventoryItem<NGCore.Data.GolfClub>(p, new ItemInstance()));
+        playerClubs.Add(ClubType.Driver, new InventoryItem<NGCore.Data.GolfClub>(d, new ItemInstance()));
+        playerClubs.Add(ClubType.Wood, new InventoryItem<NGCore.Data.GolfClub>(w, new ItemInstance()));
+        playerClubs.Add(ClubType.Iron, new InventoryItem<NGCore.Data.GolfClub>(i, new ItemInstance()));
+        playerClubs.Add(ClubType.NinjaIron, new InventoryItem<NGCore.Data.GolfClub>(ni, new ItemInstance()));
+        playerClubs.Add(ClubType.Wedge, new InventoryItem<NGCore.Data.GolfClub>(we, new ItemInstance()));
+        playerClubs.Add(ClubType.Putter, new InventoryItem<NGCore.Data.GolfClub>(p, new ItemInstance()));
 
-        SetCurrentClub(playerClubs[ClubType.DRIVER]);
+        SetCurrentClub(playerClubs[ClubType.Driver]);
         CalculateMaxShotDistances();
         var clubForFlag = SetClubClosestToFlag();
         SetCurrentClub(clubForFlag.club, true);
@@ -1391,14 +1391,14 @@ public partial class GolfController : MonoBehaviour
     {
         playerClubs.Clear();
 
-        playerClubs.Add(ClubType.DRIVER, new InventoryItem<NGCore.Data.GolfClub>(new NGCore.Data.GolfClub("Offline Driver", ClubType.DRIVER, 1, 1, 1, 1, 1, 0, 0), new ItemInstance()));
-        playerClubs.Add(ClubType.WOOD, new InventoryItem<NGCore.Data.GolfClub>(new NGCore.Data.GolfClub("Offline Wood", ClubType.WOOD, 1, 1, 1, 1, 1, 0, 0), new ItemInstance()));
-        playerClubs.Add(ClubType.IRON, new InventoryItem<NGCore.Data.GolfClub>(new NGCore.Data.GolfClub("Offline Iron", ClubType.IRON, 1, 1, 1, 1, 1, 0, 0), new ItemInstance()));
-        playerClubs.Add(ClubType.NINJANIRON, new InventoryItem<NGCore.Data.GolfClub>(new NGCore.Data.GolfClub("Offline Ninja Iron", ClubType.NINJANIRON, 1, 1, 1, 1, 1, 0, 0), new ItemInstance()));
-        playerClubs.Add(ClubType.WEDGE, new InventoryItem<NGCore.Data.GolfClub>(new NGCore.Data.GolfClub("Offline Wedge", ClubType.WEDGE, 1, 1, 1, 1, 1, 0, 0), new ItemInstance()));
-        playerClubs.Add(ClubType.PUTTER, new InventoryItem<NGCore.Data.GolfClub>(new NGCore.Data.GolfClub("Offline Putter", ClubType.PUTTER, 1, 1, 1, 1, 1, 0, 0), new ItemInstance()));
+        playerClubs.Add(ClubType.Driver, new InventoryItem<NGCore.Data.GolfClub>(new NGCore.Data.GolfClub("Offline Driver", ClubType.Driver, 1, 1, 1, 1, 1, 0, 0), new ItemInstance()));
+        playerClubs.Add(ClubType.Wood, new InventoryItem<NGCore.Data.GolfClub>(new NGCore.Data.GolfClub("Offline Wood", ClubType.Wood, 1, 1, 1, 1, 1, 0, 0), new ItemInstance()));
+        playerClubs.Add(ClubType.Iron, new InventoryItem<NGCore.Data.GolfClub>(new NGCore.Data.GolfClub("Offline Iron", ClubType.Iron, 1, 1, 1, 1, 1, 0, 0), new ItemInstance()));
+        playerClubs.Add(ClubType.NinjaIron, new InventoryItem<NGCore.Data.GolfClub>(new NGCore.Data.GolfClub("Offline Ninja Iron", ClubType.NinjaIron, 1, 1, 1, 1, 1, 0, 0), new ItemInstance()));
+        playerClubs.Add(ClubType.Wedge, new InventoryItem<NGCore.Data.GolfClub>(new NGCore.Data.GolfClub("Offline Wedge", ClubType.Wedge, 1, 1, 1, 1, 1, 0, 0), new ItemInstance()));
+        playerClubs.Add(ClubType.Putter, new InventoryItem<NGCore.Data.GolfClub>(new NGCore.Data.GolfClub("Offline Putter", ClubType.Putter, 1, 1, 1, 1, 1, 0, 0), new ItemInstance()));
 
-        SetCurrentClub(playerClubs[ClubType.DRIVER]);
+        SetCurrentClub(playerClubs[ClubType.Driver]);
     }
 
     public int GetPassiveHealthModifiers()
@@ -1410,29 +1410,29 @@ public partial class GolfController : MonoBehaviour
             SetupClubs();
         }
 
-        ClubStats stats = EquipmentDefs.GetClubStats(playerClubs[ClubType.DRIVER].CatalogData, 0);
+        ClubStats stats = EquipmentDefs.GetClubStats(playerClubs[ClubType.Driver].CatalogData, 0);
         if (stats.specialProperty == 1) {
             returnValue += (int)stats.spValue;
         }
 
-        stats = EquipmentDefs.GetClubStats(playerClubs[ClubType.WOOD].CatalogData, 0);
+        stats = EquipmentDefs.GetClubStats(playerClubs[ClubType.Wood].CatalogData, 0);
         if (stats.specialProperty == 1) {
             returnValue += (int)stats.spValue;
         }
 
-        stats = EquipmentDefs.GetClubStats(playerClubs[ClubType.IRON].CatalogData, 0);
+        stats = EquipmentDefs.GetClubStats(playerClubs[ClubType.Iron].CatalogData, 0);
         
         if (stats.specialProperty == 1){
             returnValue += (int)stats.spValue;
         }
 
-        stats = EquipmentDefs.GetClubStats(playerClubs[ClubType.NINJANIRON].CatalogData, 0);
+        stats = EquipmentDefs.GetClubStats(playerClubs[ClubType.NinjaIron].CatalogData, 0);
 
         if (stats.specialProperty == 1){
             returnValue += (int)stats.spValue;
         }
 
-        stats = EquipmentDefs.GetClubStats(playerClubs[ClubType.WEDGE].CatalogData, 0);
+        stats = EquipmentDefs.GetClubStats(playerClubs[ClubType.Wedge].CatalogData, 0);
 
         if (stats.specialProperty == 1){
             returnValue += (int)stats.spValue;
@@ -1476,23 +1476,23 @@ public partial class GolfController : MonoBehaviour
         Vector3 proto = Vector3.zero;
         switch (club.ClubType)
         {
-            case ClubType.DRIVER:
+            case ClubType.Driver:
                 proto = driverProto;
                 break;
             
-            case ClubType.WOOD:
+            case ClubType.Wood:
                 proto = woodProto;
                 break;
 
-            case ClubType.IRON:
+            case ClubType.Iron:
                 proto = ironProto;
                 break;
 
-            case ClubType.WEDGE:
+            case ClubType.Wedge:
                 proto = wedgeProto;
                 break;
 
-            case ClubType.NINJANIRON:
+            case ClubType.NinjaIron:
                 proto = ninjaIronProto;
                 break;
         }
@@ -1836,19 +1836,19 @@ public partial class GolfController : MonoBehaviour
         float wedgeDist = Vector3.Distance(wedgeLastPos, golfNinja.parent.transform.position);
         float ninjaIronDist = Vector3.Distance(ninjaIronLastPos, golfNinja.parent.transform.position);
 
-        clubMaxDistances[0].club = playerClubs[ClubType.DRIVER];
+        clubMaxDistances[0].club = playerClubs[ClubType.Driver];
         clubMaxDistances[0].distance = driverDist;
 
-        clubMaxDistances[1].club = playerClubs[ClubType.WOOD];
+        clubMaxDistances[1].club = playerClubs[ClubType.Wood];
         clubMaxDistances[1].distance = woodDist;
 
-        clubMaxDistances[2].club = playerClubs[ClubType.IRON];
+        clubMaxDistances[2].club = playerClubs[ClubType.Iron];
         clubMaxDistances[2].distance = ironDist;
 
-        clubMaxDistances[3].club = playerClubs[ClubType.WEDGE];
+        clubMaxDistances[3].club = playerClubs[ClubType.Wedge];
         clubMaxDistances[3].distance = wedgeDist;
 
-        clubMaxDistances[4].club = playerClubs[ClubType.NINJANIRON];
+        clubMaxDistances[4].club = playerClubs[ClubType.NinjaIron];
         clubMaxDistances[4].distance = ninjaIronDist;
     }
 
@@ -1891,7 +1891,7 @@ public partial class GolfController : MonoBehaviour
 
         if (IsPutting())
         {
-            bestClub.club = playerClubs[ClubType.PUTTER];
+            bestClub.club = playerClubs[ClubType.Putter];
             return bestClub;
         }
 
@@ -1929,40 +1929,40 @@ public partial class GolfController : MonoBehaviour
 
         switch (club.ClubType)
         {
-            case ClubType.DRIVER:
+            case ClubType.Driver:
                 if (terrain == GolfTerrain.TerrainType.TEE)
                 { return true; }
                 else return false;
 
-            case ClubType.IRON:
+            case ClubType.Iron:
                 if (terrain == GolfTerrain.TerrainType.FAIRWAY ||
                     terrain == GolfTerrain.TerrainType.TEE ||
                     terrain == GolfTerrain.TerrainType.BRIDGE)
                 { return true; }
                 else return false;
 
-            case ClubType.NINJANIRON:
+            case ClubType.NinjaIron:
                 if (terrain == GolfTerrain.TerrainType.ROUGH ||
                     terrain == GolfTerrain.TerrainType.SAND ||
                     terrain == GolfTerrain.TerrainType.DEEP_ROUGH)
                 { return true; }
                 else return false;
 
-            case ClubType.WOOD:
+            case ClubType.Wood:
                 if (terrain == GolfTerrain.TerrainType.FAIRWAY ||
                     terrain == GolfTerrain.TerrainType.TEE ||
                     terrain == GolfTerrain.TerrainType.BRIDGE)
                 { return true; }
                 else return false;
 
-            case ClubType.WEDGE:
+            case ClubType.Wedge:
                 if (terrain == GolfTerrain.TerrainType.FAIRWAY ||
                     terrain == GolfTerrain.TerrainType.TEE ||
                     terrain == GolfTerrain.TerrainType.BRIDGE)
                 { return true; }
                 else return false;
 
-            case ClubType.PUTTER:
+            case ClubType.Putter:
                 if (terrain == GolfTerrain.TerrainType.GREEN)
                 { return true; }
                 else return false;
@@ -2027,21 +2027,21 @@ public partial class GolfController : MonoBehaviour
         ClubMaxDistance club = SetClubForDistance(hitpoint);
         if (CurrentClub != club.club)
         {
-            if (club.club == playerClubs[ClubType.DRIVER])
+            if (club.club == playerClubs[ClubType.Driver])
             {
-                SetCurrentClub(playerClubs[ClubType.DRIVER]);
+                SetCurrentClub(playerClubs[ClubType.Driver]);
             }
-            else if (club.club == playerClubs[ClubType.WOOD])
+            else if (club.club == playerClubs[ClubType.Wood])
             {
-                SetCurrentClub(playerClubs[ClubType.WOOD]);
+                SetCurrentClub(playerClubs[ClubType.Wood]);
             }
-            else if (club.club == playerClubs[ClubType.IRON])
+            else if (club.club == playerClubs[ClubType.Iron])
             {
-                SetCurrentClub(playerClubs[ClubType.IRON]);
+                SetCurrentClub(playerClubs[ClubType.Iron]);
             }
-            else if (club.club == playerClubs[ClubType.WEDGE])
+            else if (club.club == playerClubs[ClubType.Wedge])
             {
-                SetCurrentClub(playerClubs[ClubType.WEDGE]);
+                SetCurrentClub(playerClubs[ClubType.Wedge]);
             }
         }
 
@@ -2057,7 +2057,7 @@ public partial class GolfController : MonoBehaviour
             this.shotDistance = Vector3.Distance(golfNinja.parent.transform.position, maxPowerPosition);
         }
         else if (Vector3.Distance(golfNinja.parent.transform.position, hitpoint) / Vector3.Distance(golfNinja.parent.transform.position, maxPowerPosition) < 0.8
-            && CurrentClub.CatalogData.ClubType != ClubType.NINJANIRON && CurrentClub.CatalogData.ClubType != ClubType.WEDGE)
+            && CurrentClub.CatalogData.ClubType != ClubType.NinjaIron && CurrentClub.CatalogData.ClubType != ClubType.Wedge)
         {
             this.shotDistance = Vector3.Distance((golfNinja.parent.transform.position), maxPowerPosition) * 0.8f;
         }
@@ -2159,27 +2159,27 @@ public partial class GolfController : MonoBehaviour
         var golfNinjaEffectController = ninjaRef.GetComponentInParent<GolfNinjaEffectController>();
         switch (CurrentClub.CatalogData.ClubType)
         {
-            case ClubType.DRIVER:
+            case ClubType.Driver:
                 golfNinjaEffectController.PlayDriverSwingEffect();
                 break;
 
-            case ClubType.WOOD:
+            case ClubType.Wood:
                 golfNinjaEffectController.PlayWoodSwingEffect();
                 break;
 
-            case ClubType.IRON:
+            case ClubType.Iron:
                 golfNinjaEffectController.PlayIronSwingEffect();
                 break;
 
-            case ClubType.NINJANIRON:
+            case ClubType.NinjaIron:
                 golfNinjaEffectController.PlayNinjaIronSwingEffect();
                 break;
 
-            case ClubType.WEDGE:
+            case ClubType.Wedge:
                 golfNinjaEffectController.PlayWedgeSwingEffect();
                 break;
 
-            case ClubType.PUTTER:
+            case ClubType.Putter:
                 break;
         }
     }

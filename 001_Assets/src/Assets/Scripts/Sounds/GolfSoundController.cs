@@ -62,22 +62,22 @@ public class GolfSoundController : SoundController
             switch(golfClub.ClubType)
             {
                 default: break;
-                case NGCore.Data.ClubType.DRIVER:
+                case NGCore.Data.ClubType.Driver:
                     PlayDriverSound();
                     break;
-                case NGCore.Data.ClubType.WOOD:
+                case NGCore.Data.ClubType.Wood:
                     PlayWoodSound();
                     break;
-                case NGCore.Data.ClubType.IRON:
+                case NGCore.Data.ClubType.Iron:
                     PlayIronSound();
                     break;
-                case NGCore.Data.ClubType.NINJAIRON:
+                case NGCore.Data.ClubType.NinjaIron:
                     PlayNinjaIronSound();
                     break;
-                case NGCore.Data.ClubType.WEDGE:
+                case NGCore.Data.ClubType.Wedge:
                     PlayWedgeSound();
                     break;
-                case NGCore.Data.ClubType.PUTTER:
+                case NGCore.Data.ClubType.Putter:
                     PlayPutterSound();
                     break;
             }

@@ -5,7 +5,6 @@ using UnityEngine.SceneManagement;
 using System.Collections;
 using System.Collections.Generic;
 using NGCore;
-using NGCore.Networking;
 using NGCore.Data;
 using PlayFab;
 using PlayFab.ClientModels;

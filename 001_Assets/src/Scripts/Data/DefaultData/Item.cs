@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using NGCore.Data;
-using NGCore.PlayFab;
 using Newtonsoft.Json;
 using PlayFab.ClientModels;
 

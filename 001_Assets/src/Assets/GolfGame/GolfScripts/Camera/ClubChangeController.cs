@@ -39,16 +39,16 @@ public class ClubChangeController : MonoBehaviour
             case GolfTerrain.TerrainType.TEE:
                 switch (currentClub.ClubType)
                 {
-                    case ClubType.DRIVER:
+                    case ClubType.Driver:
                         golfController.SetClubWood();
                         break;
-                    case ClubType.WOOD:
+                    case ClubType.Wood:
                         golfController.SetClubIron();
                         break;
-                    case ClubType.IRON:
+                    case ClubType.Iron:
                         golfController.SetClubWedge();
                         break;
-                    case ClubType.WEDGE:
+                    case ClubType.Wedge:
                         golfController.SetClubDriver();
                         break;
                 }
@@ -58,19 +58,19 @@ public class ClubChangeController : MonoBehaviour
             case GolfTerrain.TerrainType.BRIDGE:
                 switch (currentClub.ClubType)
                 {
-                    case ClubType.WOOD:
+                    case ClubType.Wood:
                         golfController.SetClubIron();
                         break;
-                    case ClubType.IRON:
+                    case ClubType.Iron:
                         golfController.SetClubWedge();
                         break;
-                    case ClubType.WEDGE:
+                    case ClubType.Wedge:
                         golfController.SetClubWood();
                         break;
                 }
                 break;
             case GolfTerrain.TerrainType.GREEN:
-                if (currentClub.ClubType == ClubType.PUTTER)
+                if (currentClub.ClubType == ClubType.Putter)
                 {
                     golfController.SetClubPutter();
                 }
@@ -78,7 +78,7 @@ public class ClubChangeController : MonoBehaviour
             case GolfTerrain.TerrainType.SAND:
             case GolfTerrain.TerrainType.ROUGH:
             case GolfTerrain.TerrainType.DEEP_ROUGH:
-                if (currentClub.ClubType == ClubType.NINJA_IRON)
+                if (currentClub.ClubType == ClubType.NinjaIron)
                 {
                     golfController.SetClubNinjaIron();
                 }

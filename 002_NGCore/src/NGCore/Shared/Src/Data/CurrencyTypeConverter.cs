@@ -13,7 +13,7 @@ namespace NGCore.Data
             return CurrencyType.None;
         }
 
-        public static string FromCurrencyType(CurrencyType currencyType)
+        public static string FromCurrencyType(this CurrencyType currencyType)
         {
             switch (currencyType)
             {
