@@ -57,6 +57,7 @@ public partial class AerialCameraPositionController : MonoBehaviour
     public void CheckZoom()
     {
         float percent = zoomControl.value;
+        CurrentPercent = percent;
         // cam = aerial cam
         Transform cam = transform.GetChild(0);
 
@@ -91,6 +92,7 @@ public partial class AerialCameraPositionController : MonoBehaviour
 
     private bool reset;
     private float resetDistance;
+    private Vector3 resetPosition;
     public void ResetPosition()
     {
         Vector3 pos = transform.position;

@@ -13,7 +13,26 @@ public partial class BallBehaviour : MonoBehaviour
         public float extraDamp;
     }
 
+    // One step of the ball's simulated flight or roll
+    public struct BallStepResult
+    {
+        public Vector3 pos;
+        public Vector3 vel;
+        public bool bounced;
+        public bool shouldStop;
+        public GolfTerrain terrain;
+    }
+
     public ClubPhysicsProto currentClubProto;
+
+    public Vector3 gravity = new Vector3(0f, -98.1f, 0f);
+    public Vector3 windForce;
+    public Vector3 puttingVelocity = new Vector3(0f, 0f, 25f);
+    private Vector3 startingPos;
+    private Vector3 velocity;
+    private Vector3 ballSpin;
+    private Vector3 sliceAccel;
+    private Vector3 rotationSpeed;
 
     public float bounceDamp;
     public float stopThreshold;

@@ -9,6 +9,8 @@ public partial class EndgameStarController : MonoBehaviour
     private bool move;
     private bool drop;
     private float dropTimer = 5f;
+    private Vector3 dropSpeed = new Vector3(0f, 300f, 0f);
+    private Vector3 dropAccel = new Vector3(0f, -2000f, 0f);
 
 	private void Update() {
         if (this.move) {

@@ -18,6 +18,7 @@ public partial class TransformSync : MonoBehaviour
     private GolfNinjaBehavior golfNinja;
     private GamePlayer gamePlayer;
     private bool isLocalPlayer;
+    private Vector3 lastPosition;
 
     private void Start()
     {
@@ -124,5 +125,7 @@ public partial class TransformSync : MonoBehaviour
     private partial class TimedPosition
     {
         public float timestamp;
+        public Vector3 position;
+        public Vector3 rotation;
     }
 }

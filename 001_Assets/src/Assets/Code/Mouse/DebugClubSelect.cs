@@ -101,32 +101,32 @@ public class DebugClubSelect : MonoBehaviour
         
         if (driver == null)
         { 
-            driver = new GolfClub("Offline Driver", ClubType.Driver, 1, 1, 1, 1, 1);
+            driver = new GolfClub("Offline Driver", ClubType.Driver, 1, 1, 1, 1, 1, 0, 0);
         }
 
         if (wood == null)
         {
-            wood = new GolfClub("Offline Wood", ClubType.Wood, 1, 1, 1, 1, 1);
+            wood = new GolfClub("Offline Wood", ClubType.Wood, 1, 1, 1, 1, 1, 0, 0);
         }
         
         if (iron == null)
         {
-            iron = new GolfClub("Offline Iron", ClubType.Iron, 1, 1, 1, 1, 1);
+            iron = new GolfClub("Offline Iron", ClubType.Iron, 1, 1, 1, 1, 1, 0, 0);
         }
         
         if (ninjaIron == null)
         {
-            ninjaIron = new GolfClub("Offline Ninja Iron", ClubType.NinjaIron, 1, 1, 1, 1, 1);
+            ninjaIron = new GolfClub("Offline Ninja Iron", ClubType.NinjaIron, 1, 1, 1, 1, 1, 0, 0);
         }
 
         if (wedge == null)
         {
-            wedge = new GolfClub("Offline Wedge", ClubType.Wedge, 1, 1, 1, 1, 1);
+            wedge = new GolfClub("Offline Wedge", ClubType.Wedge, 1, 1, 1, 1, 1, 0, 0);
         }
         
         if (putter == null)
         {
-            putter = new GolfClub("Offline Putter", ClubType.Putter, 1, 1, 1, 1, 1);
+            putter = new GolfClub("Offline Putter", ClubType.Putter, 1, 1, 1, 1, 1, 0, 0);
         }
         
         golfController.SetDebugGolfClubs(driver, wood, iron, ninjaIron, wedge, putter);

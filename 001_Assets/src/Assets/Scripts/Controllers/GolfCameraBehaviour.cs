@@ -67,6 +67,17 @@ public partial class GolfCameraBehaviour : MonoBehaviour
     private float runnerDist;
     bool cameraHasCut;
     bool cameraRotationOn = true;
+    Vector3 currentLookAt;
+    List<Vector3> cameraSmoothPosSamples;
+    Vector3 ballPos;
+
+    // Golf/aerial view flight, and the end of the programmatic flyby
+    Vector3 flyPoint;
+    Vector3 flyRotation;
+    Vector3 startRot;
+    Vector3 endPos;
+    Vector3 endRot;
+    Vector3 rotSpeed;
 
 
     #region faded tracking

@@ -67,7 +67,19 @@ public partial class GolfController : MonoBehaviour
     private float clubPower;
 
     public GameObject guideMesh;
-    private Mesh mesh;
+    private Mesh mesh = new Mesh();
+    private List<Vector3> guidePositions = new List<Vector3>();
+    private Vector3 facingDirection;
+    private Vector3 guideVelocity;
+    private Vector3 guideGravity;
+    private Vector3 hiddenAimPoint;
+
+    // Launch velocities (forward, loft) per club, as EquipmentDefs holds them
+    private Vector3 driverProto = EquipmentDefs.driverProto;
+    private Vector3 woodProto = EquipmentDefs.woodProto;
+    private Vector3 ironProto = EquipmentDefs.ironProto;
+    private Vector3 wedgeProto = EquipmentDefs.wedgeProto;
+    private Vector3 ninjaIronProto = EquipmentDefs.ninjaIronProto;
 
     public GameObject target3d;
     public float guideStep = 0.128f;
@@ -158,6 +170,10 @@ public partial class GolfController : MonoBehaviour
 
     public float yardDivider;
     private bool ballInHole;
+    public Vector3 holeLocation;
+    private Vector3 lastBallLocation;
+    private Vector3 golferOffset;
+    private Vector3 cameraOffset;
 
     [HeaderAttribute("Text Prefabs")]
     public ShotResultsController shotResultsPrefab;
@@ -717,7 +733,7 @@ public partial class GolfController : MonoBehaviour
         {
             GolfCameraBehaviour camCtrl = Camera.main.GetComponent<GolfCameraBehaviour>();
 
-            if (state == GolfState.PREPPING_SHOT && !camCtrl.aerialView && camCtrl.currentInput == GolfCameraBehaviour.TouchInput.NONE)
+            if (state == GolfState.PREPPING_SHOT && !camCtrl.aerialView && camCtrl.currentInput == GolfCameraBehaviour.InputMode.NONE)
             {
                 camCtrl.PuttingCamera(mainCameraLocked);
             }

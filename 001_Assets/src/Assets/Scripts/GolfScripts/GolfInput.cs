@@ -16,6 +16,8 @@ public partial class GolfInput : MonoBehaviour
     public RectTransform canvasRect { get; set; }
     float touchMargin = 100;
     Vector2 ballPosition;
+    Queue<GolfCommand> inputEvents = new Queue<GolfCommand>();
+    Vector3 clickOrigin;
     public GameObject startShotLocation { get; set; }
     public GameObject pullBall { get; set; }
     public GameObject shotAim { get; set; }
@@ -183,7 +185,7 @@ public partial class GolfInput : MonoBehaviour
                 }
 
                 // Update the drive guide based on power
-                if (gc.state == GolfController.GolfState.TEEING_OFF)
+                if (gc.state == GolfController.GolfState.PREPPING_SHOT)
                 {
                     gc.SetupDriveGuide(1);
                 }
@@ -264,7 +266,7 @@ public partial class GolfInput : MonoBehaviour
                     UpdatePower(power);
 
                     // Updates the drive guide from the input
-                    if (gc.state == GolfController.GolfState.TEEING_OFF)
+                    if (gc.state == GolfController.GolfState.PREPPING_SHOT)
                         gc.SetupDriveGuide(power);
                     else if (gc.state == GolfController.GolfState.PREPPING_PUT)
                         gc.SetupPutGuide(power);

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using NetworkPlayer = MultiplayerScripts.NetworkPlayer;
 
 public class GameStatsController : MonoBehaviour {
 	private MainController mainController;

@@ -2,7 +2,7 @@ using UnityEngine;
 
 public static class GeneralFunctions
 {
-    public static Transform SearchHierarchy(Transform current, string name)
+    public static Transform SearchHierarchy(this Transform current, string name)
     {
         if (current.name == name)
         {

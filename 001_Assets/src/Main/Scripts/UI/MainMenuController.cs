@@ -116,6 +116,8 @@ public partial class MainMenuController : MonoBehaviour
     private Camera mainCamera;
 
     private const float NinjaFadeDuration = 0.1f;
+    private Vector3 touchPos;
+    private Vector3 ninjaRot;
     private Fader fader;
 
     void OnEnable()

@@ -53,7 +53,7 @@ public class ClubChangeController : MonoBehaviour
                         break;
                 }
                 break;
-            case GolfTerrain.TerrainType.INVALID:
+            case GolfTerrain.TerrainType.FAIRWAY:
             case GolfTerrain.TerrainType.ROCK:
             case GolfTerrain.TerrainType.BRIDGE:
                 switch (currentClub.ClubType)

@@ -21,6 +21,11 @@ public partial class EnemyNinjaBehavior : MonoBehaviour
     public float currentHealth = 1;
     bool isDead;
     public float hitDecel = 20f;
+    public Vector3 startingPos;
+    Vector3 velocity;
+    Vector3 hitVelocity;
+    Vector3 deathVelocity;
+    Vector3 prepAngle;
     GameController gameController;
     RunningController runningController;
     GameStatsController gameStats;
@@ -114,6 +119,8 @@ public partial class EnemyNinjaBehavior : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
+        startingPos = transform.position;
+
         if (!animController)
         {
             animController = GetComponent<Animator>();

@@ -47,6 +47,12 @@ public partial class RunningBehavior : MonoBehaviour
 
     bool actionTaken;
     int pathIndex;
+    Vector3 ballPosition;
+    Vector3 currentDestination;
+    Vector3 currentHeading;
+    Vector3 cameraFacing = Vector3.forward;
+    Vector3 knockBackForce;
+    Vector3 jumpVelocity;
     RunStage runStage;
     public int aggroCount;
 
@@ -136,6 +142,9 @@ public partial class RunningBehavior : MonoBehaviour
     GameObject currentWeaponModel;
     WeaponStats currentWeaponStats;
 
+    Queue<RunnerCommand> inputEvents = new Queue<RunnerCommand>();
+    Vector2 clickOrigin;
+    Vector2 rClickOrigin;
     bool bWASDOn;
     int vStickID = -1;
     int vCameraID = -1;

@@ -11,6 +11,8 @@ public partial class SpinControlController : MonoBehaviour
     private bool isOpen;
 
     private Vector2 lastPosition;
+    private Vector3 startPos;
+    private Vector3 touchOrigin;
 
     private bool touchDown;
 

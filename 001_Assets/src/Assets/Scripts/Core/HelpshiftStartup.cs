@@ -1,0 +1,9 @@
+using Helpshift;
+
+public static class HelpshiftStartup
+{
+    public static void ShowHelp()
+    {
+        HelpshiftSdk.getInstance().showFAQs();
+    }
+}

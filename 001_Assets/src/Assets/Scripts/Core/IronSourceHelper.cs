@@ -1,0 +1,35 @@
+using System;
+
+public static class IronSourceHelper
+{
+    // Ad rewards left today, as the backend counts them
+    public static int AdRewardsAvailable { get; set; }
+
+    public static bool IsRewardedVideoAvailable
+    {
+        get { return AdRewardsAvailable > 0 && IronSource.Agent.isRewardedVideoAvailable(); }
+    }
+
+    public static bool IsOfferWallAvailable
+    {
+        get { return IronSource.Agent.isOfferwallAvailable(); }
+    }
+
+    public static void PlayAdRewardVideo(Action onRewarded)
+    {
+        if (!IsRewardedVideoAvailable)
+        {
+            return;
+        }
+
+        Action<IronSourcePlacement> rewarded = null;
+        rewarded = placement =>
+        {
+            IronSourceEvents.onRewardedVideoAdRewardedEvent -= rewarded;
+            AdRewardsAvailable--;
+            onRewarded?.Invoke();
+        };
+        IronSourceEvents.onRewardedVideoAdRewardedEvent += rewarded;
+        IronSource.Agent.showRewardedVideo();
+    }
+}

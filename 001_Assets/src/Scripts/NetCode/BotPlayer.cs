@@ -1,0 +1,82 @@
+using System;
+using UnityEngine;
+
+// A computer player that fills a multiplayer game: it takes its GamePlayer's golf shots and runs it to the ball.
+public class BotPlayer : MonoBehaviour
+{
+    [Serializable]
+    public class BotSyncData
+    {
+        public string DisplayName;
+        public int PlayerNumber;
+        public string CurrentSkinName;
+    }
+
+    private const float ShotDelay = 2f;
+
+    public BotSyncData SyncData { get; private set; }
+
+    private GamePlayer _gamePlayer;
+    private bool _running;
+    private float _shotTimer;
+
+    public void Create(GamePlayer gamePlayer, BotSyncData botData)
+    {
+        _gamePlayer = gamePlayer;
+        SyncData = botData;
+    }
+
+    private void Update()
+    {
+        if (_gamePlayer == null || _gamePlayer.IsGameOver)
+        {
+            return;
+        }
+
+        if (_gamePlayer.GameMode == NinjaGameMode.Running)
+        {
+            UpdateRunning();
+        }
+        else if (_gamePlayer.GameMode == NinjaGameMode.Golf)
+        {
+            _running = false;
+            UpdateGolf();
+        }
+    }
+
+    private void UpdateRunning()
+    {
+        var runner = _gamePlayer.RunningBehavior;
+
+        if (!_running)
+        {
+            _running = true;
+            Vector3 toBall = _gamePlayer.Ball.transform.position - runner.transform.position;
+            toBall.y = 0f;
+            runner.SetBotHeading(toBall);
+            runner.InitBot();
+        }
+
+        runner.UpdateBotLocomotion();
+        runner.CheckHasBotReachedBall();
+    }
+
+    // Waits a moment, then shoots along the heading the golf controller set up (toward the hole)
+    private void UpdateGolf()
+    {
+        var golf = _gamePlayer.GolfController;
+
+        if (golf.isShotTaken())
+        {
+            _shotTimer = 0f;
+            return;
+        }
+
+        _shotTimer += Time.deltaTime;
+        if (_shotTimer >= ShotDelay)
+        {
+            _shotTimer = 0f;
+            golf.StartShot(golf.IsPutting() ? 0.5f : 1f, 0f);
+        }
+    }
+}

@@ -1,0 +1,60 @@
+// Stand-in for Unity's UnityEngine.Events and UnityEngine.EventSystems: not Unity, only what the game's scripts call.
+using System.Collections.Generic;
+
+namespace UnityEngine.Events
+{
+    public delegate void UnityAction();
+
+    // Listeners added from code; the calls a scene file would wire up are not there.
+    public class UnityEvent
+    {
+        readonly List<UnityAction> calls = new List<UnityAction>();
+        public void AddListener(UnityAction call) => calls.Add(call);
+        public void RemoveListener(UnityAction call) => calls.Remove(call);
+        public void RemoveAllListeners() => calls.Clear();
+        public void Invoke()
+        {
+            foreach (var call in calls.ToArray())
+                call();
+        }
+    }
+}
+
+namespace UnityEngine.EventSystems
+{
+    public abstract class UIBehaviour : MonoBehaviour
+    {
+        public virtual bool IsActive() => enabled && gameObject.activeInHierarchy;
+    }
+
+    public class EventSystem : UIBehaviour
+    {
+        static EventSystem active;
+
+        // The scene's event system; every UI scene has one, so a scene without it gets one.
+        public static EventSystem current
+        {
+            get
+            {
+                if (active == null)
+                    active = FindObjectOfType<EventSystem>() ?? new GameObject("EventSystem").AddComponent<EventSystem>();
+                return active;
+            }
+            set => active = value;
+        }
+
+        // Nothing is laid out or drawn, so no UI element is ever under the pointer.
+        public void RaycastAll(PointerEventData eventData, List<RaycastResult> raycastResults) => raycastResults.Clear();
+    }
+
+    public class PointerEventData
+    {
+        public PointerEventData(EventSystem eventSystem) { }
+        public Vector2 position { get; set; }
+    }
+
+    public struct RaycastResult
+    {
+        public GameObject gameObject { get; set; }
+    }
+}

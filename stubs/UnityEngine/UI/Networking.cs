@@ -1,0 +1,188 @@
+// Stand-in for Unity's UNet (UnityEngine.Networking): not Unity, only what the game's scripts call. In-process only: a client reaches a NetworkServer listening in the same process.
+using System;
+using System.Collections.Generic;
+using UnityEngine.Networking.NetworkSystem;
+
+namespace UnityEngine
+{
+    // Runs what Unity's networking and billing modules report on a later frame.
+    internal class NextFrame : MonoBehaviour
+    {
+        static NextFrame pump;
+        static readonly List<Action> due = new List<Action>();
+
+        // Lives until Host.Reset, which ends what was pending or listening before it.
+        public static NextFrame Current
+        {
+            get
+            {
+                if (pump == null)
+                {
+                    due.Clear();
+                    pump = new GameObject("NextFrame").AddComponent<NextFrame>();
+                    DontDestroyOnLoad(pump.gameObject);
+                }
+                return pump;
+            }
+        }
+
+        public static void Post(Action action)
+        {
+            _ = Current;
+            due.Add(action);
+        }
+
+        void Update()
+        {
+            var now = due.ToArray();
+            due.Clear();
+            foreach (var action in now)
+                action();
+        }
+    }
+}
+
+namespace UnityEngine.Networking
+{
+    public enum QosType { Unreliable, ReliableSequenced, ReliableStateUpdate }
+
+    public class ConnectionConfig
+    {
+        byte channels;
+        public byte AddChannel(QosType value) => channels++;
+    }
+
+    public static class MsgType
+    {
+        public const short Connect = 32, Disconnect = 33, Error = 34;
+    }
+
+    public abstract class MessageBase { }
+
+    public delegate void NetworkMessageDelegate(NetworkMessage netMsg);
+
+    public class NetworkMessage
+    {
+        internal MessageBase body;
+        public short msgType;
+        public NetworkConnection conn;
+        public TMsg ReadMessage<TMsg>() where TMsg : MessageBase, new() => body as TMsg ?? new TMsg();
+    }
+
+    public class NetworkConnection
+    {
+        public string address;
+        public bool isReady;
+        public void Disconnect() => isReady = false;
+    }
+
+    public readonly record struct NetworkInstanceId(uint Value)
+    {
+        public override string ToString() => Value.ToString();
+    }
+
+    public static class NetworkServer
+    {
+        static readonly List<(string address, int port, NextFrame life)> listening = new List<(string, int, NextFrame)>();
+        public static bool active => listening.Exists(l => l.life == NextFrame.Current);
+        public static bool Listen(int serverPort) => Listen("0.0.0.0", serverPort);
+        public static bool Listen(string ipAddress, int serverPort)
+        {
+            listening.Add((ipAddress, serverPort, NextFrame.Current));
+            return true;
+        }
+        public static void Shutdown() => listening.Clear();
+        internal static bool IsListening(string address, int port) =>
+            listening.Exists(l => l.life == NextFrame.Current && l.port == port && (l.address == "0.0.0.0" || l.address == address));
+    }
+
+    public class NetworkClient
+    {
+        readonly Dictionary<short, NetworkMessageDelegate> handlers = new Dictionary<short, NetworkMessageDelegate>();
+        int attempt;
+        public NetworkConnection connection { get; private set; }
+        public bool isConnected { get; private set; }
+
+        public bool Configure(ConnectionConfig config, int maxConnections) => true;
+        public void RegisterHandler(short msgType, NetworkMessageDelegate handler) => handlers[msgType] = handler;
+
+        // Reported on the next frame: Connect when an in-process server listens there, else Error (Timeout).
+        public void Connect(string serverIp, int serverPort)
+        {
+            var conn = connection = new NetworkConnection { address = serverIp };
+            var id = ++attempt;
+            NextFrame.Post(() =>
+            {
+                if (id != attempt)
+                    return;
+                if (NetworkServer.IsListening(serverIp, serverPort))
+                {
+                    isConnected = true;
+                    Report(MsgType.Connect, conn, null);
+                }
+                else
+                    Report(MsgType.Error, conn, new ErrorMessage { errorCode = 6 });
+            });
+        }
+
+        void Report(short msgType, NetworkConnection conn, MessageBase body)
+        {
+            if (handlers.TryGetValue(msgType, out var handler))
+                handler(new NetworkMessage { msgType = msgType, conn = conn, body = body });
+        }
+
+        public void Disconnect()
+        {
+            attempt++;
+            isConnected = false;
+            connection?.Disconnect();
+        }
+
+        public void Shutdown()
+        {
+            Disconnect();
+            handlers.Clear();
+        }
+    }
+
+    public static class ClientScene
+    {
+        static readonly HashSet<GameObject> prefabs = new HashSet<GameObject>();
+        public static NetworkConnection readyConnection { get; private set; }
+        public static bool ready => readyConnection != null && readyConnection.isReady;
+        public static void RegisterPrefab(GameObject prefab) => prefabs.Add(prefab);
+
+        public static bool Ready(NetworkConnection conn)
+        {
+            if (conn == null)
+                return false;
+            readyConnection = conn;
+            return conn.isReady = true;
+        }
+
+        // Asks the server for a player; what the server then spawns is not settled here.
+        public static bool AddPlayer(short playerControllerId) => ready;
+    }
+
+    // Spawn state that UNet sets on a networked object; the in-process server will set it.
+    public class NetworkIdentity : MonoBehaviour
+    {
+        public NetworkInstanceId netId { get; internal set; }
+        public bool isLocalPlayer { get; internal set; }
+    }
+
+    public class NetworkBehaviour : MonoBehaviour
+    {
+        NetworkIdentity identity => GetComponent<NetworkIdentity>();
+        public NetworkInstanceId netId => identity != null ? identity.netId : default;
+        public bool isLocalPlayer => identity != null && identity.isLocalPlayer;
+    }
+}
+
+namespace UnityEngine.Networking.NetworkSystem
+{
+    public class ErrorMessage : MessageBase
+    {
+        public int errorCode; // a NetworkError; 6 is Timeout
+    }
+}

@@ -1,0 +1,141 @@
+// Stand-in for Unity IAP (UnityEngine.Purchasing): not Unity, only what the game's scripts call. The billing stand-in answers unpaid: a purchase fails (PaymentDeclined) unless a test sets StandardPurchasingModule.TestPurchasesSucceed.
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine.Purchasing
+{
+    public enum ProductType { Consumable, NonConsumable, Subscription }
+    public enum PayoutType { Other, Currency, Item, Resource }
+    public enum PurchaseProcessingResult { Complete, Pending }
+    public enum InitializationFailureReason { PurchasingUnavailable, NoProductsAvailable, AppNotKnown }
+    public enum PurchaseFailureReason { PurchasingUnavailable, ExistingPurchasePending, ProductUnavailable, SignatureInvalid, UserCancelled, PaymentDeclined, DuplicateTransaction, Unknown }
+
+    // Per-store product ids; the stand-in store sells every product under its own id.
+    public class IDs { }
+
+    public class PayoutDefinition
+    {
+        public PayoutDefinition(PayoutType type, string subtype, double quantity)
+        {
+            this.type = type; this.subtype = subtype; this.quantity = quantity;
+        }
+        public PayoutType type { get; }
+        public string subtype { get; }
+        public double quantity { get; }
+    }
+
+    public class ProductDefinition
+    {
+        public ProductDefinition(string id, ProductType type, PayoutDefinition payout = null)
+        {
+            this.id = id; this.type = type; this.payout = payout;
+        }
+        public string id { get; }
+        public ProductType type { get; }
+        public PayoutDefinition payout { get; }
+    }
+
+    public class Product
+    {
+        internal Product(ProductDefinition definition, bool availableToPurchase)
+        {
+            this.definition = definition; this.availableToPurchase = availableToPurchase;
+        }
+        public ProductDefinition definition { get; }
+        public bool availableToPurchase { get; }
+    }
+
+    public class ProductCollection
+    {
+        internal ProductCollection(IEnumerable<Product> products) => all = products.ToArray();
+        public Product[] all { get; }
+        public Product WithID(string id) => all.FirstOrDefault(p => p.definition.id == id);
+    }
+
+    public class PurchaseEventArgs
+    {
+        internal PurchaseEventArgs(Product product) => purchasedProduct = product;
+        public Product purchasedProduct { get; }
+    }
+
+    public interface IPurchasingModule { }
+
+    public class StandardPurchasingModule : IPurchasingModule
+    {
+        static readonly StandardPurchasingModule instance = new StandardPurchasingModule();
+        // Test hook: nothing in the game or the Launcher sets it.
+        public static bool TestPurchasesSucceed;
+        public static StandardPurchasingModule Instance() => instance;
+    }
+
+    public class ConfigurationBuilder
+    {
+        public static ConfigurationBuilder Instance(IPurchasingModule first, params IPurchasingModule[] rest) => new ConfigurationBuilder();
+        public HashSet<ProductDefinition> products { get; } = new HashSet<ProductDefinition>();
+        public ConfigurationBuilder AddProduct(string id, ProductType type, IDs storeIDs = null, PayoutDefinition payout = null)
+        {
+            products.RemoveWhere(p => p.id == id);
+            products.Add(new ProductDefinition(id, type, payout));
+            return this;
+        }
+    }
+
+    public interface IStoreListener
+    {
+        void OnInitialized(IStoreController controller, IExtensionProvider extensions);
+        void OnInitializeFailed(InitializationFailureReason error);
+        PurchaseProcessingResult ProcessPurchase(PurchaseEventArgs e);
+        void OnPurchaseFailed(Product product, PurchaseFailureReason reason);
+    }
+
+    public interface IStoreController
+    {
+        ProductCollection products { get; }
+        void InitiatePurchase(Product product);
+        void InitiatePurchase(string productId);
+    }
+
+    public interface IExtensionProvider { }
+
+    public static class UnityPurchasing
+    {
+        // Answers on a later frame, as the store does: every configured product is listed and available.
+        public static void Initialize(IStoreListener listener, ConfigurationBuilder builder)
+        {
+            var products = builder.products.Select(d => new Product(d, true)).ToList();
+            NextFrame.Post(() =>
+            {
+                if (products.Count == 0)
+                    listener.OnInitializeFailed(InitializationFailureReason.NoProductsAvailable);
+                else
+                {
+                    var store = new Store(listener, new ProductCollection(products));
+                    listener.OnInitialized(store, store);
+                }
+            });
+        }
+
+        class Store : IStoreController, IExtensionProvider
+        {
+            readonly IStoreListener listener;
+            public Store(IStoreListener listener, ProductCollection products) { this.listener = listener; this.products = products; }
+            public ProductCollection products { get; }
+
+            public void InitiatePurchase(Product product)
+            {
+                NextFrame.Post(() =>
+                {
+                    if (!product.availableToPurchase)
+                        listener.OnPurchaseFailed(product, PurchaseFailureReason.ProductUnavailable);
+                    else if (!StandardPurchasingModule.TestPurchasesSucceed)
+                        listener.OnPurchaseFailed(product, PurchaseFailureReason.PaymentDeclined);
+                    else
+                        listener.ProcessPurchase(new PurchaseEventArgs(product));
+                });
+            }
+
+            public void InitiatePurchase(string productId) =>
+                InitiatePurchase(products.WithID(productId) ?? new Product(new ProductDefinition(productId, ProductType.Consumable), false));
+        }
+    }
+}
