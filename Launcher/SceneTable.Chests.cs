@@ -1,5 +1,5 @@
-// The scene table's chests, tours and matchmaking: the chest screen, the matchmaking scene and
-// the home screen's chest slots and course carousel.
+// The scene table's chests, tours and the daily challenge: the chest screen and the home screen's
+// chest slots, chest buttons and course carousel.
 using System;
 using UnityEngine;
 
@@ -8,11 +8,6 @@ public static partial class SceneTable
     static void ChestScreen()
     {
         Root("ChestScreenController", typeof(ChestScreenController));
-    }
-
-    static void Matchmaking()
-    {
-        Root("MatchmakingController", typeof(MatchmakingController));
     }
 
     static void ChestPrefabs()

@@ -13,6 +13,7 @@ public static partial class SceneTable
     static void Hole(int number)
     {
         Root("Hole", typeof(HoleController));
+        Enemies(number);
     }
 
     static void GolfPrefabs()

@@ -51,6 +51,9 @@ public static partial class SceneTable
         MenuPrefabs();
         ChestPrefabs();
         GolfPrefabs();
+        RunningPrefabs();
+        HoleOutPrefabs();
+        MultiplayerPrefabs();
     }
 
     public static GameObject Root(string name, params Type[] components)
