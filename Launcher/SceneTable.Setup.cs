@@ -8,6 +8,9 @@ public static partial class SceneTable
     {
         Root("FtueController", typeof(FtueController));
         Root("MasterPopup", typeof(MasterPopupController));
+        // The two ninjas to tap (OnMouseUp): male first, then female
+        Root("NinjaMale", typeof(NinjaSelectController));
+        Set(Root("NinjaFemale", typeof(NinjaSelectController)).GetComponent<NinjaSelectController>(), "type", NinjaSelectController.NinjaType.Female);
     }
 
     static void TutorialHole()
@@ -15,5 +18,6 @@ public static partial class SceneTable
         GolfGame();
         Hole(1);
         Root("TutorialController", typeof(TutorialController));
+        Root("MasterPopup", typeof(MasterPopupController));
     }
 }

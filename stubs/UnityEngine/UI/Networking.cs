@@ -92,7 +92,7 @@ namespace UnityEngine.Networking
             return true;
         }
         public static void Shutdown() => listening.Clear();
-        internal static bool IsListening(string address, int port) =>
+        internal static bool IsListening(string address, int port) => GameServer.Listens(address, port) ||
             listening.Exists(l => l.life == NextFrame.Current && l.port == port && (l.address == "0.0.0.0" || l.address == address));
     }
 
@@ -136,6 +136,7 @@ namespace UnityEngine.Networking
             attempt++;
             isConnected = false;
             connection?.Disconnect();
+            GameServer.Leave(connection);
         }
 
         public void Shutdown()
@@ -147,10 +148,14 @@ namespace UnityEngine.Networking
 
     public static class ClientScene
     {
-        static readonly HashSet<GameObject> prefabs = new HashSet<GameObject>();
+        internal static readonly List<GameObject> prefabs = new List<GameObject>();
         public static NetworkConnection readyConnection { get; private set; }
         public static bool ready => readyConnection != null && readyConnection.isReady;
-        public static void RegisterPrefab(GameObject prefab) => prefabs.Add(prefab);
+        public static void RegisterPrefab(GameObject prefab)
+        {
+            prefabs.Remove(prefab);
+            prefabs.Add(prefab);
+        }
 
         public static bool Ready(NetworkConnection conn)
         {
@@ -160,11 +165,11 @@ namespace UnityEngine.Networking
             return conn.isReady = true;
         }
 
-        // Asks the server for a player; what the server then spawns is not settled here.
-        public static bool AddPlayer(short playerControllerId) => ready;
+        // Asks the server for a player: it spawns one for this connection on the next frame.
+        public static bool AddPlayer(short playerControllerId) => ready && GameServer.AddPlayer(readyConnection);
     }
 
-    // Spawn state that UNet sets on a networked object; the in-process server will set it.
+    // Spawn state that UNet sets on a networked object; the in-process server sets it.
     public class NetworkIdentity : MonoBehaviour
     {
         public NetworkInstanceId netId { get; internal set; }
@@ -176,6 +181,15 @@ namespace UnityEngine.Networking
         NetworkIdentity identity => GetComponent<NetworkIdentity>();
         public NetworkInstanceId netId => identity != null ? identity.netId : default;
         public bool isLocalPlayer => identity != null && identity.isLocalPlayer;
+
+        // What UNet's generated CallCmd* senders do: the command goes to the server (on the channel ClientConnection
+        // configured: 0 reliable, 1 unreliable), which passes it on to the clients where this object is a remote player.
+        protected void SendCommand(string name, int channel, object[] args, Action onRemoteClient)
+        {
+            GameServer.Command(this, name, channel, args);
+            if (!isLocalPlayer)
+                onRemoteClient();
+        }
     }
 }
 

@@ -43,8 +43,6 @@ public class EndGameResults : MonoBehaviour
         strokesText.text = "Strokes: " + endGameController.Strokes;
         goldEearnedText.text = "Gold Earned: " + endGameController.GoldEarned;
         CheckPar();
-
-        StartCoroutine(SlideIn());
     }
 
     public void AdRewardButtonClicked()

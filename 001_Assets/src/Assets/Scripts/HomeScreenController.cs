@@ -47,8 +47,8 @@ public class HomeScreenController : MonoBehaviour
         gsc = FindObjectOfType<GeneralSoundController>();
         if (mainController)
         {
-            GetServerTime();
             unlockSlotsUsed = new int[] { -1, -1, -1, -1 };
+            GetServerTime();
         }
 
         CheckEnabledButtons();
@@ -164,7 +164,7 @@ public class HomeScreenController : MonoBehaviour
             {
                 string slotNumString = "-1";
                 DataStore.LocalPlayerData.Inventory.Chests[i].InstanceData.CustomData.TryGetValue("ChestSlot", out slotNumString);
-                int slotNum = Convert.ToInt16(slotNumString);
+                int slotNum = Convert.ToInt16(slotNumString ?? "-1");
 
                 if (slotNum != -1)
                 {

@@ -30,8 +30,9 @@ public class HammerController : SoundController
 
     bool gizmoSet;
 
-    void Start()
+    public override void Start()
     {
+        base.Start();
         cooldownTimer = waitToReset;
         uprightAngle = hammer.transform.eulerAngles.z;
         stage = SmashStage.INITOFFSET;

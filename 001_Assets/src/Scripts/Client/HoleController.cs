@@ -81,8 +81,9 @@ public class HoleController : SoundController
         cameraAnimator = Camera.main.GetComponent<Animator>();
     }
 
-    void Start()
+    public override void Start()
     {
+        base.Start();
         string sceneName = gameObject.scene.name;
 
         bool hasFlyby = false;

@@ -69,6 +69,7 @@ public class MainController : MonoBehaviour
 
         instance = this;
         DontDestroyOnLoad(gameObject);
+        CommandLineArgs.Read(System.Environment.GetCommandLineArgs());
     }
 
     public void SetCourseInfo(int resortID, int holeID, string name, int par, int windSpeed, int windDir)

@@ -41,6 +41,10 @@ public class NetworkPlayer : NetworkBehaviour
         if (isLocalPlayer)
         {
             LocalNetworkPlayer = this;
+            Bots.Clear();
+            DisplayName = PlayFabManager.DisplayName;
+            PlayFabId = PlayFabManager.PlayFabId;
+            CurrentSkinName = DataStore.LocalPlayerData.Inventory.CurrentSkin?.CatalogData.ItemId ?? "NinjaMale";
         }
         else
         {
@@ -63,23 +67,23 @@ public class NetworkPlayer : NetworkBehaviour
     #region Commands
     public void CallCmdAttack(Vector3 heading)
     {
-        Relay(player => player.RunningBehavior.RemotePlayerAttack(heading));
+        Relay("CmdAttack", new object[] { heading }, player => player.RunningBehavior.RemotePlayerAttack(heading));
     }
 
     public void CallCmdJump()
     {
-        Relay(player => player.RunningBehavior.Jump());
+        Relay("CmdJump", new object[0], player => player.RunningBehavior.Jump());
     }
 
     public void CallCmdSyncTransform(Vector3 position, Vector3 rotation)
     {
-        Relay(player => player.GetComponentInChildren<TransformSync>().Sync(position, rotation));
+        Relay("CmdSyncTransform", new object[] { position, rotation }, player => player.GetComponentInChildren<TransformSync>().Sync(position, rotation), 1);
     }
 
     public void CallCmdHitBall(Vector3 ballPosition, float power, float hookSlice)
     {
         Record(state => state.BallPosition = ballPosition);
-        Relay(player =>
+        Relay("CmdHitBall", new object[] { ballPosition, power, hookSlice }, player =>
         {
             player.Ball.SetLocation(ballPosition);
             player.GolfController.StartShot(power, hookSlice);
@@ -88,7 +92,7 @@ public class NetworkPlayer : NetworkBehaviour
 
     public void CallCmdSetClub(string clubId)
     {
-        Relay(player =>
+        Relay("CmdSetClub", new object[] { clubId }, player =>
         {
             if (DataStore.ClubCatalog.TryGetItemById(clubId, out var club))
             {
@@ -99,17 +103,27 @@ public class NetworkPlayer : NetworkBehaviour
 
     public void CallCmdSendChat(GolfChatController.Emotes emote)
     {
-        Relay(player => FindObjectOfType<GolfChatController>()?.OpTalk(emote));
+        Relay("CmdSendChat", new object[] { emote }, player => FindObjectOfType<GolfChatController>()?.OpTalk(emote));
     }
 
     public void CallCmdSetPlayerStatsData(int strokes, int ninjasKilled, int coinsCollected)
+    {
+        SetStats("CmdSetPlayerStatsData", new object[] { strokes, ninjasKilled, coinsCollected }, strokes, ninjasKilled, coinsCollected);
+    }
+
+    public void CallCmdSetGameStats(int strokes, int ninjasKilled, int coinsCollected, float ballTraveled)
+    {
+        SetStats("CmdSetGameStats", new object[] { strokes, ninjasKilled, coinsCollected, ballTraveled }, strokes, ninjasKilled, coinsCollected);
+    }
+
+    private void SetStats(string command, object[] args, int strokes, int ninjasKilled, int coinsCollected)
     {
         Record(state =>
         {
             state.Strokes = strokes;
             state.NinjasKilled = ninjasKilled;
         });
-        Relay(player =>
+        Relay(command, args, player =>
         {
             player.GameStats.Strokes = strokes;
             player.GameStats.NinjasKilled = ninjasKilled;
@@ -117,19 +131,16 @@ public class NetworkPlayer : NetworkBehaviour
         });
     }
 
-    public void CallCmdSetGameStats(int strokes, int ninjasKilled, int coinsCollected, float ballTraveled)
-    {
-        CallCmdSetPlayerStatsData(strokes, ninjasKilled, coinsCollected);
-    }
-
     public void CallCmdNotifyGameEnd(int place)
     {
         Record(state => state.CurrentMode = PlayerServerStateData.Mode.Observing);
         PlayerState = PlayerGameState.Observing;
+        SendCommand("CmdNotifyGameEnd", 0, new object[] { place }, () => { });
     }
 
     public void CallCmdSendAck()
     {
+        SendCommand("CmdSendAck", 0, new object[0], () => { });
         var server = FindObjectOfType<Server>();
         if (server && server.AckBarrierCount != null)
         {
@@ -138,6 +149,19 @@ public class NetworkPlayer : NetworkBehaviour
         }
     }
     #endregion
+
+    // Sent by the server when it seats this player
+    public void RpcSetPlayerNumber(int playerNumber)
+    {
+        PlayerNumber = playerNumber;
+    }
+
+    // Sent by the server to this client's player when a bot takes a seat in the game
+    public void RpcAddBot(string displayName, int playerNumber, string skinName)
+    {
+        Bots.Add(new BotPlayer.BotSyncData { DisplayName = displayName, PlayerNumber = playerNumber, CurrentSkinName = skinName });
+        EventManager.SendHasOpponentPlayerData(new PlayerSyncData { DisplayName = displayName, PlayerNumber = playerNumber, PlayFabId = "Bot" + playerNumber, CurrentSkinName = skinName });
+    }
 
     // Sent by the server when this player's turn switches between golf and running
     public void RpcSetPlayerState(PlayerGameState state)
@@ -166,12 +190,15 @@ public class NetworkPlayer : NetworkBehaviour
     }
 
     // The server relays a command to the other clients: there this player is remote
-    private void Relay(Action<GamePlayer> onRemote)
+    private void Relay(string command, object[] args, Action<GamePlayer> onRemote, int channel = 0)
     {
-        var player = GamePlayerManager.GetGamePlayer(PlayerNumber);
-        if (!isLocalPlayer && player != null)
+        SendCommand(command, channel, args, () =>
         {
-            onRemote(player);
-        }
+            var player = GamePlayerManager.GetGamePlayer(PlayerNumber);
+            if (player != null)
+            {
+                onRemote(player);
+            }
+        });
     }
 }

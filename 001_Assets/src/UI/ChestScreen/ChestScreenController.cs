@@ -118,7 +118,7 @@ public class ChestScreenController : MonoBehaviour
 
     public void SetupRewards(List<ItemInstance> items)
     {
-        for(int i = 0; i < 4; i++)
+        for(int i = 0; i < items.Count; i++)
         {
             if (items[i].ItemClass == "CurrencyBundle")
             {
@@ -194,7 +194,7 @@ public class ChestScreenController : MonoBehaviour
                         }
                         if(!found)
                         {
-                            ItemInstance instance = new ItemInstance();
+                            ItemInstance instance = new ItemInstance { ItemId = s.ItemId };
                             instance.RemainingUses = reward.Amount;
                             InventoryItem<Shard> inventoryShard = new InventoryItem<Shard>(s, instance);
                             DataStore.LocalPlayerData.Inventory.Shards.Add(inventoryShard);
@@ -222,7 +222,7 @@ public class ChestScreenController : MonoBehaviour
                         }
                         if (!found)
                         {
-                            ItemInstance instance = new ItemInstance();
+                            ItemInstance instance = new ItemInstance { ItemId = s.ItemId };
                             instance.RemainingUses = reward.Amount;
                             InventoryItem<Shard> inventoryShard = new InventoryItem<Shard>(s, instance);
                             DataStore.LocalPlayerData.Inventory.Shards.Add(inventoryShard);
@@ -250,7 +250,7 @@ public class ChestScreenController : MonoBehaviour
                         }
                         if (!found)
                         {
-                            ItemInstance instance = new ItemInstance();
+                            ItemInstance instance = new ItemInstance { ItemId = s.ItemId };
                             instance.RemainingUses = reward.Amount;
                             InventoryItem<Shard> inventoryShard = new InventoryItem<Shard>(s, instance);
                             DataStore.LocalPlayerData.Inventory.Shards.Add(inventoryShard);

@@ -137,9 +137,11 @@ public class StoreCompareController : MonoBehaviour
 
     public void BuyWithGold()
     {
+        mainMenuController.MakePurchaseWithGold(selectClubItem, goldPrice);
     }
 
     public void BuyWithGems()
     {
+        mainMenuController.MakePurchaseWithGems(selectClubItem, gemPrice);
     }
 }

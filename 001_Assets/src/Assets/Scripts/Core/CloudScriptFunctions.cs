@@ -287,6 +287,7 @@ public static class CloudScriptFunctions
                     {
                         ItemInstance clubInstance = new ItemInstance();
                         clubInstance.ItemInstanceId = (string)val;
+                        clubInstance.ItemId = clubID;
                         clubInstance.CustomData ??= new Dictionary<string, string>();
                         clubInstance.CustomData.Add("Level", "1");
                         
@@ -391,7 +392,7 @@ public static class CloudScriptFunctions
                     }
                     break;
                 case ShardTypes.Skin:
-                    foreach (var weapon in DataStore.LocalPlayerData.Inventory.Weapons)
+                    foreach (var weapon in DataStore.LocalPlayerData.Inventory.Skins)
                     {
                         if (weapon.CatalogData.ItemId == itemId)
                         {
@@ -461,6 +462,7 @@ public static class CloudScriptFunctions
                     {
                         ItemInstance weaponInstance = new ItemInstance();
                         weaponInstance.ItemInstanceId = (string)val;
+                        weaponInstance.ItemId = weaponId;
                         weaponInstance.CustomData ??= new Dictionary<string, string>();
                         weaponInstance.CustomData.Add("Level", "1");
                         
@@ -522,6 +524,7 @@ public static class CloudScriptFunctions
                     {
                         ItemInstance skinInstance = new ItemInstance();
                         skinInstance.ItemInstanceId = (string)val;
+                        skinInstance.ItemId = skinId;
                         InventoryItem<NinjaSkin> newItem = new InventoryItem<NinjaSkin>(skin, skinInstance);
                         DataStore.LocalPlayerData.Inventory.Skins.Add(newItem);
                         DataStore.LocalPlayerData.Inventory.RemoveShards(skin, 20);

@@ -586,6 +586,8 @@ public class PlayFabManager : MonoBehaviour
                         DataStore.LocalPlayerData.Inventory.Chests.Add(starChest);
                     }
                 }
+                else if (DataStore.ChestCatalog.TryGetItemById(item.ItemId, out Chest chest))
+                    DataStore.LocalPlayerData.Inventory.Chests.Add(new InventoryItem<Chest>(chest, item));
             }
             
             onSuccess();

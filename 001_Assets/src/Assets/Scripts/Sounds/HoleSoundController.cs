@@ -9,8 +9,9 @@ public class HoleSoundController : SoundController
     AudioSource runnerMusicSource;
 
     // Start is called before the first frame update
-    void Start()
+    public override void Start()
     {
+        base.Start();
         PlayHoleAmbiance();
         runnerMusicSource = this.gameObject.AddComponent<AudioSource>();
         runnerMusicSource.loop = true;

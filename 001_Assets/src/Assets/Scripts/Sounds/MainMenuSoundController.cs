@@ -7,8 +7,9 @@ public class MainMenuSoundController : SoundController
     public AudioClip screenTransition;
 
     // Start is called before the first frame update
-    void Start()
+    public override void Start()
     {
+        base.Start();
         ambianceSource = this.gameObject.AddComponent<AudioSource>();
         ambianceSource.loop = false;
         ambianceSource.playOnAwake = false;

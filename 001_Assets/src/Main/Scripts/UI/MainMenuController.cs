@@ -491,6 +491,8 @@ public partial class MainMenuController : MonoBehaviour
     private void StartCourseSelect()
     {
         StartScreen(MenuScreen.course, courseCarousel);
+        TourBeltController[] belts = currentScreenObject.GetComponentsInChildren<TourBeltController>();
+        for (int i = 0; i < belts.Length && i < DataStore.ResortData.Resorts.Count; i++) belts[i].SetupResort(DataStore.ResortData.Resorts[i]);
     }
 
     public void GoToChestScreen(int chest)
@@ -719,7 +721,6 @@ public partial class MainMenuController : MonoBehaviour
         {
             popup.popup.GetComponent<PopupController>().CloseCurrentScreen();
         }
-        popups.Clear();
     }
 
     public void OpenProfilePopup()
@@ -926,9 +927,17 @@ public partial class MainMenuController : MonoBehaviour
             case ClubType.Driver:
                 StoreCompareDriver(selectedClub);
                 break;
+            // wood
+            case ClubType.Wood:
+                StoreCompareWood(selectedClub);
+                break;
             // iron
             case ClubType.Iron:
                 StoreCompareIron(selectedClub);
+                break;
+            // ninja iron
+            case ClubType.NinjaIron:
+                StoreCompareNinjaIron(selectedClub);
                 break;
             // wedge
             case ClubType.Wedge:
@@ -1038,7 +1047,6 @@ public partial class MainMenuController : MonoBehaviour
         {
             popup.popup.GetComponent<PopupController>().CloseCurrentScreen();
         }
-        popups.Clear();
 
         currentScreenObject.GetComponent<PopupController>().CloseCurrentScreen();
         HideBars();
@@ -1409,6 +1417,7 @@ public partial class MainMenuController : MonoBehaviour
         delegate
         {
             Debug.LogError("Failed to start daily challenge");
+            FailedPayTour();
         });
     }
 
@@ -1427,6 +1436,8 @@ public partial class MainMenuController : MonoBehaviour
 
     private void FailedPayTour()
     {
+        while (popups.Count > 0) ClosePopup(popups[0].popup);
+        CloseMatchmakingScreen();
     }
     #endregion
 

@@ -61,11 +61,6 @@ public class ProfileImageController : MonoBehaviour
         }
     }
 
-    public void OpenProfile()
-    {
-        FindObjectOfType<MainMenuController>().OpenProfilePopup();
-    }
-
     private void ShowExp(int exp)
     {
         int level = Leveling.GetLevelFromExp(exp);

@@ -4,7 +4,7 @@ using MasterText = MasterPopupController.MasterText;
 // The tutorial hole: shows the master's steps one at a time, each waiting for the action it asks for
 public class TutorialController : MonoBehaviour
 {
-    enum Action { Continue, RotateShot, AerialView, GolfView, ShotTaken, RotatingRunning, Running }
+    enum Action { Continue, RotateShot, AerialView, GolfView, ShotTaken, Jump, Attack, RotatingRunning, Running }
 
     static readonly MasterText[] steps =
     {
@@ -14,7 +14,7 @@ public class TutorialController : MonoBehaviour
     static readonly Action[] waitFor =
     {
         Action.Continue, Action.RotateShot, Action.AerialView, Action.RotateShot, Action.GolfView, Action.ShotTaken,
-        Action.Continue, Action.Continue, Action.RotatingRunning, Action.Running, Action.Continue
+        Action.Jump, Action.Attack, Action.RotatingRunning, Action.Running, Action.Continue
     };
 
     private MasterPopupController masterPopup;
@@ -30,18 +30,42 @@ public class TutorialController : MonoBehaviour
         ShowStep();
     }
 
-    public void Continue() { Done(Action.Continue); }
+    // The jump and attack steps watch the runner
+    void Update()
+    {
+        GamePlayer player = GamePlayerManager.LocalPlayer;
+        if (!waitingForRun && player && player.GameMode == NinjaGameMode.Running)
+        {
+            if (player.RunningBehavior.IsJumping())
+                Done(Action.Jump);
+            if (player.RunningBehavior.IsAttacking())
+                Done(Action.Attack);
+        }
+    }
+
+    public void Continue()
+    {
+        if (Done(Action.Continue) && step == steps.Length)
+        {
+            // End of the tutorial: leave the hole for the main menu
+            GamePlayerManager players = FindObjectOfType<GamePlayerManager>();
+            if (players)
+                Destroy(players.gameObject);
+            FindObjectOfType<MainController>().TransitionToMainMenu();
+        }
+    }
+
     public void RotateShot() { Done(Action.RotateShot); }
     public void SwitchToAerialView() { Done(Action.AerialView); }
     public void SwitchToGolfView() { Done(Action.GolfView); }
     public void RotatingRunning() { Done(Action.RotatingRunning); }
     public void Running() { Done(Action.Running); }
 
+    // The running steps wait until the runner is out
     public void ShotTaken()
     {
-        // The running steps wait until the runner is out
-        waitingForRun = Done(Action.ShotTaken);
-        ShowStep();
+        waitingForRun = step < steps.Length && waitFor[step] == Action.ShotTaken;
+        Done(Action.ShotTaken);
     }
 
     public void SwitchToRunning()

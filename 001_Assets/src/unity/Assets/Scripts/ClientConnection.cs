@@ -48,6 +48,7 @@ public class ClientConnection : MonoBehaviour
 
     private void FindGame()
     {
+        CanCancelMatchmakingSearch = true;
         var request = new MatchmakeRequest { BuildVersion = gameServerConfig.buildVersion, GameMode = MainController.SelectedTourName, Region = gameServerConfig.region };
 
         PlayFabClientAPI.Matchmake(request, result =>

@@ -444,7 +444,7 @@ public partial class EnemyNinjaBehavior : MonoBehaviour
         if (isDead)
         {
             transform.position += deathVelocity * Time.deltaTime;
-            deathVelocity.z -= deathDecel * Time.deltaTime;
+            deathVelocity.z -= (deathVelocity.z < 0 ? -deathDecel : deathDecel) * Time.deltaTime;
             return;
         }
 
@@ -674,7 +674,7 @@ public partial class EnemyNinjaBehavior : MonoBehaviour
     public void TakeDamage(Vector3 d, float a, bool force = false)
     {
         Debug.Log("Take Damage: " + a);
-        FindObjectOfType<FloatingTextController>().AddDamageNumbers(this.gameObject, (int)runNinja.DealDamage());
+        FindObjectOfType<FloatingTextController>().AddDamageNumbers(this.gameObject, (int)a);
 
         currentHealth -= a;
         if (force)
@@ -691,7 +691,7 @@ public partial class EnemyNinjaBehavior : MonoBehaviour
             isHit = true;
             hitVelocity = d.normalized * -(150);
 
-            SetAnimState(AnimState.DEATH, 0.02f);
+            SetAnimState(AnimState.HIT, 0.02f);
 
             FlashHit();
         }
@@ -794,7 +794,7 @@ public partial class EnemyNinjaBehavior : MonoBehaviour
         {
             GameObject exclam = Instantiate(exclamationPoint, aggroSocket);
             StartCoroutine(AggroExclaim(exclam));
-            ((EnemySoundController)soundController).PlayAggro();
+            if (soundController) ((EnemySoundController)soundController).PlayAggro();
         }
     }
 
@@ -812,7 +812,7 @@ public partial class EnemyNinjaBehavior : MonoBehaviour
     void ShieldAttackUpdate()
     {
         Vector3 dif = runNinja.transform.position - transform.position;
-
+        float dify = dif.y;
         dif.y = 0;
 
         if (runNinja.IsDead())
@@ -859,7 +859,7 @@ public partial class EnemyNinjaBehavior : MonoBehaviour
         Vector3 newRotation = Vector3.RotateTowards(transform.forward, dif, maxRadiansDelta, 0f);
         transform.rotation = Quaternion.LookRotation(newRotation);
 
-        if (dif.magnitude < 15 && Mathf.Abs(dif.y) < 4 && runNinja.IsAttacking())
+        if (dif.magnitude < 15 && Mathf.Abs(dify) < 4 && runNinja.IsAttacking())
         {
             Debug.Log("Angle: " + Mathf.Abs(Vector3.Angle(transform.forward, dif)));
             if(Mathf.Abs(Vector3.Angle(transform.forward, dif)) > 30)

@@ -284,7 +284,7 @@ public partial class RunningBehavior : MonoBehaviour
 			}
         }        
 		
-		while(inputEvents.Count > 0 && bWASDOn)
+		while(inputEvents.Count > 0)
 		{
             RunnerCommand c = inputEvents.Dequeue();
 			InputData dat = c.inputData;

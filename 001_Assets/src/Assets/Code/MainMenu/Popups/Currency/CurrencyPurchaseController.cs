@@ -23,11 +23,11 @@ public class CurrencyPurchaseController : MonoBehaviour
 
     public void PurchaseGold(int amount)
     {
-
+        IAP.BuyCurrency(NGCore.Data.CurrencyType.Gold, amount);
     }
 
     public void PurchaseGems(int amount)
     {
-
+        IAP.BuyCurrency(NGCore.Data.CurrencyType.Gems, amount);
     }
 }
