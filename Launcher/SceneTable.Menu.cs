@@ -20,7 +20,11 @@ public static partial class SceneTable
         var bars = Child(canvas, "TopBottomBars");
         Set(menu, "topBottomBars", bars);
         var top = Child(bars, "TopBar", typeof(Animator));
-        Set(menu, "bottomBar", Child(bars, "BottomBar", typeof(Animator)));
+        var bottom = Child(bars, "BottomBar", typeof(Animator));
+        Set(menu, "bottomBar", bottom);
+        var offerWall = Child(bottom, "OfferWallButton", typeof(Text));
+        offerWall.GetComponent<Text>().text = "Free gems";
+        Set(menu, "offerWallButton", offerWall);
         // The header shows the profile (avatar, name, level, exp) on the home screen, a title elsewhere.
         var header = Child(top, "Header", typeof(ProfileImageController)).GetComponent<ProfileImageController>();
         Set(menu, "profileImage", header);

@@ -2,11 +2,122 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using NGCore.Data;
+using PlayFab;
 using PlayFab.ClientModels;
+using UnityEngine;
 using Xunit;
 
 public class HoleOutTests
 {
+    // Hole 1 (par 4) from the menu of a returning player, up to the end of the fly-by.
+    static GamePlayer StartHole(bool daily = false)
+    {
+        var main = Game.Find<MainController>();
+        main.SetCourseInfo(1, 1, "Bamboo Bend", 4, 0, 0);
+        MainController.IsDailyChallengeAttempt = daily;
+        MainMenuController.HoleScenePath = "Scenes/GolfHoles/TestHole1";
+        main.StartGame();
+        Host.Run(8);
+        return GamePlayerManager.LocalPlayer;
+    }
+
+    // The ball is put in the cup after that many strokes; GameOver follows 2 s later.
+    static void Sink(GamePlayer player, int strokes, int kills = 0, int coins = 0)
+    {
+        player.GameStats.Strokes = strokes;
+        player.GameStats.NinjasKilled = kills;
+        for (int i = 0; i < coins; i++)
+            player.GameStats.IncCoinsCollected();
+        player.Ball.SetLocation(Game.Find<HoleController>().HoleLocation);
+        Host.Run(2.1f);
+        Assert.True(player.IsGameOver);
+    }
+
+    [Fact]
+    public void HoleOutShowsRewardScreenWithParStarsAndKillsFlyingToTheChests()
+    {
+        Game.StartReturningPlayer();
+        Sink(StartHole(), 3, kills: 2);
+        Host.Run(8);   // the timeline reaches the reward screen, whose results slide in
+        var end = Game.Find<EndGameController>();
+        Assert.Equal((2, 2), (end.ParStars, end.EnemiesKilled));
+        Assert.Contains("parText [EndGameResults]: Birdie", Program.Screen());
+        Game.Call("EndGameChest.SlideInFinished");   // animation events: enemy chest in, out, then the star chest in
+        Host.Run(1);
+        Assert.Contains("sliderText [EndGameChest]: " + end.EnemyChest.newValue + "/", Program.Screen());
+        Game.Call("EndGameChest.SlideOutFinished");
+        Game.Call("EndGameChest.SlideInFinished");
+        Host.Run(2);
+        Assert.Contains("sliderText [EndGameChest]: " + end.StarChest.newValue + "/", Program.Screen());
+    }
+
+    [Fact]
+    public void HoleOutGrantsGoldAndStatisticsAndTheMenuShowsTheGold()
+    {
+        Game.StartReturningPlayer();
+        int gold = DataStore.LocalPlayerData.Gold;
+        var player = StartHole();
+        Sink(player, 4, coins: 7);
+        Assert.Equal(gold + 7, DataStore.LocalPlayerData.Gold);
+        Dictionary<string, int> stats = null;
+        PlayFabClientAPI.GetPlayerStatistics(new GetPlayerStatisticsRequest(), r => stats = r.Statistics.ToDictionary(s => s.StatisticName, s => s.Value), null);
+        Assert.Equal((1, 4, 7, player.GameStats.TotalScore), (stats["GamesPlayed"], stats["Strokes"], stats["CoinsCollected"], stats["Exp"]));
+        Host.Run(8);
+        Game.Call("EndGameResults.AdRewardButtonClicked");   // no rewarded video: no double gold
+        Assert.Equal(7, Game.Find<EndGameController>().GoldEarned);
+        Game.Call("EndGameController.ExitRewardScreen");
+        Host.Run(1);
+        Assert.True(Game.SceneLoaded(MainController.MainMenuSceneName));
+        Assert.Null(Game.Find<GamePlayerManager>());
+        Assert.Contains("Gold [StoreButton]: " + (gold + 7), Program.Screen());
+    }
+
+    [Fact]
+    public void VictoryShowsThePlayersRowsAndAwardsAChest()
+    {
+        Game.StartReturningPlayer();
+        Sink(StartHole(), 3, kills: 1, coins: 2);
+        Host.Run(3.5f);   // the timeline shows the players' rows
+        Assert.Contains("VictoryOverlay/Player1/StrokesNumber [VictoryOverlayController]: 3", Program.Screen());
+        int chests = DataStore.LocalPlayerData.Inventory.Chests.Count;
+        SceneTable.VictoryScreen();
+        Host.Frame();
+        var screen = Program.Screen();
+        Assert.Contains("Victory/Player1/Name [VictoryController]: " + PlayFabManager.DisplayName, screen);
+        Assert.Contains("Victory/Player1/Win [VictoryController]: Winner", screen);
+        Assert.Contains("Victory/Player1/NinjasData [VictoryController]: 1", screen);
+        Assert.Equal(chests + 1, DataStore.LocalPlayerData.Inventory.Chests.Count);
+        Game.Call("VictoryController.ExitToMain");
+        Host.Run(1);
+        Assert.True(Game.SceneLoaded(MainController.MainMenuSceneName));
+    }
+
+    [Fact]
+    public void WonDailyChallengeGoesToTheDailyChallengeChest()
+    {
+        Game.StartReturningPlayer();
+        Sink(StartHole(daily: true), 4);
+        Host.Run(11);
+        Assert.True(Game.SceneLoaded(MainController.ChestScreenSceneName));
+        Assert.Equal(MainController.ChestType.DAILY_CHALLENGE, Game.Find<MainController>().Chest);
+        MainController.IsDailyChallengeAttempt = false;
+    }
+
+    [Fact]
+    public void QuittingTheGameGoesBackToTheMenu()
+    {
+        Game.StartReturningPlayer();
+        foreach (var quit in new[] { "InGameSettingPopupController.QuitGame", "GolfHUD.ExitToMainMenu" })
+        {
+            StartHole();
+            Game.Call(quit);
+            Host.Run(1);
+            Assert.True(Game.SceneLoaded(MainController.MainMenuSceneName));
+            Assert.False(Game.SceneLoaded(MainController.GolfGameSceneName));
+            Assert.Null(Game.Find<GamePlayerManager>());
+        }
+    }
+
     [Fact]
     public void ScoreRewardsStrokesUnderParTimeAndKills()
     {

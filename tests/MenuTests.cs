@@ -1,52 +1,231 @@
+using System;
+using System.IO;
+using System.Linq;
+using NGCore.Data;
 using PlayFab;
 using PlayFab.ClientModels;
+using UnityEngine;
 using Xunit;
+using Menus = MainMenuController.MenuScreen;
 
 public class MenuTests
 {
-    static MainMenuController Menu(string folder = null)
+    // The second start of a device lands on the menu (each start is a new process: the player's statics start over).
+    static MainMenuController Menu(string folder = null, bool winnings = false)
     {
-        folder = Game.Start(folder);
+        folder ??= Game.Start();
+        if (winnings)
+            Winnings();
         PlayFabManager.IsNewPlayer = false;
+        DataStore.LocalPlayerData = new PlayerData();
         Game.Start(folder);
         return Game.Find<MainMenuController>();
     }
 
-    // A player who has won daily challenges and bought wooden chests, all opened: gold, gems and shards to spend.
+    // Games played on the backend, their chests opened: gold, gems and shards to spend.
     static void Winnings()
     {
+        Action<PlayFabError> fail = e => Assert.Fail(e.ErrorMessage);
+        void Cloud(string function, object parameters) => PlayFabClientAPI.ExecuteCloudScript(new ExecuteCloudScriptRequest { FunctionName = function, FunctionParameter = parameters }, r => { }, fail);
         Cloud("giveStars", new { starCount = 8 });
+        Cloud("updateKillChest", new { killCount = 10 });
         for (int i = 0; i < 4; i++)
             Cloud("endGame", new { resort = 1, hole = 1, score = 40, strokes = 3, coins = 1000, dailyChallenge = true, dailyChallengeServerId = 1 });
         for (int i = 0; i < 5; i++)
-            PlayFabClientAPI.PurchaseItem(new PurchaseItemRequest { ItemId = "WoodenChest", Price = 200, VirtualCurrency = "GC" }, r => { }, e => { });
+            PlayFabClientAPI.PurchaseItem(new PurchaseItemRequest { ItemId = "WoodenChest", Price = 200, VirtualCurrency = "GC" }, r => { }, fail);
         PlayFabClientAPI.GetUserInventory(new GetUserInventoryRequest(), r => r.Inventory.FindAll(i => i.ItemClass == "Chest").ForEach(c =>
-            PlayFabClientAPI.UnlockContainerInstance(new UnlockContainerInstanceRequest { ContainerItemInstanceId = c.ItemInstanceId }, u => { }, e => { })), e => { });
+            PlayFabClientAPI.UnlockContainerInstance(new UnlockContainerInstanceRequest { ContainerItemInstanceId = c.ItemInstanceId }, u => { }, fail)), fail);
     }
 
-    // A tap on the first active T that matches, as the Launcher's call does it; then a second of frames.
-    static void Tap<T>(System.Func<T, bool> which, string method) where T : UnityEngine.Component
+    // A tap through the Launcher's call, then frames; Tap: on the first active T that matches.
+    static void Do(string call, float wait = 1, params string[] args)
     {
-        var all = System.Linq.Enumerable.ToList(System.Linq.Enumerable.Where(UnityEngine.Object.FindObjectsOfType<T>(), c => c.gameObject.activeInHierarchy));
-        Game.Call(typeof(T).Name + ":" + all.FindIndex(c => which(c)) + "." + method);
-        UnityEngine.Host.Run(1);
+        Game.Call(call, args);
+        Host.Run(wait);
     }
 
-    static void Cloud(string function, object parameters)
+    static void Tap<T>(string method, Func<T, bool> which = null, params string[] args) where T : Component
     {
-        PlayFabClientAPI.ExecuteCloudScript(new ExecuteCloudScriptRequest { FunctionName = function, FunctionParameter = parameters }, r => { }, e => Assert.Fail(e.ErrorMessage));
+        Do(typeof(T).Name + ":" + All<T>().Where(c => c.gameObject.activeInHierarchy).ToList().FindIndex(c => which?.Invoke(c) ?? true) + "." + method, 1, args);
+    }
+
+    static T[] All<T>() where T : Component => UnityEngine.Object.FindObjectsOfType<T>();
+
+    static string Output(Action action)
+    {
+        var (saved, output) = (Console.Out, new StringWriter());
+        Console.SetOut(output);
+        try { action(); } finally { Console.SetOut(saved); }
+        return output.ToString();
+    }
+
+    static PlayerInventory Inventory => DataStore.LocalPlayerData.Inventory;
+
+    [Fact]
+    public void ScreensSwapWithTheHeaderAndNoOfferWall()
+    {
+        var menu = Menu();
+        Assert.Equal(Menus.home, menu.Screen);
+        Assert.Contains("Name [ProfileImageController]: " + PlayFabManager.DisplayName, Program.Screen());
+        Assert.DoesNotContain("Free gems", Program.Screen());
+        foreach (var (go, screen, title) in new[] { ("Gear", Menus.gear, "Gear"), ("Weapon", Menus.weapon, "Weapons"), ("Skin", Menus.skin, "Skin"),
+            ("Gift", Menus.gifts, "Gifts"), ("Store", Menus.store, "Store"), ("Rank", Menus.rank, "Leaderboards"), ("Replay", Menus.replay, "Replay") })
+        {
+            Do("MainMenuController.GoTo" + go + "Screen");
+            Assert.Equal(screen, menu.Screen);
+            Assert.Contains("Title [ProfileImageController]: " + title, Program.Screen());
+        }
+        Do("StoreButton:1.OpenStore");
+        Assert.Equal(StoreScreenController.Tabs.Gems, Game.Find<StoreScreenController>().CurrentTab);
+        Do("StoreScreenController.BackButton");
+        Assert.Equal(Menus.home, menu.Screen);
+        Assert.Null(Game.Find<StoreScreenController>());
+        Assert.DoesNotContain("Title [ProfileImageController]", Program.Screen());
+    }
+
+    [Fact]
+    public void SettingsRenameFrameRateHelpAndClosedPopupsDestroyed()
+    {
+        var folder = Game.Start();
+        Menu(folder);
+        Do("MainMenuController.OpenPopupSettings", 0.5f);
+        Do("SettingsPopupController.OptionsButton", 0.5f);
+        Program.Run("type Ninja Master");
+        Game.Call("OptionsController.ToggleHighPerformanceMode");
+        Assert.Equal(30, Application.targetFrameRate);
+        Do("OptionsController.OnExitClicked");
+        Assert.Equal("Ninja Master", PlayFabManager.DisplayName);
+        Game.Call("SettingsPopupController.LanguagesButton");
+        Assert.Contains("Helpshift", Output(() => Do("SettingsPopupController.HelpButton", 0.5f)));
+        Do("MainMenuController.GoToGearScreen");
+        Assert.Null(Game.Find<SettingsPopupController>());
+        Assert.Null(Game.Find<LanguagePopupController>());
+        Do("MainMenuController.OpenPopupMasterIntro", 0.5f);
+        Assert.Contains("Helpshift", Output(() => Game.Call("MasterPopupIntroController.OnFeedbackClick")));
+        Menu(folder);
+        Assert.Equal("Ninja Master", PlayFabManager.DisplayName);
+    }
+
+    [Fact]
+    public void NewsProfileRankAndLevelUpPopups()
+    {
+        Menu(winnings: true);
+        Do("MainMenuController.OpenPopupNews", 0.5f);
+        Assert.Equal(2, All<NewsEntryController>().Length);
+        Tap<NewsEntryController>("ShowEntry", n => n.title.text == "The Daily Challenge is here");
+        Assert.StartsWith("Make par", Game.Find<NewsPopupController>().content.text);
+        Do("MainMenuController.OpenProfilePopup", 0.5f);
+        var profile = Game.Find<ProfilePopupController>();
+        Assert.Equal(("4", "Level " + Leveling.GetLevelFromExp(160)), (profile.gamesPlayedText.text, profile.levelText.text));
+        Do("MainMenuController.OpenPopupRank", 0.5f);
+        Assert.Contains("playerName [LeaderboardEntry]: " + PlayFabManager.DisplayName, Program.Screen());
+        Assert.Contains("score [LeaderboardEntry]: 40", Program.Screen());
+        Do("MainMenuController.OpenLevelUpPopup", 0.5f, "1", "2");
+        Assert.NotNull(Game.Find<TourBeltController>());
     }
 
     [Fact]
     public void GearUnlocksUpgradesComparesAndEquipsClubs()
     {
         var folder = Game.Start();
-        Winnings();
-        var menu = Menu(folder);
-        menu.GoToGearScreen();
-        UnityEngine.Host.Run(1);
-        Tap<ClubController>(c => c.clubNameText.text == "Dragon Driver", "ClubSelected");
-        Tap<ClubController>(c => c.clubNameText.text == "Dragon Driver", "ClubSelected");
-        Tap<ClubCompareController>(c => true, "ClickAccept");
+        Menu(folder, true);
+        Do("MainMenuController.GoToGearScreen");
+        Tap<ClubController>("ClubSelected", c => c.clubNameText.text == "Dragon Driver");
+        Assert.Contains(Inventory.GetClubsOfType(ClubType.Driver), c => c.CatalogData.ItemId == "DragonDriver");
+        Do("GearScreenController.DriverClicked", 0.5f);
+        Assert.Equal(2, Game.Find<ClubSelectController>().GetComponentsInChildren<ClubController>().Length);
+        Do("MainMenuController.ClosePopups");
+        Tap<ClubController>("ClubSelected", c => c.clubNameText.text == "Bamboo Driver");
+        Tap<ClubUpgradePopupController>("UpgradeClub");
+        Assert.Contains(All<ClubController>(), c => c.clubNameText.text == "Bamboo Driver" && c.levelText.text == "Level 2");
+        Do("MainMenuController.ClosePopups");
+        Tap<ClubController>("ClubSelected", c => c.clubNameText.text == "Dragon Driver");
+        Tap<ClubUpgradePopupController>("EquipClub");
+        Assert.Equal("Dragon Driver", Game.Find<ClubCompareController>().selectName.text);
+        Tap<ClubCompareController>("ClickAccept");
+        Assert.Equal("DragonDriver", Inventory.CurrentDriver.CatalogData.ItemId);
+        Do("MainMenuController.OpenPopupClubInfo", 0.5f, "DragonDriver");
+        Assert.Equal("75", Game.Find<ClubInfoController>().powerStat.text);
+        Menu(folder);
+        Assert.Equal("DragonDriver", Inventory.CurrentDriver.CatalogData.ItemId);
+    }
+
+    [Fact]
+    public void WeaponsUnlockUpgradeCompareAndEquip()
+    {
+        var folder = Game.Start();
+        Menu(folder, true);
+        Do("MainMenuController.GoToWeaponScreen");
+        Tap<WeaponController>("WeaponSelected", w => w.weaponNameText.text == "Shuriken");
+        Assert.Contains(Inventory.Weapons, w => w.CatalogData.ItemId == "Shuriken");
+        Tap<WeaponController>("WeaponSelected", w => w.weaponNameText.text == "Katana");
+        Tap<WeaponUpgradePopup>("UpgradeWeapon");
+        Assert.Contains(All<WeaponController>(), w => w.weaponNameText.text == "Katana" && w.levelText.text == "Level 2");
+        Do("MainMenuController.ClosePopups");
+        Tap<WeaponController>("WeaponSelected", w => w.weaponNameText.text == "Shuriken");
+        Tap<WeaponUpgradePopup>("EquipWeapon");
+        Assert.Equal("Katana", Game.Find<WeaponCompareController>().currName.text);
+        Tap<WeaponCompareController>("ClickAccept");
+        Menu(folder);
+        Assert.Equal("Shuriken", Inventory.CurrentWeapon.CatalogData.ItemId);
+    }
+
+    [Fact]
+    public void SkinsUnlockAndEquipFromSkinScreenAndGearTab()
+    {
+        var folder = Game.Start();
+        Menu(folder, true);
+        Do("MainMenuController.GoToSkinScreen");
+        Tap<SkinController>("SkinSelected", s => s.skinNameText.text == "Oni");
+        Tap<SkinController>("SkinSelected", s => s.skinNameText.text == "Oni");
+        Assert.Equal("NinjaOni", Inventory.CurrentSkin.CatalogData.ItemId);
+        Do("MainMenuController.GoToGearScreen");
+        Game.Call("GearTabController.ChangeTab", "Skins");
+        Do("GearScreenController.TabAnimationClosed");
+        Tap<SkinController>("SkinSelected", s => s.skinNameText.text == "Ninja");
+        Menu(folder);
+        Assert.Equal("NinjaMale", Inventory.CurrentSkin.CatalogData.ItemId);
+        Assert.Contains(Inventory.Skins, s => s.CatalogData.ItemId == "NinjaOni");
+    }
+
+    [Fact]
+    public void StoreBuysClubsWithGoldAndGemsAndComparesEveryType()
+    {
+        var folder = Game.Start();
+        var menu = Menu(folder, true);
+        int gold = DataStore.LocalPlayerData.Gold, gems = DataStore.LocalPlayerData.Gems;
+        Do("MainMenuController.GoToStoreScreen");
+        Tap<StoreClubController>("ClickClub", c => c.golfClub.ItemId == "DragonDriver");
+        Tap<StoreCompareController>("BuyWithGold");
+        Assert.Null(Game.Find<StoreCompareController>());
+        Tap<StoreClubController>("ClickClub", c => c.golfClub.ItemId == "CraneWedge");
+        Tap<StoreCompareController>("BuyWithGems");
+        Assert.Equal((gold - 1000) + "", menu.goldText.GetComponent<UnityEngine.UI.Text>().text);
+        foreach (var club in new[] { "BambooWood", "BambooNinjaIron" })
+        {
+            DataStore.ClubCatalog.TryGetItemById(club, out GolfClub item);
+            menu.OpenStoreCompare(item);
+            Host.Run(0.5f);
+            Assert.Equal(item.DisplayName, Game.Find<StoreCompareController>().selectName.text);
+            Do("MainMenuController.ClosePopups");
+        }
+        Menu(folder);
+        Assert.Equal((gold - 1000, gems - 30), (DataStore.LocalPlayerData.Gold, DataStore.LocalPlayerData.Gems));
+        Assert.All(new[] { "DragonDriver", "CraneWedge" }, id => Assert.Contains(Inventory.Clubs, c => c.CatalogData.ItemId == id));
+    }
+
+    [Fact]
+    public void NotEnoughGoldOffersAGoldPackWhichEndsUnpaid()
+    {
+        Menu();
+        Do("MainMenuController.GoToStoreScreen");
+        Tap<StoreClubController>("ClickClub", c => c.golfClub.ItemId == "DragonDriver");
+        Tap<StoreCompareController>("BuyWithGold");
+        Assert.Equal("Please earn 500 more gold to complete purchase.", Game.Find<UnablePurchaseController>().earnText.text);
+        Tap<UnablePurchaseController>("BuyGold");
+        Assert.Equal("Buy Gold", Game.Find<CurrencyPurchaseController>().title.text);
+        Assert.Contains("PaymentDeclined", Output(() => Tap<CurrencyPurchaseController>("PurchaseGold", null, "1000")));
+        Assert.Equal(500, DataStore.LocalPlayerData.Gold);
+        Assert.DoesNotContain(Inventory.Clubs, c => c.CatalogData.ItemId == "DragonDriver");
     }
 }

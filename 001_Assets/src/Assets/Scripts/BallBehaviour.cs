@@ -376,7 +376,7 @@ public partial class BallBehaviour : MonoBehaviour
 
         int en = (1 << 8);
 
-        if (Physics.Raycast(transform.position, Vector3.down, out hit, en))
+        if (Physics.Raycast(transform.position, Vector3.down, out hit, Mathf.Infinity, en))
         {
             GolfTerrain terrain = hit.collider.GetComponent<GolfTerrain>();
             if (currentTerrain == null)

@@ -120,19 +120,22 @@ public class MainController : MonoBehaviour
         StartGame();
     }
 
-    //Starts the golf game on the hole chosen in the menu (or forced by the DebugLoader)
+    //Starts the golf game on the hole chosen in the menu (or forced by the DebugLoader); the hole loads
+    //with the golf game, so that the golfers start on it
     public void StartGame()
     {
         holeScene = string.IsNullOrEmpty(DebugLoader.FORCED_SCENE_LOAD_NAME) ? MainMenuController.HoleScenePath : DebugLoader.FORCED_SCENE_LOAD_NAME;
         LoadSubScene(GolfGameSceneName);
+        TransitionToGolfLevel(0);
     }
 
-    //Called by the golf game once it is up: adds the hole (the level number is from the old test holes)
+    //Adds the hole on top of the golf game, once (the golf game asks again when it is up; the level number is from the old test holes)
     public void TransitionToGolfLevel(int level)
     {
         if (!string.IsNullOrEmpty(holeScene))
         {
             SceneManager.LoadScene(holeScene, LoadSceneMode.Additive);
+            holeScene = null;
         }
     }
 

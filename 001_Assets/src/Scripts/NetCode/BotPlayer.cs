@@ -13,6 +13,7 @@ public class BotPlayer : MonoBehaviour
     }
 
     private const float ShotDelay = 2f;
+    private const float PuttDistance = 100f; // how far a full-power putt rolls
 
     public BotSyncData SyncData { get; private set; }
 
@@ -61,7 +62,8 @@ public class BotPlayer : MonoBehaviour
         runner.CheckHasBotReachedBall();
     }
 
-    // Waits a moment, then shoots along the heading the golf controller set up (toward the hole)
+    // Waits a moment, then takes the club that carries closest to the hole and shoots along the heading the golf
+    // controller set up (toward the hole) with the power that distance needs
     private void UpdateGolf()
     {
         var golf = _gamePlayer.GolfController;
@@ -76,7 +78,10 @@ public class BotPlayer : MonoBehaviour
         if (_shotTimer >= ShotDelay)
         {
             _shotTimer = 0f;
-            golf.StartShot(golf.IsPutting() ? 0.5f : 1f, 0f);
+            float distance = Vector3.Distance(_gamePlayer.Ball.transform.position, golf.holeLocation);
+            var club = golf.SetClubClosestToFlag();
+            golf.SetCurrentClub(club.club, true);
+            golf.StartShot(Mathf.Clamp(distance / (golf.IsPutting() ? PuttDistance : club.distance), 0f, 1f), 0f);
         }
     }
 }

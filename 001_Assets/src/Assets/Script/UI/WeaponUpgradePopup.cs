@@ -76,13 +76,15 @@ public class WeaponUpgradePopup : MonoBehaviour
             () =>
                 {
                     _isWaitingForServer = false;
-                    weaponScreen.RefreshSelection();
+                    if (weaponScreen)
+                        weaponScreen.RefreshSelection();
                     SetWeapon(_weapon);
                 },
             () =>
                 {
                     _isWaitingForServer = false;
-                    weaponScreen.RefreshSelection();
+                    if (weaponScreen)
+                        weaponScreen.RefreshSelection();
                 });
     }
 

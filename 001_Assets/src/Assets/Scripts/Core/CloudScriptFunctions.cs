@@ -293,7 +293,7 @@ public static class CloudScriptFunctions
                         
                         InventoryItem<GolfClub> newItem = new InventoryItem<GolfClub>(club, clubInstance);
                         DataStore.LocalPlayerData.Inventory.Clubs.Add(newItem);
-                        DataStore.LocalPlayerData.Inventory.RemoveShards(club, 1);
+                        DataStore.LocalPlayerData.Inventory.RemoveShards(club, DataStore.UpgradeData.Upgrades[0].Shards);
                         
                         Debug.Log($"Successfully unlocked club: {clubID}");
                         onSuccess?.Invoke();    
@@ -468,7 +468,7 @@ public static class CloudScriptFunctions
                         
                         InventoryItem<Weapon> newItem = new InventoryItem<Weapon>(weapon, weaponInstance);
                         DataStore.LocalPlayerData.Inventory.Weapons.Add(newItem);
-                        DataStore.LocalPlayerData.Inventory.RemoveShards(weapon, 1);
+                        DataStore.LocalPlayerData.Inventory.RemoveShards(weapon, DataStore.UpgradeData.Upgrades[0].Shards);
                             
                         Debug.Log($"Successfully unlocked weapon: {weaponId}");
                         onSuccess?.Invoke();

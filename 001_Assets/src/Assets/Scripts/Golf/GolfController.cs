@@ -558,6 +558,9 @@ public partial class GolfController : MonoBehaviour
         }
         else
         {
+            // The hole's time runs once the fly by is done
+            IsTimerStarted = true;
+
             // Once the fly by is done, enable the golf hud and target
             if (finishFlyby)
             {
@@ -718,7 +721,7 @@ public partial class GolfController : MonoBehaviour
                 ClubSelect.SetActive(false);
             }
 
-            if (GetCurrentTerrain() == GolfTerrain.TerrainType.GREEN || Vector3.Dot(Camera.main.transform.forward, holeLocation) < 0)
+            if (GetCurrentTerrain() == GolfTerrain.TerrainType.GREEN || Vector3.Dot(Camera.main.transform.forward, holeLocation - Camera.main.transform.position) < 0)
             {
                 flagPointer.SetActive(false);
             }
@@ -1149,12 +1152,13 @@ public partial class GolfController : MonoBehaviour
         Ray ray = new Ray(ball.transform.position + Vector3.up * 100, Vector3.down);
         RaycastHit[] hits = new RaycastHit[5];
 
-        if (Physics.RaycastNonAlloc(ray, hits) > 0)
+        int hitCount = Physics.RaycastNonAlloc(ray, hits);
+        if (hitCount > 0)
         {
             //Move ninja to closest terrain point
             float bestDistance = float.MaxValue;
             int index = 0;
-            for (int i = 0; i < hits.Length; i++)
+            for (int i = 0; i < hitCount; i++)
             {
                 float dis = Vector3.Distance(hits[i].point, ball.transform.position);
                 if (dis < bestDistance)
@@ -1943,6 +1947,12 @@ public partial class GolfController : MonoBehaviour
             terrain = lastTerrainType;
         }
 
+        // Rock and mushroom play like the fairway
+        if (terrain == GolfTerrain.TerrainType.ROCK || terrain == GolfTerrain.TerrainType.MUSHROOM)
+        {
+            terrain = GolfTerrain.TerrainType.FAIRWAY;
+        }
+
         switch (club.ClubType)
         {
             case ClubType.Driver:
@@ -2113,7 +2123,7 @@ public partial class GolfController : MonoBehaviour
         Vector3 raySource = ninjaRef.transform.parent.position;
         raySource.y += 5;
         Physics.Raycast(raySource, Vector3.down, out hit);
-        if (Physics.Raycast(raySource, Vector3.down, out hit, layerMask))
+        if (Physics.Raycast(raySource, Vector3.down, out hit, Mathf.Infinity, layerMask))
         {
             MovingTerrainController mPlat = hit.collider.GetComponent<MovingTerrainController>();
             if (mPlat)

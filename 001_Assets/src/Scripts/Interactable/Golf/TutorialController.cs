@@ -61,11 +61,12 @@ public class TutorialController : MonoBehaviour
     public void RotatingRunning() { Done(Action.RotatingRunning); }
     public void Running() { Done(Action.Running); }
 
-    // The running steps wait until the runner is out
+    // After a shot the steps wait until the runner is out (a shot out of bounds is taken again)
     public void ShotTaken()
     {
-        waitingForRun = step < steps.Length && waitFor[step] == Action.ShotTaken;
-        Done(Action.ShotTaken);
+        waitingForRun = true;
+        if (!Done(Action.ShotTaken))
+            ShowStep();
     }
 
     public void SwitchToRunning()
