@@ -73,6 +73,7 @@ public static partial class SceneTable
         var power = Tagged(canvas, "UsePower", "UsePower", typeof(Button));
         Child(power, "Timer", typeof(Image));
         Child(power, "Icon", typeof(Image));
+        Child(power, "Name", typeof(Text));
         Tagged(canvas, "Health", "HealthController", typeof(HealthController));
         Child(Tagged(canvas, "vStick", "vStick", typeof(Image)), "Stick", typeof(Image));
 
@@ -97,6 +98,7 @@ public static partial class SceneTable
         chat.playerChat = Child(chat.gameObject, "PlayerChat");
         chat.opChat = Child(chat.gameObject, "OpChat");
         chat.chatTime = 3;
+        Child(canvas, "InGameSettingPopup", typeof(InGameSettingPopupController));
     }
 
     // The hole scene: terrain boxes (10 deep: rough's top at y 0, the patches' 0.1 above it, out of bounds under all),
@@ -140,6 +142,13 @@ public static partial class SceneTable
         box.transform.position = new Vector3((x0 + x1) / 2, top - 5, (z0 + z1) / 2);
         box.GetComponent<BoxCollider>().size = new Vector3(x1 - x0, 10, z1 - z0);
         box.GetComponent<GolfTerrain>().terrainType = type;
+        if (type == GolfTerrain.TerrainType.MUSHROOM)
+        {
+            // A mushroom launches the runner along its forward, turned to point up (the box keeps its shape)
+            box.AddComponent<Animator>();
+            box.transform.rotation = Quaternion.Euler(-90, 0, 0);
+            box.GetComponent<BoxCollider>().size = new Vector3(x1 - x0, z1 - z0, 10);
+        }
     }
 
     static float Number(string text)
@@ -186,7 +195,7 @@ public static partial class SceneTable
             var socket = Child(aim, "CameraSocket");
             socket.transform.localPosition = new Vector3(0, 12, -35);
             socket.transform.localEulerAngles = new Vector3(10, 0, 0);
-            var runNinja = Child(go, "RunNinja", typeof(RunningBehavior));
+            var runNinja = Child(go, "RunNinja", typeof(RunningBehavior), typeof(RunNinjaEffectController));
             var model = Child(go, "NinjaModel");
 
             var golfNinja = ninja.GetComponent<GolfNinjaBehavior>();
@@ -195,6 +204,8 @@ public static partial class SceneTable
             Set(golfNinja, "ninjaModel", model.transform);
             var runner = runNinja.GetComponent<RunningBehavior>();
             runner.golfController = golf;
+            runner.jumpForce = 100;   // the runner's jump and gravity, as DeactivateLunarLeaps restores them
+            runner.gravity = 300;
             runner.runningController = running;
             runner.pointerController = pointers;
             Set(runner, "ninjaModel", model.transform);

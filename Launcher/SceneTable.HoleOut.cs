@@ -14,7 +14,7 @@ public static partial class SceneTable
     {
         Host.AddPrefab(typeof(GolfController), "rewardCanvasPrefab", canvas =>
         {
-            canvas.AddComponent<RewardTimeline>();
+            canvas.AddComponent<RewardCanvas>();
             var sequences = Enumerable.Range(1, 4).Select(n => Inactive(Child(canvas, "UISequence" + n, typeof(Animator)))).ToArray();
             Set(canvas.AddComponent<RewardCanvasController>(), "Sequences", sequences);
             var overlay = Child(sequences[2], "VictoryOverlay", typeof(VictoryOverlayController));
@@ -31,7 +31,7 @@ public static partial class SceneTable
         var end = screen.GetComponent<EndGameController>();
         var results = Child(screen, "Results", typeof(EndGameResults));
         var chest = Child(screen, "Chest", typeof(EndGameChest));
-        chest.transform.localPosition = new Vector3(300, -100, 0);
+        chest.transform.localPosition = new Vector3(300, -100, -50);   // the chest model stands out of the canvas
         var spawns = Enumerable.Range(0, 4).Select(i => Child(results, "StarSpawn" + i).transform).ToArray();
         for (int i = 0; i < 4; i++)
             spawns[i].localPosition = new Vector3(-150 + 100 * i, 200, 0);
@@ -63,9 +63,11 @@ public static partial class SceneTable
     }
 }
 
-// Unity's Timeline playing the ninja's reward timeline: the canvas brings the timeline asset (the tracks GameOver
-// binds); once the director plays, each "UISequenceN Active" track shows its object for Step seconds, the last stays.
-public class RewardTimeline : MonoBehaviour
+// Unity's side of the reward canvas: a screen-space Canvas, drawn over the screen wherever GameOver parents it (so it
+// joins the screen's canvas, out of the ninja's turns), and the Timeline playing the ninja's reward timeline: the canvas
+// brings the timeline asset (the tracks GameOver binds); once the director plays, each "UISequenceN Active" track shows
+// its object for Step seconds, the last one stays.
+public class RewardCanvas : MonoBehaviour
 {
     const float Step = 1.5f;
     static readonly string[] Streams = { "Camera", "Ninja", "UISequence1 Active", "UISequence2 Active", "UISequence3 Active",
@@ -73,7 +75,7 @@ public class RewardTimeline : MonoBehaviour
     PlayableDirector director;
     float time;
 
-    class Asset : PlayableAsset
+    class Timeline : PlayableAsset
     {
         readonly PlayableBinding[] tracks = Array.ConvertAll(Streams, s => new PlayableBinding { streamName = s, sourceObject = new PlayableAsset { name = s } });
         public override IEnumerable<PlayableBinding> outputs => tracks;
@@ -83,7 +85,8 @@ public class RewardTimeline : MonoBehaviour
     {
         director = transform.parent ? transform.parent.GetComponent<PlayableDirector>() : null;
         if (director && !director.playableAsset.outputs.Any())
-            director.playableAsset = new Asset();
+            director.playableAsset = new Timeline();
+        transform.SetParent(GameObject.FindGameObjectWithTag("MainCanvas").transform, false);
     }
 
     void Update()

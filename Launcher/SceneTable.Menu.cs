@@ -53,7 +53,7 @@ public static partial class SceneTable
         MenuScreen("weaponScreen", go => go.AddComponent<WeaponScreenController>());
         MenuScreen("skinScreen", go => go.AddComponent<SkinScreenController>());
         MenuScreen("giftScreen", go => go.AddComponent<GiftScreenController>());
-        // The store's gold page holds a card for each club sold in the catalog.
+        // The store's tabs hold the currency packs; its club cards are the clubs sold in the catalog.
         MenuScreen("storeScreen", go =>
         {
             var store = go.AddComponent<StoreScreenController>();

@@ -40,6 +40,7 @@ public static partial class SceneTable
         Root("LeaderboardData", typeof(LeaderboardData));
         var loading = Root("LoadingUI", typeof(LoadingUI));
         var error = Child(loading, "ConnectionErrorPopup", typeof(ConnectionErrorPopupController));
+        Child(error, "Message", typeof(UnityEngine.UI.Text)).GetComponent<UnityEngine.UI.Text>().text = "No connection. Please check your network and restart.";
         error.SetActive(false);
         Set(loading.GetComponent<LoadingUI>(), "connectionErrorPopup", error);
         foreach (var popup in new[] { "golfIntroPopup", "runIntroPopup", "dailyChallengeInfoPopup" })

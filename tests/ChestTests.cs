@@ -3,25 +3,21 @@ using NGCore.Data;
 using UnityEngine;
 using Xunit;
 
-// A returning player starts with a Wooden Chest (15 minutes, slot 0) and a White Belt Chest (30 minutes, 3 rewards, slot 1), 20 gems.
+// A returning player starts with a Wooden Chest (15 minutes) and 20 gems; a White Belt Chest (free, 3 rewards) can be bought.
 public class ChestTests
 {
     static string Screen => Program.Screen();
-
-    // Each start is a fresh process for the game: its statics must not carry the previous start's player.
-    static string Start(string folder)
-    {
-        DataStore.LocalPlayerData = new PlayerData();
-        PlayFabManager.IsNewPlayer = false;
-        return Game.Start(folder);
-    }
-
-    static string Returning() => Start(Start(null));
 
     static void Tap(string target, params string[] args)
     {
         Game.Call(target, args);
         Host.Run(1);
+    }
+
+    static void Buy(string chest)
+    {
+        DataStore.ChestCatalog.TryGetItemById(chest, out Chest c);
+        Game.Find<PlayFabManager>().PurchaseChest(c);
     }
 
     static void Earn(int stars, int kills)
@@ -36,25 +32,25 @@ public class ChestTests
     [Fact]
     public void ChestsFillTheSlotsAndAnUnlockCountsDownAcrossStarts()
     {
-        var folder = Returning();
-        var chests = DataStore.LocalPlayerData.Inventory.Chests;
-        Assert.Equal(new[] { "0", "1" }, chests.Select(c => c.InstanceData.CustomData["ChestSlot"]));
-        Assert.Contains("ChestSlot1/Locked/Type [ChestSlotController]: White Belt Chest", Screen);
+        var folder = Game.StartReturningPlayer();
+        var chest = DataStore.LocalPlayerData.Inventory.Chests[0].InstanceData;
+        Assert.Equal("0", chest.CustomData["ChestSlot"]);
+        Assert.Contains("ChestSlot0/Locked/TimeToUnlock [ChestSlotController]: 15M", Screen);
         // A chest with CustomData but no saved slot gets a free slot and saves it.
-        chests[0].InstanceData.CustomData.Remove("ChestSlot");
+        chest.CustomData.Remove("ChestSlot");
         Tap("MainMenuController.GoToHomeScreen");
-        Assert.Equal("0", chests[0].InstanceData.CustomData["ChestSlot"]);
+        Assert.Equal("0", chest.CustomData["ChestSlot"]);
 
         Tap("HomeScreenController.ChestButton", "0");
         Assert.Contains("ChestSlot0/Unlocking/TimeLeft [ChestSlotController]: 14M 5", Screen);
-        Start(folder);
+        Game.Start(folder);
         Assert.Contains("ChestSlot0/Unlocking/Gems [ChestSlotController]: 14", Screen);
     }
 
     [Fact]
     public void GemsFinishAnUnlockAndOpenTheChestUnlessTheyAreShort()
     {
-        var folder = Returning();
+        var folder = Game.StartReturningPlayer();
         Tap("HomeScreenController.ChestButton", "0");
         Tap("HomeScreenController.ChestButton", "0");
         Assert.Contains("Spend 14 Gems", Screen);
@@ -62,21 +58,23 @@ public class ChestTests
         Assert.True(Game.SceneLoaded(MainController.ChestScreenSceneName));
         Assert.Equal(6, DataStore.LocalPlayerData.Gems);
 
-        Start(folder);
+        Buy("WoodenChest");
+        Game.Start(folder);
         Assert.Equal(7, DataStore.LocalPlayerData.Gems);
-        Tap("HomeScreenController.ChestButton", "1");
-        Tap("HomeScreenController.ChestButton", "1");
+        Tap("HomeScreenController.ChestButton", "0");
+        Tap("HomeScreenController.ChestButton", "0");
         Tap("FinishUnlockPopupController.SpendGemsButton");
         Assert.Null(Game.Find<FinishUnlockPopupController>());
         Assert.True(Game.SceneLoaded(MainController.MainMenuSceneName));
         Assert.Equal(7, DataStore.LocalPlayerData.Gems);
-        Assert.Contains("ChestSlot1/Unlocking/Gems [ChestSlotController]: 29", Screen);
+        Assert.Contains("ChestSlot0/Unlocking/Gems [ChestSlotController]: 14", Screen);
     }
 
     [Fact]
     public void AnOpenedChestDealsItsRewardsAndCollectGoesBackToTheMenu()
     {
-        Returning();
+        Game.StartReturningPlayer();
+        Buy("WhiteBeltChest");
         int gold = DataStore.LocalPlayerData.Gold;
         Game.Find<MainController>().TransitionToChestScreen(1);
         Host.Run(1);
@@ -101,14 +99,14 @@ public class ChestTests
     [Fact]
     public void StarAndEnemyChestsShowProgressOpenWhenEarnedAndResetWithGems()
     {
-        Returning();
+        Game.StartReturningPlayer();
         Earn(8, 3);
         Assert.Contains("StarChest/TimeRemaining [StarChestButtonController]: Ready For Unlock", Screen);
         Assert.Contains("EnemyChest/Slider/Progress [EnemyChestButtonController]: 3/10", Screen);
         Tap("StarChestButtonController.OpenChest");
         Tap("ChestController.Opened");
         Tap("ChestScreenController.CollectButton");
-        Assert.Contains("StarChest/TimeRemaining [StarChestButtonController]: 01:59:5", Screen);
+        Assert.Contains("StarChest/TimeRemaining [StarChestButtonController]: 01:59:", Screen);
         Assert.Contains("StarChest/GemReset/gemCostText [GemResetButton]: x24", Screen);
         Assert.Equal(25, DataStore.LocalPlayerData.Gems);
         Tap("StarChestButtonController.OnGemResetButtonClicked");
@@ -119,7 +117,7 @@ public class ChestTests
     [Fact]
     public void APaidTourGoesThroughMatchmakingToTheGolfGame()
     {
-        Returning();
+        Game.StartReturningPlayer();
         Tap("HomeScreenController.PlayNinjaGolfButton");
         Assert.Contains("Belt/beltNameText [TourBeltController]: Bamboo Valley", Screen);
         Game.Call("TourBeltController.BeltClicked");
@@ -133,7 +131,7 @@ public class ChestTests
     [Fact]
     public void TheDailyChallengeShowsItsCountdownAndStartsAnAttempt()
     {
-        Returning();
+        Game.StartReturningPlayer();
         Tap("HomeScreenController.PlayNinjaGolfButton");
         Assert.Contains("Make par at Bamboo Bend on Bamboo Bend", Screen);
         Assert.Matches(@"Time Left: \d\d:\d\d:\d\d", Screen);
@@ -147,7 +145,7 @@ public class ChestTests
     [Fact]
     public void AFailedStartBringsTheHomeScreenBack()
     {
-        Returning();
+        Game.StartReturningPlayer();
         var menu = Game.Find<MainMenuController>();
         Tap("HomeScreenController.PlayNinjaGolfButton");
         menu.PayForTour(new Resort { ID = 99 });

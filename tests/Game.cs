@@ -16,6 +16,9 @@ public static class Game
         Environment.SetEnvironmentVariable("NINJAGOLF_THROW", "1");
         folder = folder ?? Path.Combine(Path.GetTempPath(), "ninjagolf-test-" + Guid.NewGuid().ToString("N"));
         Host.Reset(folder);
+        // A new start is a new process: the game's statics start over.
+        PlayFabManager.IsNewPlayer = false;
+        DataStore.LocalPlayerData = new PlayerData();
         SceneTable.Register();
         if (!online)
             Host.Reachability = NetworkReachability.NotReachable;

@@ -46,6 +46,7 @@ public class GolfTests
 
     static void UntilLanded(GolfController golf)
     {
+        Host.Run(0.1f);
         for (int i = 0; i < 300 && (Ball(golf).InFlight() || Ball(golf).InPut()); i++)
             Host.Frame();
     }
@@ -115,5 +116,110 @@ public class GolfTests
         Assert.True(full > 2 * half && half > 200);
         Assert.Equal(2, GamePlayerManager.LocalPlayer.GameStats.Strokes);
         Assert.Contains("StrokesNumber [GameStatusBarController]: 2", Program.Screen());
+    }
+
+    [Fact]
+    public void ClubsArePickedPerTerrainAndDistanceAndTheButtonsChangeThem()
+    {
+        var golf = Play();
+        ClubType Club() => golf.CurrentClub.CatalogData.ClubType;
+        var tee = new[] { ClubType.Wood, ClubType.Iron, ClubType.Wedge, ClubType.Driver }.Select(c =>
+        {
+            Game.Call("ClubChangeController.NextClub");
+            return Club();
+        });
+        Assert.Equal(new[] { ClubType.Wood, ClubType.Iron, ClubType.Wedge, ClubType.Driver }, tee.ToArray());
+        Game.Call("GolfController.SetClubWedge");
+        Host.Frame();
+        Assert.Equal(ClubType.Wedge, Club());
+        Assert.Contains("ClubCard/Name [ClubCardController]: Wedge", Program.Screen());
+
+        PlaceBall(golf, GolfTerrain.TerrainType.FAIRWAY, new Vector3(0, 0.1f, 900));
+        Assert.Equal(ClubType.Wood, Club());
+        Game.Call("ClubChangeController.NextClub");
+        Assert.Equal(ClubType.Iron, Club());
+
+        PlaceBall(golf, GolfTerrain.TerrainType.ROCK, new Vector3(-105, 0.1f, 540));
+        Assert.Contains(Club(), new[] { ClubType.Wood, ClubType.Iron, ClubType.Wedge });
+        PlaceBall(golf, GolfTerrain.TerrainType.SAND, new Vector3(100, 0.1f, 1390));
+        Assert.Equal(ClubType.NinjaIron, Club());
+        PlaceBall(golf, GolfTerrain.TerrainType.GREEN, new Vector3(0, 0.1f, 1380));
+        Assert.Equal(ClubType.Putter, Club());
+        Assert.Equal(GolfController.GolfState.PREPPING_PUT, golf.state);
+    }
+
+    [Fact]
+    public void AerialViewTogglesWithTheCameraFlyingBetweenItsSockets()
+    {
+        var golf = Play();
+        var cam = Camera.main.GetComponent<GolfCameraBehaviour>();
+        Key(KeyCode.Space);
+        Host.Run(1);
+        Assert.True(cam.aerialView);
+        Assert.Equal(cam.aerialCameraPos.transform.position, cam.transform.position);
+        Assert.True(golf.ClubSelect.activeSelf);
+        Assert.Contains("AerialViewButton/Label [GolfHUD]: Take Shot", Program.Screen());
+        Swing(400);
+        Assert.Equal(0, GamePlayerManager.LocalPlayer.GameStats.Strokes);
+        Key(KeyCode.Space);
+        Host.Run(1);
+        Assert.False(cam.aerialView);
+        Assert.Equal(golf.mainCameraLocked.transform.position, cam.transform.position);
+        Assert.Contains("AerialViewButton/Label [GolfHUD]: Aerial View", Program.Screen());
+    }
+
+    [Fact]
+    public void SpinPopupOpensAndConfirmsTheSpinForTheShot()
+    {
+        var golf = Play();
+        golf.ballSpin = 0.5f;
+        var popup = Game.Find<SpinControlController>();
+        Game.Call("SpinControlController.ToggleSpinControlPopup");
+        Assert.True(popup.GetComponent<Animator>().GetBool("Open") && golf.SpinControlOpen);
+        Game.Call("SpinControlController.ConfirmSpin");
+        Assert.Equal(popup.Spin, golf.ballSpin);
+        Assert.False(popup.GetComponent<Animator>().GetBool("Open") || golf.SpinControlOpen);
+    }
+
+    [Fact]
+    public void EmoteShowsAChatBubbleThatGoesAway()
+    {
+        var golf = Play();
+        Game.Call("GolfChatController.ChatButtonClick");
+        Assert.True(Game.Find<GolfChatController>().transform.Find("ChatButtons").GetComponent<Animator>().GetBool("ShowChat"));
+        Game.Call("GolfChatController.SendEmoteHappy");
+        var bubble = Game.Find<ChatBubbleController>();
+        Assert.Equal(Resources.Load<Sprite>("UI/ChatEmojis/Happy"), bubble.emote.sprite);
+        Assert.False(Game.Find<GolfChatController>().transform.Find("ChatButtons").GetComponent<Animator>().GetBool("ShowChat"));
+        Host.Run(4);
+        Assert.Null(Game.Find<ChatBubbleController>());
+    }
+
+    [Fact]
+    public void PuttOnTheGreenRollsIntoTheHole()
+    {
+        var golf = Play();
+        PlaceBall(golf, GolfTerrain.TerrainType.GREEN, new Vector3(0, 0.1f, 1400));
+        Swing(400);
+        Host.Run(1.5f);
+        Assert.True(Ball(golf).transform.position.y < 0);
+        Assert.Equal(1, GamePlayerManager.LocalPlayer.GameStats.Strokes);
+        Host.Run(1);
+        Assert.True(GamePlayerManager.LocalPlayer.IsGameOver);
+    }
+
+    [Fact]
+    public void BallInTheWaterComesBackForTheShotAgain()
+    {
+        var golf = Play(2);
+        var tee = Ball(golf).transform.position;
+        Swing(120);
+        UntilLanded(golf);
+        Assert.False(golf.ballRef.activeSelf);
+        Host.Run(2.5f);
+        Assert.True(golf.ballRef.activeSelf);
+        Assert.Equal(tee, Ball(golf).transform.position);
+        Assert.Equal(GolfController.GolfState.PREPPING_SHOT, golf.state);
+        Assert.Equal(1, GamePlayerManager.LocalPlayer.GameStats.Strokes);
     }
 }

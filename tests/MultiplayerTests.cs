@@ -1,18 +1,30 @@
+using System;
+using System.IO;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.Networking;
 using UnityEngine.UI;
 using Xunit;
+using Object = UnityEngine.Object;
 
-// Multiplayer through the in-process game server: the command line, matchmaking to a full lobby, cancel, a bot's turn.
+// Multiplayer through the in-process game server: the command line, matchmaking to a full lobby, cancel, the bots' hole,
+// and another client's player, remote here.
 public class MultiplayerTests
 {
-    static MatchmakingController Lobby()
+    static MatchmakingController Lobby(float seconds = 1.5f)
     {
         Game.StartReturningPlayer();
         CommandLineArgs.IsMultiplayer = true;
         Game.Call("MainController.TransitionToMatchmaking", "0");
-        Host.Run(1.5f);
+        Host.Run(seconds);
         return Game.Find<MatchmakingController>();
+    }
+
+    static void StartHole()
+    {
+        MainMenuController.HoleScenePath = "Scenes/GolfHoles/TestHole1";
+        Game.Find<MainController>().StartGame();
+        Host.Run(7);
     }
 
     static string Name(MatchmakingController lobby, int seat) => lobby.nameLocations[seat].GetComponent<Text>().text;
@@ -47,12 +59,84 @@ public class MultiplayerTests
     [Fact]
     public void CancellingTheSearchLeavesTheServerAndReturnsToTheMenu()
     {
-        var lobby = Lobby();
+        Lobby();
         Game.Call("MatchmakingController.CancelSearch");
         Host.Run(3);
         Assert.Null(NetworkPlayer.LocalNetworkPlayer);
         Assert.Null(Game.Find<ClientConnection>());
         Assert.True(Game.SceneLoaded(MainController.MainMenuSceneName));
         Assert.False(Game.SceneLoaded(MainController.MatchmakingSceneName));
+    }
+
+    // A bot shoots, runs to its ball and shoots from there; the bots hole out, then the player does, and the victory
+    // screen ranks the four while the player's stats go to the server.
+    [Fact]
+    public void BotsPlayTheHoleAndTheVictoryScreenRanksThePlayers()
+    {
+        Lobby(4);
+        StartHole();
+        var bot = GamePlayerManager.GetGamePlayer(1);
+        Assert.Equal((true, 1), (bot.IsBot, bot.GameStats.Strokes));
+        Host.Run(2);
+        var ball = bot.Ball.transform.position;
+        Assert.True(ball.z > 800);
+        Assert.Equal(NinjaGameMode.Running, bot.GameMode);
+        Host.Run(16);
+        Assert.Equal(NinjaGameMode.Golf, bot.GameMode);
+        Assert.True(Vector3.Distance(bot.RunningBehavior.transform.position, ball) < 1);
+        Host.Run(25);
+        Assert.All(GamePlayerManager.LocalPlayer.GetComponentInParent<GamePlayerManager>().GamePlayers.Where(p => p.IsBot), p => Assert.True(p.IsGameOver));
+        var server = new StringWriter();
+        var console = Console.Out;
+        Console.SetOut(server);
+        try
+        {
+            GamePlayerManager.LocalPlayer.GameStats.Strokes = 2;
+            GamePlayerManager.LocalPlayer.Ball.SetLocation(Game.Find<HoleController>().HoleLocation);
+            Host.Run(6);   // the reward timeline reaches the players' rows
+            SceneTable.VictoryScreen();
+            Host.Frame();
+        }
+        finally
+        {
+            Console.SetOut(console);
+        }
+        var screen = Program.Screen();
+        Assert.Contains("Victory/Player1/Win [VictoryController]: Winner", screen);
+        Assert.Contains("Victory/Player2/Name [VictoryController]: NinjaFemale", screen);
+        Assert.Contains("Victory/Player2/Win [VictoryController]: Loser", screen);
+        Assert.Contains("sent CmdSetGameStats(2, 0, 0", server.ToString());
+        Assert.Contains("sent CmdNotifyGameEnd(1)", server.ToString());
+    }
+
+    // Another client joins the same server: here its player is remote, and what it sends reaches its ninja.
+    [Fact]
+    public void AnotherClientsPlayerIsRemoteHereAndItsCommandsReachItsNinja()
+    {
+        var lobby = Lobby(0.5f);
+        var other = new NetworkClient();
+        other.Connect("127.0.0.1", 7777);
+        Host.Frame();
+        ClientScene.Ready(other.connection);
+        Assert.True(ClientScene.AddPlayer(0));
+        Host.Frame();
+        var rival = Object.FindObjectsOfType<NetworkPlayer>().Single(p => !p.isLocalPlayer);
+        (rival.DisplayName, rival.PlayFabId, rival.CurrentSkinName) = ("Rival", "rival", "NinjaOni");   // its client's own data
+        Host.Run(3);
+        Assert.Equal("Rival", Name(lobby, rival.PlayerNumber));
+        Assert.Equal(2, NetworkPlayer.Bots.Count);
+        StartHole();
+        var remote = GamePlayerManager.GetGamePlayer(rival.PlayerNumber);
+        Assert.Equal((false, "Rival"), (remote.IsBot, remote.DisplayName));
+        rival.CallCmdSyncTransform(new Vector3(5, 0, 20), Vector3.zero);
+        Host.Run(0.2f);
+        rival.CallCmdSyncTransform(new Vector3(5, 0, 30), Vector3.zero);
+        Host.Run(1);
+        Console.WriteLine("DBG " + remote.GolfNinja.transform.position + " " + remote.RunningBehavior.transform.position);
+        rival.CallCmdSendChat(GolfChatController.Emotes.happy);
+        Assert.NotNull(Game.Find<ChatBubbleController>());
+        rival.CallCmdHitBall(remote.Ball.transform.position, 0.8f, 0);
+        Host.Run(0.5f);
+        Assert.True(remote.Ball.InFlight());
     }
 }

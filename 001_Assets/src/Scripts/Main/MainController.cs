@@ -165,6 +165,11 @@ public class MainController : MonoBehaviour
     //Leaves a single or multiplayer game for the main menu
     public void EndGame()
     {
+        GamePlayerManager players = FindObjectOfType<GamePlayerManager>();
+        if (players)
+        {
+            Destroy(players.gameObject);
+        }
         Disconnect();
         TransitionToMainMenu();
     }

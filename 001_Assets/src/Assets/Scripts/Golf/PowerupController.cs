@@ -49,6 +49,7 @@ public class PowerupController : MonoBehaviour
         gamePlayer = this.GetGamePlayer();
 
         if (!gamePlayer.IsLocalPlayer()) {
+            enabled = false;
             Destroy(this);
             return;
         }

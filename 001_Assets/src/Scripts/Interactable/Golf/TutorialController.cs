@@ -50,7 +50,10 @@ public class TutorialController : MonoBehaviour
             // End of the tutorial: leave the hole for the main menu
             GamePlayerManager players = FindObjectOfType<GamePlayerManager>();
             if (players)
+            {
+                players.gameObject.SetActive(false);
                 Destroy(players.gameObject);
+            }
             FindObjectOfType<MainController>().TransitionToMainMenu();
         }
     }
