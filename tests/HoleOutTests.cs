@@ -69,7 +69,7 @@ public class HoleOutTests
     public void HoleOutGrantsGoldAndStatisticsAndTheMenuShowsTheGold()
     {
         Game.StartReturningPlayer();
-        int gold = DataStore.LocalPlayerData.Gold;
+        int gold = DataStore.LocalPlayerData.Gold, chests = DataStore.LocalPlayerData.Inventory.Chests.Count;
         var player = StartHole();
         Sink(player, 4, coins: 7);
         Assert.Equal(gold + 7, DataStore.LocalPlayerData.Gold);
@@ -82,6 +82,7 @@ public class HoleOutTests
         Tap("EndGameController.ExitRewardScreen");
         Assert.True(Game.SceneLoaded(MainController.MainMenuSceneName));
         Assert.Null(Game.Find<GamePlayerManager>());
+        Assert.Equal(chests, DataStore.LocalPlayerData.Inventory.Chests.Count);   // the chests refreshed, none lost
         Assert.Contains("Gold [StoreButton]: " + (gold + 7), Program.Screen());
     }
 

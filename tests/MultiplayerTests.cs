@@ -128,11 +128,12 @@ public class MultiplayerTests
         StartHole();
         var remote = GamePlayerManager.GetGamePlayer(rival.PlayerNumber);
         Assert.Equal((false, "Rival"), (remote.IsBot, remote.DisplayName));
-        rival.CallCmdSyncTransform(new Vector3(5, 0, 20), Vector3.zero);
-        Host.Run(0.2f);
-        rival.CallCmdSyncTransform(new Vector3(5, 0, 30), Vector3.zero);
-        Host.Run(1);
-        Console.WriteLine("DBG " + remote.GolfNinja.transform.position + " " + remote.RunningBehavior.transform.position);
+        for (int i = 0; i < 5; i++)   // its ninja's position, at its tick rate
+        {
+            rival.CallCmdSyncTransform(new Vector3(5, 0, 20 + 10 * i), Vector3.zero);
+            Host.Run(0.2f);
+        }
+        Assert.InRange(remote.RunningBehavior.transform.position.z, 45, 60);
         rival.CallCmdSendChat(GolfChatController.Emotes.happy);
         Assert.NotNull(Game.Find<ChatBubbleController>());
         rival.CallCmdHitBall(remote.Ball.transform.position, 0.8f, 0);
