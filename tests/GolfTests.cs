@@ -105,14 +105,15 @@ public class GolfTests
         UntilLanded(golf);
         float half = ball.transform.position.z - tee.z;
         Assert.Equal(1, GamePlayerManager.LocalPlayer.GameStats.Strokes);
-        Assert.Contains("yards", Program.Screen());
+        Assert.Contains("[ShotResultsController]: Slice", Program.Screen());
+        Assert.Contains("TerrainDisplayPro(Clone) []: FAIRWAY", Program.Screen());
+        Assert.Contains("YardageDisplayPro(Clone) []: 7", Program.Screen());
         Host.Run(2.5f);
 
         PlaceBall(golf, GolfTerrain.TerrainType.TEE, tee - Vector3.up * 0.5f);
         Swing(400);
         UntilLanded(golf);
         float full = ball.transform.position.z - tee.z;
-        System.Console.WriteLine(half + " " + full);
         Assert.True(full > 2 * half && half > 200);
         Assert.Equal(2, GamePlayerManager.LocalPlayer.GameStats.Strokes);
         Assert.Contains("StrokesNumber [GameStatusBarController]: 2", Program.Screen());

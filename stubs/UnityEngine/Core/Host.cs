@@ -71,6 +71,8 @@ namespace UnityEngine
 
         public static void Frame()
         {
+            // A host message (a tap) between frames belongs to the frame before: its destroys come first.
+            DestroyDue();
             ApplySceneOps();
             Input.BeginFrame();
             for (int pass = 0; pass < 10; pass++)
@@ -89,15 +91,20 @@ namespace UnityEngine
             foreach (var m in Monos())
                 if (m.isOn && m.started && !m.destroyed) Send(m, "LateUpdate");
             RunCoroutines(true);
+            DestroyDue();
+            frameCount++;
+            time += Time.deltaTime;
+            realTime += FrameTime;
+        }
+
+        static void DestroyDue()
+        {
             foreach (var d in destroyQueue.ToList())
                 if (d.due <= time + 1e-6)
                 {
                     destroyQueue.Remove(d);
                     DestroyNow(d.obj);
                 }
-            frameCount++;
-            time += Time.deltaTime;
-            realTime += FrameTime;
         }
 
         static void StartNow(MonoBehaviour m)

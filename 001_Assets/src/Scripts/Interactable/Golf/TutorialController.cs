@@ -51,7 +51,6 @@ public class TutorialController : MonoBehaviour
             GamePlayerManager players = FindObjectOfType<GamePlayerManager>();
             if (players)
             {
-                players.gameObject.SetActive(false);
                 Destroy(players.gameObject);
             }
             FindObjectOfType<MainController>().TransitionToMainMenu();
