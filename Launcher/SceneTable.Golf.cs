@@ -88,7 +88,8 @@ public static partial class SceneTable
         }).ToArray();
 
         var spin = Child(canvas, "SpinControl", typeof(Animator), typeof(SpinControlController)).GetComponent<SpinControlController>();
-        spin.bigBall = Child(spin.gameObject, "BigBall");
+        spin.transform.position = new Vector3(1080, 360, 0);
+        spin.bigBall = Child(spin.gameObject, "BigBall", typeof(Image));
         spin.bigBall.AddComponent<RectTransform>().sizeDelta = new Vector2(400, 400);
         spin.littleBall = Child(spin.bigBall, "LittleBall");
         spin.littleBall.AddComponent<RectTransform>().sizeDelta = new Vector2(80, 80);
@@ -107,12 +108,12 @@ public static partial class SceneTable
     {
         var parts = Courses[number - 1].Split('|');
         var cup = parts[0].Split(' ').Select(Number).ToArray();
-        Terrain(GolfTerrain.TerrainType.OB, -1500, 1500, -1500, 4000, -15);
+        Patch(GolfTerrain.TerrainType.OB, -1500, 1500, -1500, 4000, -15);
         foreach (var patch in parts.Skip(1))
         {
             var p = patch.Split(' ');
             var v = p.Skip(1).Select(Number).ToArray();
-            Terrain(Enum.Parse<GolfTerrain.TerrainType>(p[0]), v[0], v[1], v[2], v[3], p[0] == "ROUGH" ? 0 : 0.1f);
+            Patch(Enum.Parse<GolfTerrain.TerrainType>(p[0]), v[0], v[1], v[2], v[3], p[0] == "ROUGH" ? 0 : 0.1f);
         }
 
         var spots = Root("StartingLocations");
@@ -136,7 +137,7 @@ public static partial class SceneTable
         Enemies(number);
     }
 
-    static void Terrain(GolfTerrain.TerrainType type, float x0, float x1, float z0, float z1, float top)
+    static void Patch(GolfTerrain.TerrainType type, float x0, float x1, float z0, float z1, float top)
     {
         var box = Root(type.ToString(), typeof(BoxCollider), typeof(GolfTerrain));
         box.transform.position = new Vector3((x0 + x1) / 2, top - 5, (z0 + z1) / 2);

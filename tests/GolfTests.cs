@@ -173,11 +173,14 @@ public class GolfTests
     public void SpinPopupOpensAndConfirmsTheSpinForTheShot()
     {
         var golf = Play();
-        golf.ballSpin = 0.5f;
         var popup = Game.Find<SpinControlController>();
         Game.Call("SpinControlController.ToggleSpinControlPopup");
         Assert.True(popup.GetComponent<Animator>().GetBool("Open") && golf.SpinControlOpen);
+        Program.Run("mouse down 1080 360");
+        Program.Run("mouse move 1080 460");
+        Program.Run("mouse up 1080 460");
         Game.Call("SpinControlController.ConfirmSpin");
+        Assert.True(golf.ballSpin > 0.5f);
         Assert.Equal(popup.Spin, golf.ballSpin);
         Assert.False(popup.GetComponent<Animator>().GetBool("Open") || golf.SpinControlOpen);
     }

@@ -22,8 +22,10 @@ public class MultiplayerTests
 
     static void StartHole()
     {
+        var main = Game.Find<MainController>();
+        main.SetCourseInfo(1, 1, "Bamboo Bend", 4, 0, 0);
         MainMenuController.HoleScenePath = "Scenes/GolfHoles/TestHole1";
-        Game.Find<MainController>().StartGame();
+        main.StartGame();
         Host.Run(7);
     }
 

@@ -43,8 +43,18 @@ namespace UnityEngine.EventSystems
             set => active = value;
         }
 
-        // Nothing is laid out or drawn, so no UI element is ever under the pointer.
-        public void RaycastAll(PointerEventData eventData, List<RaycastResult> raycastResults) => raycastResults.Clear();
+        // Screen-space UI: an active graphic is under the pointer when its rect, placed at its position in pixels, holds the point.
+        public void RaycastAll(PointerEventData eventData, List<RaycastResult> raycastResults)
+        {
+            raycastResults.Clear();
+            foreach (var graphic in FindObjectsOfType<UnityEngine.UI.Graphic>())
+            {
+                var point = eventData.position - (Vector2)graphic.transform.position;
+                if (graphic.IsActive() && graphic.transform is RectTransform t && point.x >= t.rect.x && point.y >= t.rect.y
+                    && point.x <= t.rect.x + t.rect.width && point.y <= t.rect.y + t.rect.height)
+                    raycastResults.Add(new RaycastResult { gameObject = graphic.gameObject });
+            }
+        }
     }
 
     public class PointerEventData
