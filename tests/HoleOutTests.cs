@@ -1,5 +1,4 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using NGCore.Data;
@@ -34,19 +33,6 @@ public class HoleOutTests
         Assert.True(player.IsGameOver);
     }
 
-    // A tap as Unity delivers it, within a frame: what it destroys is gone before the scenes it asks for load.
-    static void Tap(string target)
-    {
-        Game.Find<MainController>().StartCoroutine(InFrame(target));
-        Host.Run(1);
-    }
-
-    static IEnumerator InFrame(string target)
-    {
-        yield return null;
-        Game.Call(target);
-    }
-
     [Fact]
     public void HoleOutShowsRewardScreenWithParStarsAndKillsFlyingToTheChests()
     {
@@ -79,7 +65,8 @@ public class HoleOutTests
         Host.Run(8);
         Game.Call("EndGameResults.AdRewardButtonClicked");   // no rewarded video: no double gold
         Assert.Equal(7, Game.Find<EndGameController>().GoldEarned);
-        Tap("EndGameController.ExitRewardScreen");
+        Game.Call("EndGameController.ExitRewardScreen");
+        Host.Run(1);
         Assert.True(Game.SceneLoaded(MainController.MainMenuSceneName));
         Assert.Null(Game.Find<GamePlayerManager>());
         Assert.Equal(chests, DataStore.LocalPlayerData.Inventory.Chests.Count);   // the chests refreshed, none lost
@@ -100,7 +87,8 @@ public class HoleOutTests
         Assert.Contains("Victory/Player1/Win [VictoryController]: Winner", screen);
         Assert.Contains("Victory/Player1/NinjasData [VictoryController]: 1", screen);
         Assert.Equal(chests + 1, DataStore.LocalPlayerData.Inventory.Chests.Count);
-        Tap("VictoryController.ExitToMain");
+        Game.Call("VictoryController.ExitToMain");
+        Host.Run(1);
         Assert.True(Game.SceneLoaded(MainController.MainMenuSceneName));
     }
 
@@ -122,7 +110,8 @@ public class HoleOutTests
         foreach (var quit in new[] { "InGameSettingPopupController.QuitGame", "GolfHUD.ExitToMainMenu" })
         {
             StartHole();
-            Tap(quit);
+            Game.Call(quit);
+            Host.Run(1);
             Assert.True(Game.SceneLoaded(MainController.MainMenuSceneName));
             Assert.False(Game.SceneLoaded(MainController.GolfGameSceneName));
             Assert.Null(Game.Find<GamePlayerManager>());

@@ -13,7 +13,7 @@ public class BotPlayer : MonoBehaviour
     }
 
     private const float ShotDelay = 2f;
-    private const float PuttDistance = 100f; // how far a full-power putt rolls
+    private const float PuttDistance = 82f; // how far a full-power putt rolls on the green: 25^2 / (2 * 3.8), the square of the power
 
     public BotSyncData SyncData { get; private set; }
 
@@ -81,7 +81,8 @@ public class BotPlayer : MonoBehaviour
             float distance = Vector3.Distance(_gamePlayer.Ball.transform.position, golf.holeLocation);
             var club = golf.SetClubClosestToFlag();
             golf.SetCurrentClub(club.club, true);
-            golf.StartShot(Mathf.Clamp(distance / (golf.IsPutting() ? PuttDistance : club.distance), 0f, 1f), 0f);
+            float power = golf.IsPutting() ? Mathf.Sqrt(distance / PuttDistance) : distance / club.distance;
+            golf.StartShot(Mathf.Clamp(power, 0f, 1f), 0f);
         }
     }
 }
