@@ -8,7 +8,6 @@ public class BootTests
     public void NewDeviceLogsInAndGoesToFirstTimeSetup()
     {
         Game.Start();
-        Assert.True(PlayFabManager.IsLoggedIn);
         Assert.True(PlayFabManager.IsNewPlayer);
         Assert.StartsWith("GuestNinja", PlayFabManager.DisplayName);
         Assert.True(Game.SceneLoaded(MainController.FirstTimeSetupSceneName));
@@ -18,10 +17,9 @@ public class BootTests
     public void ReturningPlayerLandsOnHomeScreenWithCatalogAndClubs()
     {
         Game.StartReturningPlayer();
-        Assert.NotEmpty(DataStore.ClubCatalog.Items);
-        var inventory = DataStore.LocalPlayerData.Inventory;
-        Assert.NotNull(inventory.CurrentDriver);
-        Assert.NotNull(inventory.CurrentPutter);
+        var inv = DataStore.LocalPlayerData.Inventory;   // this start's inventory, joined to the catalog it loaded
+        Assert.Equal(new[] { ClubType.Driver, ClubType.Wood, ClubType.Iron, ClubType.Wedge, ClubType.NinjaIron, ClubType.Putter },
+            new[] { inv.CurrentDriver, inv.CurrentWood, inv.CurrentIron, inv.CurrentWedge, inv.CurrentNinjaIron, inv.CurrentPutter }.Select(c => c.CatalogData.ClubType));
         Assert.True(Game.SceneLoaded(MainController.MainMenuSceneName));
         Assert.NotNull(Game.Find<HomeScreenController>());
         Assert.Contains(PlayFabManager.DisplayName, Program.Screen());

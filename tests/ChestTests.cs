@@ -6,14 +6,6 @@ using Xunit;
 // A returning player starts with a Wooden Chest (15 minutes) and 20 gems; a White Belt Chest (free, 3 rewards) can be bought.
 public class ChestTests
 {
-    static string Screen => Program.Screen();
-
-    static void Tap(string target, params string[] args)
-    {
-        Game.Call(target, args);
-        Host.Run(1);
-    }
-
     static void Buy(string chest)
     {
         DataStore.ChestCatalog.TryGetItemById(chest, out Chest c);
@@ -35,39 +27,39 @@ public class ChestTests
         var folder = Game.StartReturningPlayer();
         var chest = DataStore.LocalPlayerData.Inventory.Chests[0].InstanceData;
         Assert.Equal("0", chest.CustomData["ChestSlot"]);
-        Assert.Contains("ChestSlot0/Locked/TimeToUnlock [ChestSlotController]: 15M", Screen);
+        Assert.Contains("ChestSlot0/Locked/TimeToUnlock [ChestSlotController]: 15M", Program.Screen());
         // A chest with CustomData but no saved slot gets a free slot and saves it.
         chest.CustomData.Remove("ChestSlot");
-        Tap("MainMenuController.GoToHomeScreen");
+        Game.Do("MainMenuController.GoToHomeScreen");
         Assert.Equal("0", chest.CustomData["ChestSlot"]);
 
-        Tap("HomeScreenController.ChestButton", "0");
-        Assert.Contains("ChestSlot0/Unlocking/TimeLeft [ChestSlotController]: 14M 5", Screen);
+        Game.Do("HomeScreenController.ChestButton", 1, "0");
+        Assert.Matches(@"ChestSlot0/Unlocking/TimeLeft \[ChestSlotController\]: 1[34]M", Program.Screen());   // 15 minutes, less the real time passed
         Game.Start(folder);
-        Assert.Contains("ChestSlot0/Unlocking/Gems [ChestSlotController]: 14", Screen);
+        Assert.Matches(@"ChestSlot0/Unlocking/Gems \[ChestSlotController\]: 1[34]\b", Program.Screen());
     }
 
     [Fact]
     public void GemsFinishAnUnlockAndOpenTheChestUnlessTheyAreShort()
     {
         var folder = Game.StartReturningPlayer();
-        Tap("HomeScreenController.ChestButton", "0");
-        Tap("HomeScreenController.ChestButton", "0");
-        Assert.Contains("Spend 14 Gems", Screen);
-        Tap("FinishUnlockPopupController.SpendGemsButton");
+        Game.Do("HomeScreenController.ChestButton", 1, "0");
+        Game.Do("HomeScreenController.ChestButton", 1, "0");
+        Assert.Contains("Spend 14 Gems", Program.Screen());
+        Game.Do("FinishUnlockPopupController.SpendGemsButton");
         Assert.True(Game.SceneLoaded(MainController.ChestScreenSceneName));
         Assert.Equal(6, DataStore.LocalPlayerData.Gems);
 
         Buy("WoodenChest");
         Game.Start(folder);
         Assert.Equal(7, DataStore.LocalPlayerData.Gems);
-        Tap("HomeScreenController.ChestButton", "0");
-        Tap("HomeScreenController.ChestButton", "0");
-        Tap("FinishUnlockPopupController.SpendGemsButton");
+        Game.Do("HomeScreenController.ChestButton", 1, "0");
+        Game.Do("HomeScreenController.ChestButton", 1, "0");
+        Game.Do("FinishUnlockPopupController.SpendGemsButton");
         Assert.Null(Game.Find<FinishUnlockPopupController>());
         Assert.True(Game.SceneLoaded(MainController.MainMenuSceneName));
         Assert.Equal(7, DataStore.LocalPlayerData.Gems);
-        Assert.Contains("ChestSlot0/Unlocking/Gems [ChestSlotController]: 14", Screen);
+        Assert.Matches(@"ChestSlot0/Unlocking/Gems \[ChestSlotController\]: 1[34]\b", Program.Screen());
     }
 
     [Fact]
@@ -79,21 +71,25 @@ public class ChestTests
         Game.Find<MainController>().TransitionToChestScreen(1);
         Host.Run(1);
         Assert.True(Game.Find<ChestController>().GetComponent<Animator>().GetBool("Open"));
-        Tap("ChestController.Opened");
-        Assert.Equal(3, Object.FindObjectsOfType<ChestCardController>().Length);
+        Game.Do("ChestController.Opened");
+        Assert.Equal(3, Game.All<ChestCardController>().Length);
         Assert.Equal(gold + 50, DataStore.LocalPlayerData.Gold);
-        // The enemy chest's Katana shards add to the White Belt Chest's.
+        Game.Do("ChestScreenController.CollectButton");
+        // The enemy chest, earned by kills, opens from its button; its Katana shards add to the White Belt Chest's.
         Earn(0, 10);
-        Game.Find<MainController>().TransitionToChestScreen(MainController.ChestType.ENEMY);
-        Host.Run(1);
-        Tap("ChestController.Opened");
+        Game.Do("EnemyChestButtonController.OpenChest");
+        Game.Do("ChestController.Opened");
         var katana = DataStore.LocalPlayerData.Inventory.Shards.Where(s => s.InstanceData.ItemId == "KatanaShard");
         Assert.Equal(7, Assert.Single(katana).InstanceData.RemainingUses);
 
-        Tap("ChestCardController:3.EndAnimation");
-        Assert.Contains("CollectButton/Text [ChestScreenController]: Collect", Screen);
-        Tap("ChestScreenController.CollectButton");
+        Game.Do("ChestCardController:3.EndAnimation");
+        Assert.Contains("CollectButton/Text [ChestScreenController]: Collect", Program.Screen());
+        Game.Do("ChestScreenController.CollectButton");
         Assert.NotNull(Game.Find<HomeScreenController>());
+        // Its timer runs until gems reset it.
+        Assert.Matches(@"EnemyChest/TimeRemaining \[EnemyChestButtonController\]: \d\d:", Program.Screen());
+        Game.Do("EnemyChestButtonController.OnGemResetButtonClicked");
+        Assert.Contains("EnemyChest/Slider/Progress [EnemyChestButtonController]: 0/10", Program.Screen());
     }
 
     [Fact]
@@ -101,25 +97,25 @@ public class ChestTests
     {
         Game.StartReturningPlayer();
         Earn(8, 3);
-        Assert.Contains("StarChest/TimeRemaining [StarChestButtonController]: Ready For Unlock", Screen);
-        Assert.Contains("EnemyChest/Slider/Progress [EnemyChestButtonController]: 3/10", Screen);
-        Tap("StarChestButtonController.OpenChest");
-        Tap("ChestController.Opened");
-        Tap("ChestScreenController.CollectButton");
-        Assert.Contains("StarChest/TimeRemaining [StarChestButtonController]: 01:59:", Screen);
-        Assert.Contains("StarChest/GemReset/gemCostText [GemResetButton]: x24", Screen);
+        Assert.Contains("StarChest/TimeRemaining [StarChestButtonController]: Ready For Unlock", Program.Screen());
+        Assert.Contains("EnemyChest/Slider/Progress [EnemyChestButtonController]: 3/10", Program.Screen());
+        Game.Do("StarChestButtonController.OpenChest");
+        Game.Do("ChestController.Opened");
+        Game.Do("ChestScreenController.CollectButton");
+        Assert.Matches(@"StarChest/TimeRemaining \[StarChestButtonController\]: 01:5[89]:", Program.Screen());
+        Assert.Contains("StarChest/GemReset/gemCostText [GemResetButton]: x24", Program.Screen());
         Assert.Equal(25, DataStore.LocalPlayerData.Gems);
-        Tap("StarChestButtonController.OnGemResetButtonClicked");
+        Game.Do("StarChestButtonController.OnGemResetButtonClicked");
         Assert.Equal(1, DataStore.LocalPlayerData.Gems);
-        Assert.Contains("StarChest/Slider/Progress [StarChestButtonController]: 0/8", Screen);
+        Assert.Contains("StarChest/Slider/Progress [StarChestButtonController]: 0/8", Program.Screen());
     }
 
     [Fact]
     public void APaidTourGoesThroughMatchmakingToTheGolfGame()
     {
         Game.StartReturningPlayer();
-        Tap("HomeScreenController.PlayNinjaGolfButton");
-        Assert.Contains("Belt/beltNameText [TourBeltController]: Bamboo Valley", Screen);
+        Game.Do("HomeScreenController.PlayNinjaGolfButton");
+        Assert.Contains("Belt/beltNameText [TourBeltController]: Bamboo Valley", Program.Screen());
         Game.Call("TourBeltController.BeltClicked");
         Host.Run(0.5f);
         Assert.True(Game.SceneLoaded(MainController.MatchmakingSceneName));
@@ -132,9 +128,9 @@ public class ChestTests
     public void TheDailyChallengeShowsItsCountdownAndStartsAnAttempt()
     {
         Game.StartReturningPlayer();
-        Tap("HomeScreenController.PlayNinjaGolfButton");
-        Assert.Contains("Make par at Bamboo Bend on Bamboo Bend", Screen);
-        Assert.Matches(@"Time Left: \d\d:\d\d:\d\d", Screen);
+        Game.Do("HomeScreenController.PlayNinjaGolfButton");
+        Assert.Contains("Make par at Bamboo Bend on Bamboo Bend", Program.Screen());
+        Assert.Matches(@"Time Left: \d\d:\d\d:\d\d", Program.Screen());
         Game.Call("MainMenuController.StartDailyChallenge");
         Host.Run(0.5f);
         Assert.True(Game.SceneLoaded(MainController.MatchmakingSceneName));
@@ -147,7 +143,7 @@ public class ChestTests
     {
         Game.StartReturningPlayer();
         var menu = Game.Find<MainMenuController>();
-        Tap("HomeScreenController.PlayNinjaGolfButton");
+        Game.Do("HomeScreenController.PlayNinjaGolfButton");
         menu.PayForTour(new Resort { ID = 99 });
         Host.Run(1);
         Assert.NotNull(Game.Find<HomeScreenController>());
@@ -157,7 +153,7 @@ public class ChestTests
         menu.StartDailyChallenge();
         Host.Run(1);
         Assert.NotNull(Game.Find<HomeScreenController>());
-        Assert.DoesNotContain("Loading...", Screen);
+        Assert.DoesNotContain("Loading...", Program.Screen());
         Assert.False(Game.SceneLoaded(MainController.MatchmakingSceneName));
     }
 }

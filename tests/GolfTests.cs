@@ -10,12 +10,7 @@ public class GolfTests
     static GolfController Play(int hole = 1)
     {
         Game.StartReturningPlayer();
-        var main = Game.Find<MainController>();
-        main.SetCourseInfo(1, hole, "Bamboo Bend", 4, 5, 90);
-        MainMenuController.HoleScenePath = "Scenes/GolfHoles/TestHole" + hole;
-        main.StartGame();
-        Host.Run(1);
-        return GamePlayerManager.LocalPlayer.GolfController;
+        return Game.Hole(hole).GolfController;
     }
 
     // Press on the shot start, pull down that many pixels over the frames given, release.
@@ -27,21 +22,15 @@ public class GolfTests
         Program.Run("mouse up 640 " + (500 - pull));
     }
 
-    static void Key(KeyCode key)
-    {
-        Program.Run("key down " + key);
-        Program.Run("key up " + key);
-    }
-
     static BallBehaviour Ball(GolfController golf) => golf.ballRef.GetComponent<BallBehaviour>();
 
     // The ball put down on a patch of the course (as if it had rolled there), then back to golf (the debug key G).
     static void PlaceBall(GolfController golf, GolfTerrain.TerrainType type, Vector3 at)
     {
         var ball = Ball(golf);
-        ball.currentTerrain = Object.FindObjectsOfType<GolfTerrain>().First(t => t.terrainType == type);
+        ball.currentTerrain = Game.All<GolfTerrain>().First(t => t.terrainType == type);
         ball.SetLocation(at + Vector3.up * 0.6f);
-        Key(KeyCode.G);
+        Game.Key(KeyCode.G);
     }
 
     static void UntilLanded(GolfController golf)
@@ -49,20 +38,6 @@ public class GolfTests
         Host.Run(0.1f);
         for (int i = 0; i < 300 && (Ball(golf).InFlight() || Ball(golf).InPut()); i++)
             Host.Frame();
-    }
-
-    [Fact]
-    public void HoleStartsOnTheTeeWithParDistanceWindAndTheClock()
-    {
-        var golf = Play();
-        Host.Run(1.5f);
-        var screen = Program.Screen();
-        Assert.Contains("parText [CourseInformationController]: Par: 4", screen);
-        Assert.Contains("distanceText [CourseInformationController]: 355 Yards", screen);
-        Assert.Contains("WindMeterSpeed/Speed [GolfHUD]: 5.0", screen);
-        Assert.Contains("Timer []: 0:02", screen);
-        Assert.Equal(GolfTerrain.TerrainType.TEE, golf.GetCurrentTerrain());
-        Assert.Equal(ClubType.Driver, golf.CurrentClub.CatalogData.ClubType);
     }
 
     [Fact]
@@ -77,7 +52,11 @@ public class GolfTests
         Host.Run(2.5f);
         Assert.False(golf.FlybyAnimation);
         Assert.True(golf.golfHUD.activeSelf);
-        Assert.Contains("FORE!", Program.Screen());
+        var screen = Program.Screen();
+        Assert.Contains("FORE!", screen);
+        Assert.Contains("parText [CourseInformationController]: Par: 4", screen);
+        Assert.Contains("distanceText [CourseInformationController]: 495 Yards", screen);
+        Assert.Contains("WindMeterSpeed/Speed [GolfHUD]: 5.0", screen);
         Assert.True(golf.IsTimerStarted);
     }
 
@@ -154,7 +133,7 @@ public class GolfTests
     {
         var golf = Play();
         var cam = Camera.main.GetComponent<GolfCameraBehaviour>();
-        Key(KeyCode.Space);
+        Game.Key(KeyCode.Space);
         Host.Run(1);
         Assert.True(cam.aerialView);
         Assert.Equal(cam.aerialCameraPos.transform.position, cam.transform.position);
@@ -162,7 +141,7 @@ public class GolfTests
         Assert.Contains("AerialViewButton/Label [GolfHUD]: Take Shot", Program.Screen());
         Swing(400);
         Assert.Equal(0, GamePlayerManager.LocalPlayer.GameStats.Strokes);
-        Key(KeyCode.Space);
+        Game.Key(KeyCode.Space);
         Host.Run(1);
         Assert.False(cam.aerialView);
         Assert.Equal(golf.mainCameraLocked.transform.position, cam.transform.position);

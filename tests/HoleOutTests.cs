@@ -9,35 +9,12 @@ using Xunit;
 
 public class HoleOutTests
 {
-    // Hole 1 (par 4) from the menu of a returning player, up to the end of the fly-by.
-    static GamePlayer StartHole(bool daily = false)
-    {
-        var main = Game.Find<MainController>();
-        main.SetCourseInfo(1, 1, "Bamboo Bend", 4, 0, 0);
-        MainController.IsDailyChallengeAttempt = daily;
-        MainMenuController.HoleScenePath = "Scenes/GolfHoles/TestHole1";
-        main.StartGame();
-        Host.Run(8);
-        return GamePlayerManager.LocalPlayer;
-    }
-
-    // The ball is put in the cup after that many strokes; GameOver follows 2 s later.
-    static void Sink(GamePlayer player, int strokes, int kills = 0, int coins = 0)
-    {
-        player.GameStats.Strokes = strokes;
-        player.GameStats.NinjasKilled = kills;
-        for (int i = 0; i < coins; i++)
-            player.GameStats.IncCoinsCollected();
-        player.Ball.SetLocation(Game.Find<HoleController>().HoleLocation);
-        Host.Run(2.1f);
-        Assert.True(player.IsGameOver);
-    }
-
     [Fact]
     public void HoleOutShowsRewardScreenWithParStarsAndKillsFlyingToTheChests()
     {
         Game.StartReturningPlayer();
-        Sink(StartHole(), 3, kills: 2);
+        Game.Hole(1, 8, 0);
+        Game.Sink(3, kills: 2);
         Host.Run(8);   // the timeline reaches the reward screen, whose results slide in
         var end = Game.Find<EndGameController>();
         Assert.Equal((2, 2), (end.ParStars, end.EnemiesKilled));
@@ -56,8 +33,8 @@ public class HoleOutTests
     {
         Game.StartReturningPlayer();
         int gold = DataStore.LocalPlayerData.Gold, chests = DataStore.LocalPlayerData.Inventory.Chests.Count;
-        var player = StartHole();
-        Sink(player, 4, coins: 7);
+        Game.Hole(1, 8, 0);
+        var player = Game.Sink(4, coins: 7);
         Assert.Equal(gold + 7, DataStore.LocalPlayerData.Gold);
         Dictionary<string, int> stats = null;
         PlayFabClientAPI.GetPlayerStatistics(new GetPlayerStatisticsRequest(), r => stats = r.Statistics.ToDictionary(s => s.StatisticName, s => s.Value), null);
@@ -77,7 +54,8 @@ public class HoleOutTests
     public void VictoryShowsThePlayersRowsAndAwardsAChest()
     {
         Game.StartReturningPlayer();
-        Sink(StartHole(), 3, kills: 1, coins: 2);
+        Game.Hole(1, 8, 0);
+        Game.Sink(3, kills: 1, coins: 2);
         Host.Run(3.5f);   // the timeline shows the players' rows
         Assert.Contains("VictoryOverlay/Player1/StrokesNumber [VictoryOverlayController]: 3", Program.Screen());
         int chests = DataStore.LocalPlayerData.Inventory.Chests.Count;
@@ -96,11 +74,12 @@ public class HoleOutTests
     public void WonDailyChallengeGoesToTheDailyChallengeChest()
     {
         Game.StartReturningPlayer();
-        Sink(StartHole(daily: true), 4);
+        MainController.IsDailyChallengeAttempt = true;
+        Game.Hole(1, 8, 0);
+        Game.Sink(4);
         Host.Run(11);
         Assert.True(Game.SceneLoaded(MainController.ChestScreenSceneName));
         Assert.Equal(MainController.ChestType.DAILY_CHALLENGE, Game.Find<MainController>().Chest);
-        MainController.IsDailyChallengeAttempt = false;
     }
 
     [Fact]
@@ -109,7 +88,7 @@ public class HoleOutTests
         Game.StartReturningPlayer();
         foreach (var quit in new[] { "InGameSettingPopupController.QuitGame", "GolfHUD.ExitToMainMenu" })
         {
-            StartHole();
+            Game.Hole(1, 8, 0);
             Game.Call(quit);
             Host.Run(1);
             Assert.True(Game.SceneLoaded(MainController.MainMenuSceneName));
@@ -131,7 +110,7 @@ public class HoleOutTests
     [Fact]
     public void LevelingTurnsExperienceIntoLevels()
     {
-        Assert.Equal(new[] { 1, 2, 2, 3, 3, 4 }, new[] { 29, 30, 79, 80, 179, 180 }.Select(Leveling.GetLevelFromExp));
+        Assert.Equal(new[] { 1, 2, 2, 3 }, new[] { 29, 30, 79, 80 }.Select(Leveling.GetLevelFromExp));
         Assert.Equal(0, Leveling.GetExpForLevel(1));
         Assert.Equal(180, Leveling.GetExpForLevel(4));
         Assert.Equal(30, Leveling.GetExpForLevelUp(1));

@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using NGCore.Data;
 using PlayFab;
@@ -10,18 +9,6 @@ using Menus = MainMenuController.MenuScreen;
 
 public class MenuTests
 {
-    // The second start of a device lands on the menu (each start is a new process: the player's statics start over).
-    static MainMenuController Menu(string folder = null, bool winnings = false)
-    {
-        folder ??= Game.Start();
-        if (winnings)
-            Winnings();
-        PlayFabManager.IsNewPlayer = false;
-        DataStore.LocalPlayerData = new PlayerData();
-        Game.Start(folder);
-        return Game.Find<MainMenuController>();
-    }
-
     // Games played on the backend, their chests opened: gold, gems and shards to spend.
     static void Winnings()
     {
@@ -37,26 +24,10 @@ public class MenuTests
             PlayFabClientAPI.UnlockContainerInstance(new UnlockContainerInstanceRequest { ContainerItemInstanceId = c.ItemInstanceId }, u => { }, fail)), fail);
     }
 
-    // A tap through the Launcher's call, then frames; Tap: on the first active T that matches.
-    static void Do(string call, float wait = 1, params string[] args)
-    {
-        Game.Call(call, args);
-        Host.Run(wait);
-    }
-
+    // A tap on the first active T that matches, then frames.
     static void Tap<T>(string method, Func<T, bool> which = null, params string[] args) where T : Component
     {
-        Do(typeof(T).Name + ":" + All<T>().Where(c => c.gameObject.activeInHierarchy).ToList().FindIndex(c => which?.Invoke(c) ?? true) + "." + method, 1, args);
-    }
-
-    static T[] All<T>() where T : Component => UnityEngine.Object.FindObjectsOfType<T>();
-
-    static string Output(Action action)
-    {
-        var (saved, output) = (Console.Out, new StringWriter());
-        Console.SetOut(output);
-        try { action(); } finally { Console.SetOut(saved); }
-        return output.ToString();
+        Game.Do(typeof(T).Name + ":" + Game.All<T>().Where(c => c.gameObject.activeInHierarchy).ToList().FindIndex(c => which?.Invoke(c) ?? true) + "." + method, 1, args);
     }
 
     static PlayerInventory Inventory => DataStore.LocalPlayerData.Inventory;
@@ -64,20 +35,21 @@ public class MenuTests
     [Fact]
     public void ScreensSwapWithTheHeaderAndNoOfferWall()
     {
-        var menu = Menu();
+        Game.StartReturningPlayer();
+        var menu = Game.Find<MainMenuController>();
         Assert.Equal(Menus.home, menu.Screen);
         Assert.Contains("Name [ProfileImageController]: " + PlayFabManager.DisplayName, Program.Screen());
         Assert.DoesNotContain("Free gems", Program.Screen());
         foreach (var (go, screen, title) in new[] { ("Gear", Menus.gear, "Gear"), ("Weapon", Menus.weapon, "Weapons"), ("Skin", Menus.skin, "Skin"),
             ("Gift", Menus.gifts, "Gifts"), ("Store", Menus.store, "Store"), ("Rank", Menus.rank, "Leaderboards"), ("Replay", Menus.replay, "Replay") })
         {
-            Do("MainMenuController.GoTo" + go + "Screen");
+            Game.Do("MainMenuController.GoTo" + go + "Screen");
             Assert.Equal(screen, menu.Screen);
             Assert.Contains("Title [ProfileImageController]: " + title, Program.Screen());
         }
-        Do("StoreButton:1.OpenStore");
+        Game.Do("StoreButton:1.OpenStore");
         Assert.Equal(StoreScreenController.Tabs.Gems, Game.Find<StoreScreenController>().CurrentTab);
-        Do("StoreScreenController.BackButton");
+        Game.Do("StoreScreenController.BackButton");
         Assert.Equal(Menus.home, menu.Screen);
         Assert.Null(Game.Find<StoreScreenController>());
         Assert.DoesNotContain("Title [ProfileImageController]", Program.Screen());
@@ -86,104 +58,102 @@ public class MenuTests
     [Fact]
     public void SettingsRenameFrameRateHelpAndClosedPopupsDestroyed()
     {
-        var folder = Game.Start();
-        Menu(folder);
-        Do("MainMenuController.OpenPopupSettings", 0.5f);
-        Do("SettingsPopupController.OptionsButton", 0.5f);
+        var folder = Game.StartReturningPlayer();
+        Game.Do("MainMenuController.OpenPopupSettings", 0.5f);
+        Game.Do("SettingsPopupController.OptionsButton", 0.5f);
         Program.Run("type Ninja Master");
         Game.Call("OptionsController.ToggleHighPerformanceMode");
         Assert.Equal(30, Application.targetFrameRate);
-        Do("OptionsController.OnExitClicked");
+        Game.Do("OptionsController.OnExitClicked");
         Assert.Equal("Ninja Master", PlayFabManager.DisplayName);
         Game.Call("SettingsPopupController.LanguagesButton");
-        Assert.Contains("Helpshift", Output(() => Do("SettingsPopupController.HelpButton", 0.5f)));
-        Do("MainMenuController.GoToGearScreen");
+        Assert.NotNull(Game.Find<LanguagePopupController>());
+        Assert.Contains("Helpshift", Game.Output(() => Game.Do("SettingsPopupController.HelpButton", 0.5f)));
+        Game.Do("MainMenuController.GoToGearScreen");
         Assert.Null(Game.Find<SettingsPopupController>());
         Assert.Null(Game.Find<LanguagePopupController>());
-        Do("MainMenuController.OpenPopupMasterIntro", 0.5f);
-        Assert.Contains("Helpshift", Output(() => Game.Call("MasterPopupIntroController.OnFeedbackClick")));
-        Menu(folder);
+        Game.Do("MainMenuController.OpenPopupMasterIntro", 0.5f);
+        Assert.Contains("Helpshift", Game.Output(() => Game.Call("MasterPopupIntroController.OnFeedbackClick")));
+        Game.Start(folder);
         Assert.Equal("Ninja Master", PlayFabManager.DisplayName);
     }
 
     [Fact]
     public void NewsProfileRankAndLevelUpPopups()
     {
-        Menu(winnings: true);
-        Do("MainMenuController.OpenPopupNews", 0.5f);
-        Assert.Equal(2, All<NewsEntryController>().Length);
+        Game.StartReturningPlayer(Winnings);
+        Assert.Equal(Leveling.GetLevelFromExp(160) + "", Game.Find<ProfileImageController>().levelText.text);   // the header's level from the games' exp
+        Game.Do("MainMenuController.OpenPopupNews", 0.5f);
+        Assert.Equal(2, Game.All<NewsEntryController>().Length);
         Tap<NewsEntryController>("ShowEntry", n => n.title.text == "The Daily Challenge is here");
         Assert.StartsWith("Make par", Game.Find<NewsPopupController>().content.text);
-        Do("MainMenuController.OpenProfilePopup", 0.5f);
+        Game.Do("MainMenuController.OpenProfilePopup", 0.5f);
         var profile = Game.Find<ProfilePopupController>();
         Assert.Equal(("4", "Level " + Leveling.GetLevelFromExp(160)), (profile.gamesPlayedText.text, profile.levelText.text));
-        Do("MainMenuController.OpenPopupRank", 0.5f);
+        Game.Do("MainMenuController.OpenPopupRank", 0.5f);
         Assert.Contains("playerName [LeaderboardEntry]: " + PlayFabManager.DisplayName, Program.Screen());
         Assert.Contains("score [LeaderboardEntry]: 40", Program.Screen());
-        Do("MainMenuController.OpenLevelUpPopup", 0.5f, "1", "2");
+        Game.Do("MainMenuController.OpenLevelUpPopup", 0.5f, "1", "2");
         Assert.NotNull(Game.Find<TourBeltController>());
     }
 
     [Fact]
     public void GearUnlocksUpgradesComparesAndEquipsClubs()
     {
-        var folder = Game.Start();
-        Menu(folder, true);
-        Do("MainMenuController.GoToGearScreen");
+        var folder = Game.StartReturningPlayer(Winnings);
+        Game.Do("MainMenuController.GoToGearScreen");
         Tap<ClubController>("ClubSelected", c => c.clubNameText.text == "Dragon Driver");
         Assert.Contains(Inventory.GetClubsOfType(ClubType.Driver), c => c.CatalogData.ItemId == "DragonDriver");
-        Do("GearScreenController.DriverClicked", 0.5f);
+        Game.Do("GearScreenController.DriverClicked", 0.5f);
         Assert.Equal(2, Game.Find<ClubSelectController>().GetComponentsInChildren<ClubController>().Length);
-        Do("MainMenuController.ClosePopups");
+        Game.Do("MainMenuController.ClosePopups");
         Tap<ClubController>("ClubSelected", c => c.clubNameText.text == "Bamboo Driver");
         Tap<ClubUpgradePopupController>("UpgradeClub");
-        Assert.Contains(All<ClubController>(), c => c.clubNameText.text == "Bamboo Driver" && c.levelText.text == "Level 2");
-        Do("MainMenuController.ClosePopups");
+        Assert.Contains(Game.All<ClubController>(), c => c.clubNameText.text == "Bamboo Driver" && c.levelText.text == "Level 2");
+        Game.Do("MainMenuController.ClosePopups");
         Tap<ClubController>("ClubSelected", c => c.clubNameText.text == "Dragon Driver");
         Tap<ClubUpgradePopupController>("EquipClub");
         Assert.Equal("Dragon Driver", Game.Find<ClubCompareController>().selectName.text);
         Tap<ClubCompareController>("ClickAccept");
         Assert.Equal("DragonDriver", Inventory.CurrentDriver.CatalogData.ItemId);
-        Do("MainMenuController.OpenPopupClubInfo", 0.5f, "DragonDriver");
+        Game.Do("MainMenuController.OpenPopupClubInfo", 0.5f, "DragonDriver");
         Assert.Equal("75", Game.Find<ClubInfoController>().powerStat.text);
-        Menu(folder);
+        Game.Start(folder);
         Assert.Equal("DragonDriver", Inventory.CurrentDriver.CatalogData.ItemId);
     }
 
     [Fact]
     public void WeaponsUnlockUpgradeCompareAndEquip()
     {
-        var folder = Game.Start();
-        Menu(folder, true);
-        Do("MainMenuController.GoToWeaponScreen");
+        var folder = Game.StartReturningPlayer(Winnings);
+        Game.Do("MainMenuController.GoToWeaponScreen");
         Tap<WeaponController>("WeaponSelected", w => w.weaponNameText.text == "Shuriken");
         Assert.Contains(Inventory.Weapons, w => w.CatalogData.ItemId == "Shuriken");
         Tap<WeaponController>("WeaponSelected", w => w.weaponNameText.text == "Katana");
         Tap<WeaponUpgradePopup>("UpgradeWeapon");
-        Assert.Contains(All<WeaponController>(), w => w.weaponNameText.text == "Katana" && w.levelText.text == "Level 2");
-        Do("MainMenuController.ClosePopups");
+        Assert.Contains(Game.All<WeaponController>(), w => w.weaponNameText.text == "Katana" && w.levelText.text == "Level 2");
+        Game.Do("MainMenuController.ClosePopups");
         Tap<WeaponController>("WeaponSelected", w => w.weaponNameText.text == "Shuriken");
         Tap<WeaponUpgradePopup>("EquipWeapon");
         Assert.Equal("Katana", Game.Find<WeaponCompareController>().currName.text);
         Tap<WeaponCompareController>("ClickAccept");
-        Menu(folder);
+        Game.Start(folder);
         Assert.Equal("Shuriken", Inventory.CurrentWeapon.CatalogData.ItemId);
     }
 
     [Fact]
     public void SkinsUnlockAndEquipFromSkinScreenAndGearTab()
     {
-        var folder = Game.Start();
-        Menu(folder, true);
-        Do("MainMenuController.GoToSkinScreen");
+        var folder = Game.StartReturningPlayer(Winnings);
+        Game.Do("MainMenuController.GoToSkinScreen");
         Tap<SkinController>("SkinSelected", s => s.skinNameText.text == "Oni");
         Tap<SkinController>("SkinSelected", s => s.skinNameText.text == "Oni");
         Assert.Equal("NinjaOni", Inventory.CurrentSkin.CatalogData.ItemId);
-        Do("MainMenuController.GoToGearScreen");
+        Game.Do("MainMenuController.GoToGearScreen");
         Game.Call("GearTabController.ChangeTab", "Skins");
-        Do("GearScreenController.TabAnimationClosed");
+        Game.Do("GearScreenController.TabAnimationClosed");
         Tap<SkinController>("SkinSelected", s => s.skinNameText.text == "Ninja");
-        Menu(folder);
+        Game.Start(folder);
         Assert.Equal("NinjaMale", Inventory.CurrentSkin.CatalogData.ItemId);
         Assert.Contains(Inventory.Skins, s => s.CatalogData.ItemId == "NinjaOni");
     }
@@ -191,10 +161,10 @@ public class MenuTests
     [Fact]
     public void StoreBuysClubsWithGoldAndGemsAndComparesEveryType()
     {
-        var folder = Game.Start();
-        var menu = Menu(folder, true);
+        var folder = Game.StartReturningPlayer(Winnings);
+        var menu = Game.Find<MainMenuController>();
         int gold = DataStore.LocalPlayerData.Gold, gems = DataStore.LocalPlayerData.Gems;
-        Do("MainMenuController.GoToStoreScreen");
+        Game.Do("MainMenuController.GoToStoreScreen");
         Tap<StoreClubController>("ClickClub", c => c.golfClub.ItemId == "DragonDriver");
         Tap<StoreCompareController>("BuyWithGold");
         Assert.Null(Game.Find<StoreCompareController>());
@@ -207,9 +177,9 @@ public class MenuTests
             menu.OpenStoreCompare(item);
             Host.Run(0.5f);
             Assert.Equal(item.DisplayName, Game.Find<StoreCompareController>().selectName.text);
-            Do("MainMenuController.ClosePopups");
+            Game.Do("MainMenuController.ClosePopups");
         }
-        Menu(folder);
+        Game.Start(folder);
         Assert.Equal((gold - 1000, gems - 30), (DataStore.LocalPlayerData.Gold, DataStore.LocalPlayerData.Gems));
         Assert.All(new[] { "DragonDriver", "CraneWedge" }, id => Assert.Contains(Inventory.Clubs, c => c.CatalogData.ItemId == id));
     }
@@ -217,14 +187,14 @@ public class MenuTests
     [Fact]
     public void NotEnoughGoldOffersAGoldPackWhichEndsUnpaid()
     {
-        Menu();
-        Do("MainMenuController.GoToStoreScreen");
+        Game.StartReturningPlayer();
+        Game.Do("MainMenuController.GoToStoreScreen");
         Tap<StoreClubController>("ClickClub", c => c.golfClub.ItemId == "DragonDriver");
         Tap<StoreCompareController>("BuyWithGold");
         Assert.Equal("Please earn 500 more gold to complete purchase.", Game.Find<UnablePurchaseController>().earnText.text);
         Tap<UnablePurchaseController>("BuyGold");
         Assert.Equal("Buy Gold", Game.Find<CurrencyPurchaseController>().title.text);
-        Assert.Contains("PaymentDeclined", Output(() => Tap<CurrencyPurchaseController>("PurchaseGold", null, "1000")));
+        Assert.Contains("PaymentDeclined", Game.Output(() => Tap<CurrencyPurchaseController>("PurchaseGold", null, "1000")));
         Assert.Equal(500, DataStore.LocalPlayerData.Gold);
         Assert.DoesNotContain(Inventory.Clubs, c => c.CatalogData.ItemId == "DragonDriver");
     }

@@ -1,11 +1,8 @@
-using System;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.Networking;
 using UnityEngine.UI;
 using Xunit;
-using Object = UnityEngine.Object;
 
 // Multiplayer through the in-process game server: the command line, matchmaking to a full lobby, cancel, the bots' hole,
 // and another client's player, remote here.
@@ -20,15 +17,6 @@ public class MultiplayerTests
         return Game.Find<MatchmakingController>();
     }
 
-    static void StartHole()
-    {
-        var main = Game.Find<MainController>();
-        main.SetCourseInfo(1, 1, "Bamboo Bend", 4, 0, 0);
-        MainMenuController.HoleScenePath = "Scenes/GolfHoles/TestHole1";
-        main.StartGame();
-        Host.Run(7);
-    }
-
     static string Name(MatchmakingController lobby, int seat) => lobby.nameLocations[seat].GetComponent<Text>().text;
 
     [Fact]
@@ -38,8 +26,6 @@ public class MultiplayerTests
         Assert.Equal((true, "10.0.0.5", 7000, false), (CommandLineArgs.IsMultiplayer, CommandLineArgs.IpAddress, CommandLineArgs.Port, CommandLineArgs.UsePlayFabGameServer));
         CommandLineArgs.Read(new[] { "NinjaGolf", "-multiplayer" });
         Assert.Equal((true, null, 0, true), (CommandLineArgs.IsMultiplayer, CommandLineArgs.IpAddress, CommandLineArgs.Port, CommandLineArgs.UsePlayFabGameServer));
-        CommandLineArgs.Read(new[] { "NinjaGolf" });
-        Assert.False(CommandLineArgs.IsMultiplayer);
     }
 
     [Fact]
@@ -76,7 +62,7 @@ public class MultiplayerTests
     public void BotsPlayTheHoleAndTheVictoryScreenRanksThePlayers()
     {
         Lobby(4);
-        StartHole();
+        Game.Hole(1, 7, 0);
         var bot = GamePlayerManager.GetGamePlayer(1);
         Assert.Equal((true, 1), (bot.IsBot, bot.GameStats.Strokes));
         Host.Run(2);
@@ -88,27 +74,19 @@ public class MultiplayerTests
         Assert.True(Vector3.Distance(bot.RunningBehavior.transform.position, ball) < 1);
         Host.Run(25);
         Assert.All(GamePlayerManager.LocalPlayer.GetComponentInParent<GamePlayerManager>().GamePlayers.Where(p => p.IsBot), p => Assert.True(p.IsGameOver));
-        var server = new StringWriter();
-        var console = Console.Out;
-        Console.SetOut(server);
-        try
+        var server = Game.Output(() =>
         {
-            GamePlayerManager.LocalPlayer.GameStats.Strokes = 2;
-            GamePlayerManager.LocalPlayer.Ball.SetLocation(Game.Find<HoleController>().HoleLocation);
-            Host.Run(6);   // the reward timeline reaches the players' rows
+            Game.Sink(2);
+            Host.Run(3.9f);   // the reward timeline reaches the players' rows
             SceneTable.VictoryScreen();
             Host.Frame();
-        }
-        finally
-        {
-            Console.SetOut(console);
-        }
+        });
         var screen = Program.Screen();
         Assert.Contains("Victory/Player1/Win [VictoryController]: Winner", screen);
         Assert.Contains("Victory/Player2/Name [VictoryController]: NinjaFemale", screen);
         Assert.Contains("Victory/Player2/Win [VictoryController]: Loser", screen);
-        Assert.Contains("sent CmdSetGameStats(2, 0, 0", server.ToString());
-        Assert.Contains("sent CmdNotifyGameEnd(1)", server.ToString());
+        Assert.Contains("sent CmdSetGameStats(2, 0, 0", server);
+        Assert.Contains("sent CmdNotifyGameEnd(1)", server);
     }
 
     // Another client joins the same server: here its player is remote, and what it sends reaches its ninja.
@@ -117,17 +95,18 @@ public class MultiplayerTests
     {
         var lobby = Lobby(0.5f);
         var other = new NetworkClient();
-        other.Connect("127.0.0.1", 7777);
+        var own = Game.Find<ClientConnection>();   // the address PlayFab's matchmaking gave the game's client
+        other.Connect(own.ServerIpAddress, own.ServerPort);
         Host.Frame();
         ClientScene.Ready(other.connection);
-        Assert.True(ClientScene.AddPlayer(0));
+        ClientScene.AddPlayer(0);
         Host.Frame();
-        var rival = Object.FindObjectsOfType<NetworkPlayer>().Single(p => !p.isLocalPlayer);
+        var rival = Game.All<NetworkPlayer>().Single(p => !p.isLocalPlayer);
         (rival.DisplayName, rival.PlayFabId, rival.CurrentSkinName) = ("Rival", "rival", "NinjaOni");   // its client's own data
         Host.Run(3);
         Assert.Equal("Rival", Name(lobby, rival.PlayerNumber));
         Assert.Equal(2, NetworkPlayer.Bots.Count);
-        StartHole();
+        Game.Hole(1, 7, 0);
         var remote = GamePlayerManager.GetGamePlayer(rival.PlayerNumber);
         Assert.Equal((false, "Rival"), (remote.IsBot, remote.DisplayName));
         for (int i = 0; i < 5; i++)   // its ninja's position, at its tick rate

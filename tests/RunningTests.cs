@@ -11,23 +11,13 @@ public class RunningTests
     static GamePlayer Play(int hole = 1, bool drive = true)
     {
         Game.StartReturningPlayer();
-        var main = Game.Find<MainController>();
-        main.SetCourseInfo(1, hole, "Bamboo Bend", 4, 5, 90);
-        MainMenuController.HoleScenePath = "Scenes/GolfHoles/TestHole" + hole;
-        main.StartGame();
-        Host.Run(3);
+        Game.Hole(hole, 3);
         if (drive)
         {
-            Key(KeyCode.H);
+            Game.Key(KeyCode.H);
             Host.Run(8);
         }
         return GamePlayerManager.LocalPlayer;
-    }
-
-    static void Key(KeyCode key)
-    {
-        Program.Run("key down " + key);
-        Program.Run("key up " + key);
     }
 
     static void Hold(KeyCode key, float seconds)
@@ -37,15 +27,13 @@ public class RunningTests
         Host.SetKey(key, false);
     }
 
-    static T[] All<T>() where T : Object => Object.FindObjectsOfType<T>();
-
     // Hole 2 with the ball put past the water, then running from the tee (the debug key R).
     static RunningBehavior RunOnHole2(GamePlayer player)
     {
         var ball = player.Ball;
-        ball.currentTerrain = All<GolfTerrain>().First(t => t.terrainType == GolfTerrain.TerrainType.FAIRWAY);
+        ball.currentTerrain = Game.All<GolfTerrain>().First(t => t.terrainType == GolfTerrain.TerrainType.FAIRWAY);
         ball.SetLocation(new Vector3(0, 0.7f, 520));
-        Key(KeyCode.R);
+        Game.Key(KeyCode.R);
         return player.RunningBehavior;
     }
 
@@ -75,12 +63,12 @@ public class RunningTests
         var run = Play().RunningBehavior;
         float Apex(bool twice)
         {
-            Key(KeyCode.Space);
+            Game.Key(KeyCode.Space);
             float top = 0;
             for (int i = 0; i < 90 && run.IsJumping(); i++, Host.Frame())
             {
                 if (twice && i == 8)
-                    Key(KeyCode.Space);
+                    Game.Key(KeyCode.Space);
                 top = System.Math.Max(top, run.transform.position.y);
             }
             return top;
@@ -138,7 +126,7 @@ public class RunningTests
         Host.SetKey(KeyCode.W, false);
         Assert.True(aggro && hurt);
         Assert.Equal(2, player.GameStats.NinjasKilled);
-        Assert.All(All<EnemyNinjaBehavior>().Where(e => e.type == EnemyNinjaBehavior.EnemyType.Default), e => Assert.True(e.IsDead()));
+        Assert.All(Game.All<EnemyNinjaBehavior>().Where(e => e.type == EnemyNinjaBehavior.EnemyType.Default), e => Assert.True(e.IsDead()));
         Assert.Equal(NinjaGameMode.Golf, player.GameMode);
         Assert.True((player.GolfNinja.parent.transform.position - ball).magnitude < 1);
     }
@@ -189,7 +177,7 @@ public class RunningTests
         run.TakeDamage(50, run.transform.position + Vector3.forward);
         Assert.Equal(1, run.currentHealth);
         // An enemy's hit that leaves it standing, then the one that kills it
-        var enemy = All<EnemyNinjaBehavior>().First(e => e.type == EnemyNinjaBehavior.EnemyType.Default);
+        var enemy = Game.All<EnemyNinjaBehavior>().First(e => e.type == EnemyNinjaBehavior.EnemyType.Default);
         enemy.TakeDamage(Vector3.forward, 30);
         Assert.True(enemy.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("Hit"));
         Assert.Contains("]: 30", Program.Screen());
@@ -199,7 +187,7 @@ public class RunningTests
         Host.Run(1);
         Assert.False(enemy.gameObject.activeSelf);
         // A gopher's throw reaches the runner 150 away: the last heart
-        var gopher = All<EnemyNinjaBehavior>().First(e => e.type == EnemyNinjaBehavior.EnemyType.Gopher);
+        var gopher = Game.All<EnemyNinjaBehavior>().First(e => e.type == EnemyNinjaBehavior.EnemyType.Gopher);
         run.transform.position = gopher.transform.position + new Vector3(-150, 0, 0);
         Host.Run(2);
         Assert.True(run.IsDead());
@@ -224,7 +212,7 @@ public class RunningTests
     public void EnemiesSpawnWithinTheirDistance()
     {
         var run = Play().RunningBehavior;
-        var enemies = All<EnemyNinjaBehavior>();
+        var enemies = Game.All<EnemyNinjaBehavior>();
         EnemyNinjaBehavior Of(EnemyNinjaBehavior.EnemyType type) => enemies.First(e => e.type == type);
         Assert.DoesNotContain(enemies, e => e.IsSpawned());
         run.transform.position = new Vector3(0, 0.1f, 102);

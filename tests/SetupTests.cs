@@ -7,19 +7,18 @@ using Xunit;
 
 public class SetupTests
 {
-    static void Do(params string[] lines) { foreach (var line in lines) Program.Run(line); Host.Run(0.5f); }
     static string Master() { var m = Game.Find<MasterPopupController>(); return m ? m.GetComponentInChildren<TMPro.TextMeshProUGUI>().text : ""; }
-    const string Continue = "call MasterPopupController.ContinueButton";
+    const string Continue = "call MasterPopupController.ContinueButton\n", Pick = "call NinjaSelectController:1.OnMouseUp\n";
 
     [Fact]
     public void NewPlayerPicksNinjaAndNameWhichAreSaved()
     {
         Game.Start();
-        Do(Continue, "call NinjaSelectController:1.OnMouseUp", "type Al", Continue);
+        Game.Do(Continue + Pick + "type Al\n" + Continue, 0.5f);
         Assert.Contains("tad short", Master());
-        Do("call MasterPopupController.BackButton");
+        Game.Do("MasterPopupController.BackButton", 0.5f);
         Assert.Contains("choose your ninja", Master());
-        Do("call NinjaSelectController:1.OnMouseUp", "type Kiyomi", Continue);
+        Game.Do(Pick + "type Kiyomi\n" + Continue, 0.5f);
         Assert.Contains("ready for your first game", Master());
 
         string name = null, skinInstance = null, skin = null;
@@ -33,42 +32,42 @@ public class SetupTests
     public void TutorialStepsAdvanceOnThePlayersActionsToTheMainMenu()
     {
         Game.Start();
-        Do(Continue, "call NinjaSelectController:1.OnMouseUp", "type Tomoe", Continue, Continue);
+        Game.Do(Continue + Pick + "type Tomoe\n" + Continue + Continue, 0.5f);
         Host.Run(8);   // the hole's fly-by
         Assert.Contains("Welcome to Ninja Golf, Tomoe-san", Master());
         Assert.Equal("NinjaFemale", GamePlayerManager.LocalPlayer.CurrentSkinName);
-        var steps = new (string[] input, string next)[]
+        var steps = new (string input, string next)[]
         {
-            (new[] { Continue }, "rotate your aim"),
-            (new[] { Continue }, "rotate your aim"),   // a step moves on only on what it asks
-            (new[] { "mouse down 300 300", "mouse move 400 300", "mouse up 400 300" }, "aerial view"),
-            (new[] { "key down Space", "key up Space" }, "rotate your shot again"),
-            (new[] { "mouse down 400 300", "mouse move 300 300", "mouse up 300 300" }, "Tap here once again"),
-            (new[] { "key down Space", "key up Space" }, "Pull down here"),
-            (new[] { "mouse down 640 500", "mouse move 640 300", "mouse move 640 80", "mouse up 640 80" }, ""),
+            (Continue, "rotate your aim"),
+            (Continue, "rotate your aim"),   // a step moves on only on what it asks
+            ("mouse down 300 300\nmouse move 400 300\nmouse up 400 300", "aerial view"),
+            ("key down Space\nkey up Space", "rotate your shot again"),
+            ("mouse down 400 300\nmouse move 300 300\nmouse up 300 300", "Tap here once again"),
+            ("key down Space\nkey up Space", "Pull down here"),
+            ("mouse down 640 500\nmouse move 640 300\nmouse move 640 80\nmouse up 640 80", ""),
         };
         foreach (var (input, next) in steps)
         {
-            Do(input);
+            Game.Do(input, 0.5f);
             Assert.Contains(next, Master());
         }
         var player = GamePlayerManager.LocalPlayer;
         for (int i = 0; i < 20 && player.GameMode != NinjaGameMode.Running; i++)
             Host.Run(0.5f);
         Assert.Contains("jump by tapping here", Master());
-        steps = new (string[] input, string next)[]
+        steps = new (string input, string next)[]
         {
-            (new[] { "call RunningBehavior.Jump" }, "To attack tap here"),
-            (new[] { "call RunningBehavior.PlayAttack" }, "look around"),
-            (new[] { "mouse down 1000 300", "mouse move 1100 300", "mouse up 1100 300" }, "left half of your device to run"),
-            (new[] { "mouse down 300 300", "mouse move 300 400", "mouse up 300 400" }, "taught you everything"),
+            ("call RunningBehavior.Jump", "To attack tap here"),
+            ("call RunningBehavior.PlayAttack", "look around"),
+            ("mouse down 1000 300\nmouse move 1100 300\nmouse up 1100 300", "left half of your device to run"),
+            ("mouse down 300 300\nmouse move 300 400\nmouse up 300 400", "taught you everything"),
         };
         foreach (var (input, next) in steps)
         {
-            Do(input);
+            Game.Do(input, 0.5f);
             Assert.Contains(next, Master());
         }
-        Do(Continue);
+        Game.Do(Continue, 0.5f);
         Assert.True(Game.SceneLoaded(MainController.MainMenuSceneName));
         Assert.False(Game.SceneLoaded(MainController.TutorialSceneName));
         Assert.Null(Game.Find<GamePlayerManager>());
