@@ -16,9 +16,9 @@ namespace PlayFab.ClientModels
 {
     public enum UserDataPermission { Private, Public }
     public enum MatchmakeStatus { Complete }
-    public enum Region { USCentral, USEast, EUWest }
+    public enum Region { USEast }
 
-    public class EntityKey { public string Id; public string Type; }
+    public class EntityKey { }
 
     public class ItemInstance
     {

@@ -23,8 +23,8 @@ namespace UnityEngine
         internal static readonly List<(string name, Action build)> sceneTable = new List<(string, Action)>();
         internal static readonly List<SceneData> scenes = new List<SceneData>();
         internal static readonly List<(int index, LoadSceneMode mode, string unload, AsyncOperation op)> sceneOps = new List<(int, LoadSceneMode, string, AsyncOperation)>();
-        internal static SceneData active, building, ddol = new SceneData("DontDestroyOnLoad", -1);
-        internal static SceneData prefabs = new SceneData("Prefabs", -1) { asleep = true };
+        internal static SceneData active, building, ddol = new SceneData("DontDestroyOnLoad");
+        internal static SceneData prefabs = new SceneData("Prefabs") { asleep = true };
         static readonly Dictionary<(Type, string), Action<GameObject>> prefabTable = new Dictionary<(Type, string), Action<GameObject>>();
         static readonly Dictionary<(Type, string), GameObject> prefabCache = new Dictionary<(Type, string), GameObject>();
         static readonly Assembly engine = typeof(Object).Assembly;
@@ -85,7 +85,9 @@ namespace UnityEngine
                 if (m.isOn && !m.destroyed)
                 {
                     StartNow(m);
-                    Send(m, "Update");
+                    // A behaviour destroyed this frame gets no more updates
+                    if (!destroyQueue.Any(d => d.obj == m && d.due <= time + 1e-6))
+                        Send(m, "Update");
                 }
             RunCoroutines(false);
             foreach (var m in Monos())
@@ -119,7 +121,7 @@ namespace UnityEngine
         internal static SceneData Target => building ?? active ?? Untitled();
         static SceneData Untitled()
         {
-            active = new SceneData("", -1);
+            active = new SceneData("");
             scenes.Add(active);
             return active;
         }
@@ -344,7 +346,6 @@ namespace UnityEngine
                     if (s != null)
                     {
                         foreach (var g in s.roots.ToList()) DestroyNow(g);
-                        s.loaded = false;
                         scenes.Remove(s);
                         if (active == s) active = scenes.FirstOrDefault();
                     }
@@ -358,7 +359,7 @@ namespace UnityEngine
                     scenes.Clear();
                     active = null;
                 }
-                var scene = new SceneData(SceneManager.ShortName(sceneTable[index].name), index) { asleep = true };
+                var scene = new SceneData(SceneManager.ShortName(sceneTable[index].name)) { asleep = true };
                 scenes.Add(scene);
                 if (active == null) active = scene;
                 building = scene;
@@ -573,10 +574,9 @@ namespace UnityEngine
     internal sealed class SceneData
     {
         public string name;
-        public int index;
-        public bool loaded = true, asleep;
+        public bool asleep;
         public readonly List<GameObject> roots = new List<GameObject>();
-        public SceneData(string name, int index) { this.name = name; this.index = index; }
+        public SceneData(string name) { this.name = name; }
     }
 
     public static class Time

@@ -23,8 +23,6 @@ namespace UnityEngine.SceneManagement
         internal readonly SceneData data;
         internal Scene(SceneData data) { this.data = data; }
         public string name => data?.name;
-        public int buildIndex => data?.index ?? -1;
-        public bool isLoaded => data != null && data.loaded;
         public static bool operator ==(Scene a, Scene b) => a.data == b.data;
         public static bool operator !=(Scene a, Scene b) => a.data != b.data;
         public override bool Equals(object other) => other is Scene s && s.data == data;
@@ -36,7 +34,6 @@ namespace UnityEngine.SceneManagement
         public static event Action<Scene, LoadSceneMode> sceneLoaded;
         public static int sceneCount => Host.scenes.Count;
         public static Scene GetSceneAt(int index) => new Scene(Host.scenes[index]);
-        public static Scene GetActiveScene() => new Scene(Host.active);
         public static bool SetActiveScene(Scene scene)
         {
             if (!Host.scenes.Contains(scene.data)) return false;

@@ -32,8 +32,6 @@ namespace UnityEngine
         sealed class Store
         {
             public Dictionary<string, int> Ints = new Dictionary<string, int>();
-            public Dictionary<string, float> Floats = new Dictionary<string, float>();
-            public Dictionary<string, string> Strings = new Dictionary<string, string>();
         }
 
         static Store store;
@@ -42,14 +40,7 @@ namespace UnityEngine
         internal static void Unload() => store = null;
 
         public static int GetInt(string key, int defaultValue = 0) => S.Ints.TryGetValue(key, out var v) ? v : defaultValue;
-        public static float GetFloat(string key, float defaultValue = 0f) => S.Floats.TryGetValue(key, out var v) ? v : defaultValue;
-        public static string GetString(string key, string defaultValue = "") => S.Strings.TryGetValue(key, out var v) ? v : defaultValue;
-        public static void SetInt(string key, int value) { DeleteKey(key); S.Ints[key] = value; }
-        public static void SetFloat(string key, float value) { DeleteKey(key); S.Floats[key] = value; }
-        public static void SetString(string key, string value) { DeleteKey(key); S.Strings[key] = value; }
-        public static bool HasKey(string key) => S.Ints.ContainsKey(key) || S.Floats.ContainsKey(key) || S.Strings.ContainsKey(key);
-        public static void DeleteKey(string key) { S.Ints.Remove(key); S.Floats.Remove(key); S.Strings.Remove(key); }
-        public static void DeleteAll() => store = new Store();
+        public static void SetInt(string key, int value) => S.Ints[key] = value;
         public static void Save() => File.WriteAllText(FilePath, JsonConvert.SerializeObject(S, Formatting.Indented));
     }
 
@@ -82,11 +73,7 @@ namespace UnityEngine
         }
 
         static readonly JsonSerializerSettings settings = new JsonSerializerSettings { ContractResolver = new Fields() };
-        public static string ToJson(object obj, bool prettyPrint = false) =>
-            obj == null ? "" : JsonConvert.SerializeObject(obj, prettyPrint ? Formatting.Indented : Formatting.None, settings);
-        public static T FromJson<T>(string json) => (T)FromJson(json, typeof(T));
-        public static object FromJson(string json, Type type) => JsonConvert.DeserializeObject(json, type, settings);
-        public static void FromJsonOverwrite(string json, object objectToOverwrite) => JsonConvert.PopulateObject(json, objectToOverwrite, settings);
+        public static T FromJson<T>(string json) => JsonConvert.DeserializeObject<T>(json, settings);
     }
 
     // A prefab gives a blank placeholder prefab named by the path's last part (or what Host.AddPrefab(typeof(Resources), path, ...) builds); other assets a blank instance.

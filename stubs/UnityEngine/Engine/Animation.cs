@@ -5,7 +5,7 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum AnimatorControllerParameterType { Float = 1, Int = 3, Bool = 4, Trigger = 9 }
+    public enum AnimatorControllerParameterType { Float = 1, Bool = 4, Trigger = 9 }
 
     public class AnimatorControllerParameter
     {
@@ -17,7 +17,6 @@ namespace UnityEngine
     public struct AnimatorStateInfo
     {
         internal string state;
-        public float normalizedTime;
 
         public bool IsName(string name) => name == state || name.EndsWith("." + state);
     }
@@ -27,7 +26,6 @@ namespace UnityEngine
         static readonly Dictionary<int, string> hashNames = new Dictionary<int, string>();
         readonly Dictionary<string, AnimatorControllerParameter> values = new Dictionary<string, AnimatorControllerParameter>();
         string state = "";
-        float stateTime;
 
         // The parameters set so far (no controller asset is loaded).
         public AnimatorControllerParameter[] parameters => values.Values.ToArray();
@@ -54,18 +52,14 @@ namespace UnityEngine
         public void SetFloat(string name, float value) => Set(name, AnimatorControllerParameterType.Float, value);
         public bool GetBool(string name) => values.TryGetValue(name, out AnimatorControllerParameter p) && p.value != 0f;
 
-        public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity)
-        {
-            state = stateName;
-            stateTime = float.IsNegativeInfinity(normalizedTime) ? 0f : normalizedTime;
-        }
+        public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity) => state = stateName;
 
         public void CrossFade(string stateName, float normalizedTransitionDuration, int layer = -1, float normalizedTimeOffset = float.NegativeInfinity)
         {
             Play(stateName, layer, normalizedTimeOffset);
         }
 
-        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => new AnimatorStateInfo { state = state, normalizedTime = stateTime };
+        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => new AnimatorStateInfo { state = state };
     }
 
     public class AudioClip : Object

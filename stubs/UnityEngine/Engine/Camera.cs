@@ -15,8 +15,6 @@ namespace UnityEngine
     {
         static readonly List<Camera> all = new List<Camera>();
         public float fieldOfView = 60f;
-        public float nearClipPlane = 0.3f;
-        public float farClipPlane = 1000f;
 
         public Camera()
         {
@@ -44,24 +42,6 @@ namespace UnityEngine
             Vector3 v = Quaternion.Inverse(transform.rotation) * (position - transform.position);
             float x = v.x / (v.z * TanHalf * Aspect), y = v.y / (v.z * TanHalf);
             return new Vector3((x + 1f) * 0.5f * pixelWidth, (y + 1f) * 0.5f * pixelHeight, v.z);
-        }
-
-        public Vector3 ScreenToWorldPoint(Vector3 position)
-        {
-            Vector3 v = ViewDirection(position) * position.z;
-            return transform.position + transform.rotation * v;
-        }
-
-        public Ray ScreenPointToRay(Vector3 position)
-        {
-            Vector3 d = transform.rotation * ViewDirection(position);
-            return new Ray(transform.position + d * nearClipPlane, d);
-        }
-
-        // The camera-space direction through a screen point, with z = 1.
-        Vector3 ViewDirection(Vector3 p)
-        {
-            return new Vector3((p.x / pixelWidth * 2f - 1f) * TanHalf * Aspect, (p.y / pixelHeight * 2f - 1f) * TanHalf, 1f);
         }
     }
 

@@ -8,17 +8,16 @@ namespace UnityEngine
 {
     public enum KeyCode
     {
-        None = 0, Space = 32, A = 97, D = 100, G = 103, H = 104, R = 114, S = 115, W = 119,
-        UpArrow = 273, DownArrow = 274, RightArrow = 275, LeftArrow = 276
+        Space = 32, A = 97, D = 100, G = 103, H = 104, R = 114, S = 115, W = 119,
+        DownArrow = 274, RightArrow = 275, LeftArrow = 276
     }
 
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+    public enum TouchPhase { Began, Moved, Stationary, Ended }
 
     public struct Touch
     {
         public int fingerId;
         public Vector2 position;
-        public Vector2 deltaPosition;
         public TouchPhase phase;
     }
 
@@ -96,7 +95,7 @@ namespace UnityEngine
         }
     }
 
-    public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
+    public enum NetworkReachability { NotReachable, ReachableViaLocalAreaNetwork }
 
     public static class SystemInfo
     {

@@ -1,12 +1,11 @@
 // Stand-in for Unity's Physics queries and colliders: not Unity, only what the game's scripts call.
-// Raycasts test the enabled colliders of active objects: boxes (oriented, scaled) and spheres;
-// a mesh or terrain collider counts by its box. No rigidbody simulation.
+// Raycasts test the enabled box colliders (oriented, scaled) of active objects. No rigidbody simulation.
 using System;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum QueryTriggerInteraction { UseGlobal, Ignore, Collide }
+    public enum QueryTriggerInteraction { UseGlobal }
 
     public struct RaycastHit
     {
@@ -20,13 +19,12 @@ namespace UnityEngine
     public static class Physics
     {
         public const int DefaultRaycastLayers = ~4;
-        public static bool queriesHitTriggers = true;
         public static bool queriesHitBackfaces;
 
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity,
-            int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
+            int layerMask = DefaultRaycastLayers)
         {
-            List<RaycastHit> hits = Cast(origin, direction, maxDistance, layerMask, queryTriggerInteraction);
+            List<RaycastHit> hits = Cast(origin, direction, maxDistance, layerMask);
             hitInfo = hits.Count > 0 ? hits[0] : default;
             return hits.Count > 0;
         }
@@ -35,23 +33,22 @@ namespace UnityEngine
         public static int RaycastNonAlloc(Ray ray, RaycastHit[] results, float maxDistance = float.PositiveInfinity,
             int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
         {
-            List<RaycastHit> hits = Cast(ray.origin, ray.direction, maxDistance, layerMask, queryTriggerInteraction);
+            List<RaycastHit> hits = Cast(ray.origin, ray.direction, maxDistance, layerMask);
             int n = Math.Min(hits.Count, results.Length);
             hits.CopyTo(0, results, 0, n);
             return n;
         }
 
-        static List<RaycastHit> Cast(Vector3 origin, Vector3 direction, float maxDistance, int layerMask, QueryTriggerInteraction q)
+        static List<RaycastHit> Cast(Vector3 origin, Vector3 direction, float maxDistance, int layerMask)
         {
             var hits = new List<RaycastHit>();
             Vector3 d = direction.normalized;
             if (d == Vector3.zero)
                 return hits;
-            bool triggers = q == QueryTriggerInteraction.Collide || (q == QueryTriggerInteraction.UseGlobal && queriesHitTriggers);
             Collider.all.RemoveAll(c => c == null);
             foreach (Collider c in Collider.all)
             {
-                if (!c.enabled || c.go.Asleep || !c.go.activeInHierarchy || (c.isTrigger && !triggers) || (layerMask & (1 << c.gameObject.layer)) == 0)
+                if (!c.enabled || c.go.Asleep || !c.go.activeInHierarchy || (layerMask & (1 << c.gameObject.layer)) == 0)
                     continue;
                 if (c.Intersect(origin, d, out float t, out Vector3 n) && t <= maxDistance)
                     hits.Add(new RaycastHit { point = origin + d * t, normal = n, distance = t, collider = c });
@@ -65,7 +62,6 @@ namespace UnityEngine
     {
         internal static readonly List<Collider> all = new List<Collider>();
         public bool enabled = true;
-        public bool isTrigger;
 
         public Collider()
         {
@@ -79,20 +75,11 @@ namespace UnityEngine
             return false;
         }
 
-        internal virtual bool Intersect(Vector3 o, Vector3 d, out float dist, out Vector3 normal)
+        internal bool Intersect(Vector3 o, Vector3 d, out float dist, out Vector3 normal)
         {
             dist = 0f;
             normal = Vector3.zero;
             return LocalBox(out Vector3 center, out Vector3 size) && RayBox(transform, center, size, o, d, out dist, out normal);
-        }
-
-        public Bounds bounds
-        {
-            get
-            {
-                LocalBox(out Vector3 center, out Vector3 size);
-                return WorldBox(transform, center, size);
-            }
         }
 
         // The world axis-aligned box around a local box of the transform.
@@ -161,65 +148,6 @@ namespace UnityEngine
         internal override bool LocalBox(out Vector3 c, out Vector3 s)
         {
             c = center;
-            s = size;
-            return true;
-        }
-    }
-
-    public class SphereCollider : Collider
-    {
-        public Vector3 center;
-        public float radius = 0.5f;
-
-        internal override bool LocalBox(out Vector3 c, out Vector3 s)
-        {
-            c = center;
-            s = Vector3.one * (radius * 2f);
-            return true;
-        }
-
-        internal override bool Intersect(Vector3 o, Vector3 d, out float dist, out Vector3 normal)
-        {
-            dist = 0f;
-            normal = Vector3.zero;
-            Vector3 s = transform.lossyScale;
-            Vector3 c = transform.position + transform.rotation * Vector3.Scale(center, s);
-            float r = radius * Math.Max(Math.Abs(s.x), Math.Max(Math.Abs(s.y), Math.Abs(s.z)));
-            Vector3 oc = o - c;
-            float b = Vector3.Dot(oc, d), cc = Vector3.Dot(oc, oc) - r * r;
-            float disc = b * b - cc;
-            if (cc < 0f || disc < 0f)
-                return false;
-            dist = -b - (float)Math.Sqrt(disc);
-            if (dist < 0f)
-                return false;
-            normal = (o + d * dist - c).normalized;
-            return true;
-        }
-    }
-
-    // Counted by the box of its mesh (or of the object's mesh), else a unit cube.
-    public class MeshCollider : Collider
-    {
-        public Mesh sharedMesh;
-
-        internal override bool LocalBox(out Vector3 c, out Vector3 s)
-        {
-            Mesh m = sharedMesh != null && sharedMesh.vertexCount > 0 ? sharedMesh : MeshFilter.MeshOf(gameObject);
-            c = m != null ? m.bounds.center : Vector3.zero;
-            s = m != null ? m.bounds.size : Vector3.one;
-            return true;
-        }
-    }
-
-    // Counted by a box from the object's origin over size, as a terrain extends.
-    public class TerrainCollider : Collider
-    {
-        public Vector3 size = new Vector3(1000f, 1f, 1000f);
-
-        internal override bool LocalBox(out Vector3 c, out Vector3 s)
-        {
-            c = size * 0.5f;
             s = size;
             return true;
         }

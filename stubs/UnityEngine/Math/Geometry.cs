@@ -11,54 +11,19 @@ namespace UnityEngine
 
         public Vector3 origin { get; set; }
         public Vector3 direction { get => dir; set => dir = value.normalized; }
-        public Vector3 GetPoint(float distance) => origin + dir * distance;
     }
 
     public struct Bounds
     {
-        public Bounds(Vector3 center, Vector3 size) { this.center = center; extents = size * 0.5f; }
+        public Bounds(Vector3 center, Vector3 size) { this.center = center; this.size = size; }
 
-        public Vector3 center { get; set; }
-        public Vector3 extents { get; set; }
-        public Vector3 size { get => extents * 2f; set => extents = value * 0.5f; }
-        public Vector3 min => center - extents;
-        public Vector3 max => center + extents;
+        public Vector3 center { get; }
+        public Vector3 size { get; }
 
         public bool Contains(Vector3 p)
         {
-            Vector3 lo = min, hi = max;
+            Vector3 lo = center - size * 0.5f, hi = center + size * 0.5f;
             return p.x >= lo.x && p.x <= hi.x && p.y >= lo.y && p.y <= hi.y && p.z >= lo.z && p.z <= hi.z;
-        }
-
-        // Slab test; distance is 0 when the ray starts inside.
-        public bool IntersectRay(Ray ray, out float distance)
-        {
-            Vector3 o = ray.origin, d = ray.direction, lo = min, hi = max;
-            float tmin = 0f, tmax = float.PositiveInfinity;
-            for (int i = 0; i < 3; i++)
-            {
-                float oi = i == 0 ? o.x : i == 1 ? o.y : o.z, di = i == 0 ? d.x : i == 1 ? d.y : d.z;
-                float l = i == 0 ? lo.x : i == 1 ? lo.y : lo.z, h = i == 0 ? hi.x : i == 1 ? hi.y : hi.z;
-                if (MathF.Abs(di) < 1e-12f)
-                {
-                    if (oi < l || oi > h)
-                    {
-                        distance = 0f;
-                        return false;
-                    }
-                    continue;
-                }
-                float t1 = (l - oi) / di, t2 = (h - oi) / di;
-                tmin = MathF.Max(tmin, MathF.Min(t1, t2));
-                tmax = MathF.Min(tmax, MathF.Max(t1, t2));
-                if (tmin > tmax)
-                {
-                    distance = 0f;
-                    return false;
-                }
-            }
-            distance = tmin;
-            return true;
         }
     }
 

@@ -5,18 +5,10 @@ namespace UnityEngine.Events
 {
     public delegate void UnityAction();
 
-    // Listeners added from code; the calls a scene file would wire up are not there.
+    // Nothing clicks or invokes an event (the Launcher calls the game's handlers directly), so listeners are not kept.
     public class UnityEvent
     {
-        readonly List<UnityAction> calls = new List<UnityAction>();
-        public void AddListener(UnityAction call) => calls.Add(call);
-        public void RemoveListener(UnityAction call) => calls.Remove(call);
-        public void RemoveAllListeners() => calls.Clear();
-        public void Invoke()
-        {
-            foreach (var call in calls.ToArray())
-                call();
-        }
+        public void AddListener(UnityAction call) { }
     }
 }
 
@@ -40,7 +32,6 @@ namespace UnityEngine.EventSystems
                     active = FindObjectOfType<EventSystem>() ?? new GameObject("EventSystem").AddComponent<EventSystem>();
                 return active;
             }
-            set => active = value;
         }
 
         // Screen-space UI: an active graphic is under the pointer when its rect, placed at its position in pixels, holds the point.

@@ -1,7 +1,6 @@
-// Stand-in for Unity's UNet (UnityEngine.Networking): not Unity, only what the game's scripts call. In-process only: a client reaches a NetworkServer listening in the same process.
+// Stand-in for Unity's UNet (UnityEngine.Networking): not Unity, only what the game's scripts call. In-process only: a client reaches the game server stand-in (GameServer.cs).
 using System;
 using System.Collections.Generic;
-using UnityEngine.Networking.NetworkSystem;
 
 namespace UnityEngine
 {
@@ -57,21 +56,12 @@ namespace UnityEngine.Networking
         public const short Connect = 32, Disconnect = 33, Error = 34;
     }
 
-    public abstract class MessageBase { }
-
     public delegate void NetworkMessageDelegate(NetworkMessage netMsg);
 
-    public class NetworkMessage
-    {
-        internal MessageBase body;
-        public short msgType;
-        public NetworkConnection conn;
-        public TMsg ReadMessage<TMsg>() where TMsg : MessageBase, new() => body as TMsg ?? new TMsg();
-    }
+    public class NetworkMessage { }
 
     public class NetworkConnection
     {
-        public string address;
         public bool isReady;
         public void Disconnect() => isReady = false;
     }
@@ -81,60 +71,37 @@ namespace UnityEngine.Networking
         public override string ToString() => Value.ToString();
     }
 
-    public static class NetworkServer
-    {
-        static readonly List<(string address, int port, NextFrame life)> listening = new List<(string, int, NextFrame)>();
-        public static bool active => listening.Exists(l => l.life == NextFrame.Current);
-        public static bool Listen(int serverPort) => Listen("0.0.0.0", serverPort);
-        public static bool Listen(string ipAddress, int serverPort)
-        {
-            listening.Add((ipAddress, serverPort, NextFrame.Current));
-            return true;
-        }
-        public static void Shutdown() => listening.Clear();
-        internal static bool IsListening(string address, int port) => GameServer.Listens(address, port) ||
-            listening.Exists(l => l.life == NextFrame.Current && l.port == port && (l.address == "0.0.0.0" || l.address == address));
-    }
-
     public class NetworkClient
     {
         readonly Dictionary<short, NetworkMessageDelegate> handlers = new Dictionary<short, NetworkMessageDelegate>();
         int attempt;
         public NetworkConnection connection { get; private set; }
-        public bool isConnected { get; private set; }
 
         public bool Configure(ConnectionConfig config, int maxConnections) => true;
         public void RegisterHandler(short msgType, NetworkMessageDelegate handler) => handlers[msgType] = handler;
 
-        // Reported on the next frame: Connect when an in-process server listens there, else Error (Timeout).
+        // Reported on the next frame: Connect when the game server listens there, else Error (Timeout).
         public void Connect(string serverIp, int serverPort)
         {
-            var conn = connection = new NetworkConnection { address = serverIp };
+            connection = new NetworkConnection();
             var id = ++attempt;
             NextFrame.Post(() =>
             {
                 if (id != attempt)
                     return;
-                if (NetworkServer.IsListening(serverIp, serverPort))
-                {
-                    isConnected = true;
-                    Report(MsgType.Connect, conn, null);
-                }
-                else
-                    Report(MsgType.Error, conn, new ErrorMessage { errorCode = 6 });
+                Report(GameServer.Listens(serverIp, serverPort) ? MsgType.Connect : MsgType.Error);
             });
         }
 
-        void Report(short msgType, NetworkConnection conn, MessageBase body)
+        void Report(short msgType)
         {
             if (handlers.TryGetValue(msgType, out var handler))
-                handler(new NetworkMessage { msgType = msgType, conn = conn, body = body });
+                handler(new NetworkMessage());
         }
 
         public void Disconnect()
         {
             attempt++;
-            isConnected = false;
             connection?.Disconnect();
             GameServer.Leave(connection);
         }
@@ -195,8 +162,6 @@ namespace UnityEngine.Networking
 
 namespace UnityEngine.Networking.NetworkSystem
 {
-    public class ErrorMessage : MessageBase
-    {
-        public int errorCode; // a NetworkError; 6 is Timeout
-    }
+    // Only so that the scripts' using directive finds the namespace.
+    public class ErrorMessage { }
 }

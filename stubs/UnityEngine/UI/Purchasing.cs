@@ -4,52 +4,35 @@ using System.Linq;
 
 namespace UnityEngine.Purchasing
 {
-    public enum ProductType { Consumable, NonConsumable, Subscription }
-    public enum PayoutType { Other, Currency, Item, Resource }
-    public enum PurchaseProcessingResult { Complete, Pending }
-    public enum InitializationFailureReason { PurchasingUnavailable, NoProductsAvailable, AppNotKnown }
-    public enum PurchaseFailureReason { PurchasingUnavailable, ExistingPurchasePending, ProductUnavailable, SignatureInvalid, UserCancelled, PaymentDeclined, DuplicateTransaction, Unknown }
+    public enum ProductType { Consumable }
+    public enum PayoutType { Currency }
+    public enum PurchaseProcessingResult { Complete }
+    public enum InitializationFailureReason { NoProductsAvailable }
+    public enum PurchaseFailureReason { ProductUnavailable, PaymentDeclined }
 
     // Per-store product ids; the stand-in store sells every product under its own id.
     public class IDs { }
 
     public class PayoutDefinition
     {
-        public PayoutDefinition(PayoutType type, string subtype, double quantity)
-        {
-            this.type = type; this.subtype = subtype; this.quantity = quantity;
-        }
-        public PayoutType type { get; }
+        public PayoutDefinition(PayoutType type, string subtype, double quantity) => this.subtype = subtype;
         public string subtype { get; }
-        public double quantity { get; }
     }
 
     public class ProductDefinition
     {
         public ProductDefinition(string id, ProductType type, PayoutDefinition payout = null)
         {
-            this.id = id; this.type = type; this.payout = payout;
+            this.id = id; this.payout = payout;
         }
         public string id { get; }
-        public ProductType type { get; }
         public PayoutDefinition payout { get; }
     }
 
     public class Product
     {
-        internal Product(ProductDefinition definition, bool availableToPurchase)
-        {
-            this.definition = definition; this.availableToPurchase = availableToPurchase;
-        }
+        internal Product(ProductDefinition definition) => this.definition = definition;
         public ProductDefinition definition { get; }
-        public bool availableToPurchase { get; }
-    }
-
-    public class ProductCollection
-    {
-        internal ProductCollection(IEnumerable<Product> products) => all = products.ToArray();
-        public Product[] all { get; }
-        public Product WithID(string id) => all.FirstOrDefault(p => p.definition.id == id);
     }
 
     public class PurchaseEventArgs
@@ -90,8 +73,6 @@ namespace UnityEngine.Purchasing
 
     public interface IStoreController
     {
-        ProductCollection products { get; }
-        void InitiatePurchase(Product product);
         void InitiatePurchase(string productId);
     }
 
@@ -102,14 +83,14 @@ namespace UnityEngine.Purchasing
         // Answers on a later frame, as the store does: every configured product is listed and available.
         public static void Initialize(IStoreListener listener, ConfigurationBuilder builder)
         {
-            var products = builder.products.Select(d => new Product(d, true)).ToList();
+            var products = builder.products.ToList();
             NextFrame.Post(() =>
             {
                 if (products.Count == 0)
                     listener.OnInitializeFailed(InitializationFailureReason.NoProductsAvailable);
                 else
                 {
-                    var store = new Store(listener, new ProductCollection(products));
+                    var store = new Store(listener, products);
                     listener.OnInitialized(store, store);
                 }
             });
@@ -118,14 +99,16 @@ namespace UnityEngine.Purchasing
         class Store : IStoreController, IExtensionProvider
         {
             readonly IStoreListener listener;
-            public Store(IStoreListener listener, ProductCollection products) { this.listener = listener; this.products = products; }
-            public ProductCollection products { get; }
+            readonly List<ProductDefinition> products;
+            public Store(IStoreListener listener, List<ProductDefinition> products) { this.listener = listener; this.products = products; }
 
-            public void InitiatePurchase(Product product)
+            public void InitiatePurchase(string productId)
             {
+                var known = products.Find(d => d.id == productId);
+                var product = new Product(known ?? new ProductDefinition(productId, ProductType.Consumable));
                 NextFrame.Post(() =>
                 {
-                    if (!product.availableToPurchase)
+                    if (known == null)
                         listener.OnPurchaseFailed(product, PurchaseFailureReason.ProductUnavailable);
                     else if (!StandardPurchasingModule.TestPurchasesSucceed)
                         listener.OnPurchaseFailed(product, PurchaseFailureReason.PaymentDeclined);
@@ -133,9 +116,6 @@ namespace UnityEngine.Purchasing
                         listener.ProcessPurchase(new PurchaseEventArgs(product));
                 });
             }
-
-            public void InitiatePurchase(string productId) =>
-                InitiatePurchase(products.WithID(productId) ?? new Product(new ProductDefinition(productId, ProductType.Consumable), false));
         }
     }
 }

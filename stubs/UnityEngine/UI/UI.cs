@@ -32,18 +32,14 @@ namespace UnityEngine.UI
 
     public struct ColorBlock
     {
-        public Color normalColor, highlightedColor, pressedColor, disabledColor;
+        public Color normalColor, pressedColor;
     }
 
     public class Selectable : UIBehaviour
     {
         Image targetImage;
         public bool interactable { get; set; } = true;
-        public ColorBlock colors { get; set; } = new ColorBlock
-        {
-            normalColor = Color.white, highlightedColor = new Color(0.96f, 0.96f, 0.96f, 1f),
-            pressedColor = new Color(0.78f, 0.78f, 0.78f, 1f), disabledColor = new Color(0.78f, 0.78f, 0.78f, 0.5f)
-        };
+        public ColorBlock colors { get; set; } = new ColorBlock { normalColor = Color.white, pressedColor = new Color(0.78f, 0.78f, 0.78f, 1f) };
         // Unity's target graphic: the Image on the selectable's own object unless set.
         public Image image { get => targetImage != null ? targetImage : targetImage = GetComponent<Image>(); set => targetImage = value; }
     }

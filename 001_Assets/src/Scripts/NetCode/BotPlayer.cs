@@ -15,8 +15,6 @@ public class BotPlayer : MonoBehaviour
     private const float ShotDelay = 2f;
     private const float PuttDistance = 82f; // how far a full-power putt rolls on the green: 25^2 / (2 * 3.8), the square of the power
 
-    public BotSyncData SyncData { get; private set; }
-
     private GamePlayer _gamePlayer;
     private bool _running;
     private float _shotTimer;
@@ -24,7 +22,6 @@ public class BotPlayer : MonoBehaviour
     public void Create(GamePlayer gamePlayer, BotSyncData botData)
     {
         _gamePlayer = gamePlayer;
-        SyncData = botData;
     }
 
     private void Update()

@@ -49,7 +49,6 @@ public class PowerupController : MonoBehaviour
         gamePlayer = this.GetGamePlayer();
 
         if (!gamePlayer.IsLocalPlayer()) {
-            enabled = false;
             Destroy(this);
             return;
         }
