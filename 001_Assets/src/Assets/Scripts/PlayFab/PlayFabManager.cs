@@ -587,7 +587,9 @@ public class PlayFabManager : MonoBehaviour
                     }
                 }
                 else if (DataStore.ChestCatalog.TryGetItemById(item.ItemId, out Chest chest))
+                {
                     DataStore.LocalPlayerData.Inventory.Chests.Add(new InventoryItem<Chest>(chest, item));
+                }
             }
             
             onSuccess();
