@@ -118,7 +118,7 @@ public class RunningTests
             Host.SetKey(KeyCode.W, run.aggroCount == 0);
             run.SetCameraFacing(ball - run.transform.position);
             aggro |= run.aggroCount > 0;
-            hurt |= run.currentHealth < 51;
+            hurt |= run.currentHealth < run.GetMaxHealth();
             if (run.aggroCount > 0 && hurt && i % 5 == 0)
                 Game.Call("RunningBehavior.PlayAttack");
             Host.Frame();
@@ -151,7 +151,7 @@ public class RunningTests
             if (type == "INVULNERABLE")
             {
                 run.TakeDamage(1, run.transform.position + Vector3.forward);
-                Assert.Equal(51, run.currentHealth);
+                Assert.Equal(run.GetMaxHealth(), run.currentHealth);
             }
             if (type == "SPEEDBOOST")
             {
@@ -164,7 +164,7 @@ public class RunningTests
             Host.Run(5.2f);
             Assert.False(power.activeSelf);
         }
-        Assert.Equal(51, run.currentHealth);
+        Assert.Equal(run.GetMaxHealth(), run.currentHealth);
         Assert.Equal(100f, run.jumpForce);
         Assert.Contains("- Lunar Leaps", Program.Screen());
     }
@@ -174,7 +174,7 @@ public class RunningTests
     {
         var player = Play();
         var run = player.RunningBehavior;
-        run.TakeDamage(50, run.transform.position + Vector3.forward);
+        run.TakeDamage(run.GetMaxHealth() - 1, run.transform.position + Vector3.forward);
         Assert.Equal(1, run.currentHealth);
         // An enemy's hit that leaves it standing, then the one that kills it
         var enemy = Game.All<EnemyNinjaBehavior>().First(e => e.type == EnemyNinjaBehavior.EnemyType.Default);
