@@ -48,12 +48,7 @@ public class TutorialController : MonoBehaviour
         if (Done(Action.Continue) && step == steps.Length)
         {
             // End of the tutorial: leave the hole for the main menu
-            GamePlayerManager players = FindObjectOfType<GamePlayerManager>();
-            if (players)
-            {
-                Destroy(players.gameObject);
-            }
-            FindObjectOfType<MainController>().TransitionToMainMenu();
+            FindObjectOfType<MainController>().EndGame();
         }
     }
 
