@@ -403,12 +403,20 @@ namespace PlayFab
             return new JsonObject { ["AdRewardsRemaining"] = left, ["GemCount"] = gems };
         }
 
+        // Takes the gems when the player has them
+        static bool PayGems(Account player, int gems)
+        {
+            if (gems < 0 || Backend.Balance(player, "NG") < gems)
+                return false;
+            Backend.Add(player, "NG", -gems);
+            return true;
+        }
+
         static JsonObject ResetChestTimer(Account player, string kind, int gems)
         {
-            bool ok = gems >= 0 && Backend.Balance(player, "NG") >= gems;
+            bool ok = PayGems(player, gems);
             if (ok)
             {
-                Backend.Add(player, "NG", -gems);
                 player.ReadOnlyData[kind + "ChestTime"] = Now.ToString();
             }
             return new JsonObject { ["GemCost"] = ok ? gems : 0, ["OK"] = ok };
@@ -417,10 +425,9 @@ namespace PlayFab
         // Pays gems to finish a chest's unlocking at once: it is then as if it had started MinutesToOpen ago.
         static JsonObject FinishUnlockChest(Account player, ItemInstance chest, int gems)
         {
-            bool ok = gems >= 0 && Backend.Balance(player, "NG") >= gems;
+            bool ok = PayGems(player, gems);
             if (ok)
             {
-                Backend.Add(player, "NG", -gems);
                 int minutes = (int?)Backend.Item(chest.ItemId).CustomData?["MinutesToOpen"] ?? 0;
                 Mark(player, chest.ItemInstanceId, ("Unlocking", "true"), ("UnlockedTime", (Now - minutes * 60000L).ToString()));
             }
