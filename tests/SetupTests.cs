@@ -7,6 +7,16 @@ using Xunit;
 
 public class SetupTests
 {
+    // Each input, then the master's next line
+    static void Walk((string input, string next)[] steps)
+    {
+        foreach (var (input, next) in steps)
+        {
+            Game.Do(input, 0.5f);
+            Assert.Contains(next, Master());
+        }
+    }
+
     static string Master() { var m = Game.Find<MasterPopupController>(); return m ? m.GetComponentInChildren<TMPro.TextMeshProUGUI>().text : ""; }
     const string Continue = "call MasterPopupController.ContinueButton\n", Pick = "call NinjaSelectController:1.OnMouseUp\n";
 
@@ -46,27 +56,18 @@ public class SetupTests
             ("key down Space\nkey up Space", "Pull down here"),
             ("mouse down 640 500\nmouse move 640 300\nmouse move 640 80\nmouse up 640 80", ""),
         };
-        foreach (var (input, next) in steps)
-        {
-            Game.Do(input, 0.5f);
-            Assert.Contains(next, Master());
-        }
+        Walk(steps);
         var player = GamePlayerManager.LocalPlayer;
         for (int i = 0; i < 20 && player.GameMode != NinjaGameMode.Running; i++)
             Host.Run(0.5f);
         Assert.Contains("jump by tapping here", Master());
-        steps = new (string input, string next)[]
+        Walk(new (string input, string next)[]
         {
             ("call RunningBehavior.Jump", "To attack tap here"),
             ("call RunningBehavior.PlayAttack", "look around"),
             ("mouse down 1000 300\nmouse move 1100 300\nmouse up 1100 300", "left half of your device to run"),
             ("mouse down 300 300\nmouse move 300 400\nmouse up 300 400", "taught you everything"),
-        };
-        foreach (var (input, next) in steps)
-        {
-            Game.Do(input, 0.5f);
-            Assert.Contains(next, Master());
-        }
+        });
         Game.Do(Continue, 0.5f);
         Assert.True(Game.SceneLoaded(MainController.MainMenuSceneName));
         Assert.False(Game.SceneLoaded(MainController.TutorialSceneName));
