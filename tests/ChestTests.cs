@@ -10,6 +10,7 @@ public class ChestTests
     {
         DataStore.ChestCatalog.TryGetItemById(chest, out Chest c);
         Game.Find<PlayFabManager>().PurchaseChest(c);
+        Host.Frame();
     }
 
     static void Earn(int stars, int kills)
@@ -135,6 +136,7 @@ public class ChestTests
         Host.Run(0.5f);
         Assert.True(Game.SceneLoaded(MainController.MatchmakingSceneName));
         PlayFabManager.ReloadUserReadOnlyData(null);
+        Host.Run(0.1f);
         Assert.Equal(2, DataStore.LocalPlayerData.DailyChallengeTicketCount);
     }
 

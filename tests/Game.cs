@@ -42,6 +42,7 @@ public static class Game
     {
         var folder = Start();
         between?.Invoke();
+        Host.Run(0.5f);
         Start(folder);
         return folder;
     }

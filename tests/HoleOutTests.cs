@@ -38,6 +38,7 @@ public class HoleOutTests
         Assert.Equal(gold + 7, DataStore.LocalPlayerData.Gold);
         Dictionary<string, int> stats = null;
         PlayFabClientAPI.GetPlayerStatistics(new GetPlayerStatisticsRequest(), r => stats = r.Statistics.ToDictionary(s => s.StatisticName, s => s.Value), null);
+        Host.Frame();
         Assert.Equal((1, 4, 7, player.GameStats.TotalScore), (stats["GamesPlayed"], stats["Strokes"], stats["CoinsCollected"], stats["Exp"]));
         Host.Run(8);
         Game.Call("EndGameResults.AdRewardButtonClicked");   // no rewarded video: no double gold

@@ -35,6 +35,7 @@ public class SetupTests
         PlayFabClientAPI.GetPlayerProfile(new GetPlayerProfileRequest(), r => name = r.PlayerProfile.DisplayName, null);
         PlayFabClientAPI.GetUserData(new GetUserDataRequest(), r => skinInstance = r.Data["CurrentSkin"].Value, null);
         PlayFabClientAPI.GetUserInventory(new GetUserInventoryRequest(), r => skin = r.Inventory.Single(i => i.ItemInstanceId == skinInstance).ItemId, null);
+        Host.Frame();
         Assert.Equal(("Kiyomi", "NinjaFemale"), (name, skin));
     }
 
@@ -42,7 +43,8 @@ public class SetupTests
     public void TutorialStepsAdvanceOnThePlayersActionsToTheMainMenu()
     {
         Game.Start();
-        Game.Do(Continue + Pick + "type Tomoe\n" + Continue + Continue, 0.5f);
+        Game.Do(Continue + Pick + "type Tomoe\n" + Continue, 0.5f);
+        Game.Do(Continue, 0.5f);
         Host.Run(8);   // the hole's fly-by
         Assert.Contains("Welcome to Ninja Golf, Tomoe-san", Master());
         Assert.Equal("NinjaFemale", GamePlayerManager.LocalPlayer.CurrentSkinName);

@@ -1,4 +1,5 @@
-// Stand-in for the PlayFab client SDK: each call is answered at once, in the same process, by the title's backend (Backend.cs).
+// Stand-in for the PlayFab client SDK: each call is carried out at once, in the same process, by the title's backend (Backend.cs),
+// and answered on the next frame, as the SDK answers a web request.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -53,14 +54,17 @@ namespace PlayFab
         // As in Unity, an exception thrown by a callback is logged, not passed to the caller.
         static void Answer<T>(Action<T> callback, T value)
         {
-            try
+            Host.NextFrame(() =>
             {
-                callback?.Invoke(value);
-            }
-            catch (Exception e)
-            {
-                Debug.LogError("Exception in a PlayFab callback: " + e);
-            }
+                try
+                {
+                    callback?.Invoke(value);
+                }
+                catch (Exception e)
+                {
+                    Debug.LogError("Exception in a PlayFab callback: " + e);
+                }
+            });
         }
 
         internal static T Copy<T>(T value) => JsonConvert.DeserializeObject<T>(JsonConvert.SerializeObject(value));

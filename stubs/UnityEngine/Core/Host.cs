@@ -20,6 +20,7 @@ namespace UnityEngine
         internal static int frameCount;
         internal static readonly List<(Object obj, double due)> destroyQueue = new List<(Object, double)>();
         internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
+        static readonly List<Action> nextFrame = new List<Action>();
         internal static readonly List<(string name, Action build)> sceneTable = new List<(string, Action)>();
         internal static readonly List<SceneData> scenes = new List<SceneData>();
         internal static readonly List<(int index, LoadSceneMode mode, string unload, AsyncOperation op)> sceneOps = new List<(int, LoadSceneMode, string, AsyncOperation)>();
@@ -47,6 +48,7 @@ namespace UnityEngine
             sceneOps.Clear();
             destroyQueue.Clear();
             coroutines.Clear();
+            nextFrame.Clear();
             SceneManager.Clear();
             time = realTime = 0;
             frameCount = 0;
@@ -57,6 +59,9 @@ namespace UnityEngine
             Application.path = persistentDataPath;
             PlayerPrefs.Unload();
         }
+
+        // What arrives between frames (a web request's answer) is handed to the game in the next frame's Update.
+        public static void NextFrame(Action action) => nextFrame.Add(action);
 
         public static void AddScene(string name, Action build) => sceneTable.Add((name, build));
         public static void AddPrefab(Type owner, string field, Action<GameObject> build) => prefabTable[(owner, field)] = build;
@@ -81,6 +86,9 @@ namespace UnityEngine
                 if (pending.Count == 0) break;
                 foreach (var m in pending) StartNow(m);
             }
+            var arrived = nextFrame.ToList();
+            nextFrame.Clear();
+            foreach (var action in arrived) action();
             foreach (var m in Monos())
                 if (m.isOn && !m.destroyed)
                 {

@@ -47,8 +47,8 @@ public class HomeScreenController : MonoBehaviour
         gsc = FindObjectOfType<GeneralSoundController>();
         if (mainController)
         {
-            unlockSlotsUsed = new int[] { -1, -1, -1, -1 };
             GetServerTime();
+            unlockSlotsUsed = new int[] { -1, -1, -1, -1 };
         }
 
         CheckEnabledButtons();
