@@ -31,7 +31,7 @@ public static partial class SceneTable
         var end = screen.GetComponent<EndGameController>();
         var results = Child(screen, "Results", typeof(EndGameResults));
         var chest = Child(screen, "Chest", typeof(EndGameChest));
-        chest.transform.localPosition = new Vector3(300, -100, -50);   // the chest model stands out of the canvas
+        chest.transform.localPosition = new Vector3(300, -100, 0);
         var spawns = Enumerable.Range(0, 4).Select(i => Child(results, "StarSpawn" + i).transform).ToArray();
         for (int i = 0; i < 4; i++)
             spawns[i].localPosition = new Vector3(-150 + 100 * i, 200, 0);

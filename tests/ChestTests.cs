@@ -3,7 +3,7 @@ using NGCore.Data;
 using UnityEngine;
 using Xunit;
 
-// A returning player starts with a Wooden Chest (15 minutes) and 20 gems; a White Belt Chest (free, 3 rewards) can be bought.
+// A returning player starts with a Wooden Chest (15 minutes) and 20 gems; a White Belt Chest (free, 4 rewards) can be bought.
 public class ChestTests
 {
     static void Buy(string chest)
@@ -73,7 +73,7 @@ public class ChestTests
         Host.Run(1);
         Assert.True(Game.Find<ChestController>().GetComponent<Animator>().GetBool("Open"));
         Game.Do("ChestController.Opened");
-        Assert.Equal(3, Game.All<ChestCardController>().Length);
+        Assert.Equal(4, Game.All<ChestCardController>().Length);
         Assert.Equal(gold + 50, DataStore.LocalPlayerData.Gold);
         Game.Do("ChestScreenController.CollectButton");
         // The enemy chest, earned by kills, opens from its button; its Katana shards add to the White Belt Chest's.

@@ -94,7 +94,9 @@ public class MenuTests
         Assert.Contains("playerName [LeaderboardEntry]: " + PlayFabManager.DisplayName, Program.Screen());
         Assert.Contains("score [LeaderboardEntry]: 40", Program.Screen());
         Game.Do("MainMenuController.OpenLevelUpPopup", 0.5f, "1", "2");
-        Assert.NotNull(Game.Find<TourBeltController>());
+        var levelUp = Game.Find<LevelUpPopupController>();
+        Assert.Equal(("1", "2"), (levelUp.prevLevel.text, levelUp.nextLevel.text));
+        Assert.NotNull(levelUp.unlockLocation.GetComponentInChildren<TourBeltController>());   // level 2 unlocks the Yellow Belt tour
     }
 
     [Fact]

@@ -56,9 +56,10 @@ public class SetupTests
             ("key down Space\nkey up Space", "rotate your shot again"),
             ("mouse down 400 300\nmouse move 300 300\nmouse up 300 300", "Tap here once again"),
             ("key down Space\nkey up Space", "Pull down here"),
-            ("mouse down 640 500\nmouse move 640 300\nmouse move 640 80\nmouse up 640 80", ""),
         };
         Walk(steps);
+        Game.Do("mouse down 640 500\nmouse move 640 300\nmouse move 640 80\nmouse up 640 80", 0.5f);
+        Assert.Null(Game.Find<MasterPopupController>());   // the master steps aside while the ball flies
         var player = GamePlayerManager.LocalPlayer;
         for (int i = 0; i < 20 && player.GameMode != NinjaGameMode.Running; i++)
             Host.Run(0.5f);

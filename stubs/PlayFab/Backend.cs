@@ -238,8 +238,6 @@ namespace PlayFab
                     return new JsonObject();
                 case "checkPurchases":
                     return new JsonObject { ["Results"] = new object[0] };  // the billing stand-in never pays
-                case "getAdReward":
-                    return AdReward(player, I(p, "Credits"));
                 case "gemSpendResetChestTimer":
                     return ResetChestTimer(player, S(p, "chestType") == "star" ? "Star" : "Kill", I(p, "expectedGemCost"));
                 case "finishUnlockChest":
@@ -248,8 +246,6 @@ namespace PlayFab
                     return Mark(player, S(p, "chestInstanceId"), ("Unlocking", "true"), ("UnlockedTime", Now.ToString()));
                 case "setChestSlot":
                     return Mark(player, S(p, "chestInstanceId"), ("ChestSlot", I(p, "chestSlot").ToString()));
-                case "setClubViewed":
-                    return Mark(player, S(p, "clubInstanceId"), ("Viewed", "true"));
                 case "useDoubleGold":
                     Backend.Add(player, "GC", player.LastGold);
                     var doubled = new JsonObject { ["gold"] = player.LastGold };
@@ -390,17 +386,6 @@ namespace PlayFab
             Backend.Add(player, "GC", -gold);
             (item.CustomData ??= new Dictionary<string, string>())["Level"] = (level + 1).ToString();
             return new JsonObject { ["level"] = level + 1 };
-        }
-
-        static JsonObject AdReward(Account player, int credits)
-        {
-            int left = int.Parse(player.ReadOnlyData.GetValueOrDefault("AdRewardsRemaining", "0")), gems = left > 0 ? Math.Max(0, credits) : 0;
-            if (left > 0)
-            {
-                player.ReadOnlyData["AdRewardsRemaining"] = (--left).ToString();
-                Backend.Add(player, "NG", gems);
-            }
-            return new JsonObject { ["AdRewardsRemaining"] = left, ["GemCount"] = gems };
         }
 
         // Takes the gems when the player has them

@@ -14,7 +14,7 @@ public partial class EnemyKillController : MonoBehaviour
 
 	private void Update() {
         if (this.move) {
-            transform.position = Vector3.MoveTowards(transform.position, chest.transform.position, speed * Time.deltaTime);
+            transform.position = Vector2.MoveTowards(transform.position, chest.transform.position, speed * Time.deltaTime);
 
             if (transform.position == chest.transform.position && chest.endGameController.EnemyChestTimeRem <= 0) {
                 move = false;

@@ -118,7 +118,7 @@ public class ChestScreenController : MonoBehaviour
 
     public void SetupRewards(List<ItemInstance> items)
     {
-        for(int i = 0; i < items.Count; i++)
+        for(int i = 0; i < 4; i++)
         {
             if (items[i].ItemClass == "CurrencyBundle")
             {

@@ -492,7 +492,10 @@ public partial class MainMenuController : MonoBehaviour
     {
         StartScreen(MenuScreen.course, courseCarousel);
         TourBeltController[] belts = currentScreenObject.GetComponentsInChildren<TourBeltController>();
-        for (int i = 0; i < belts.Length && i < DataStore.ResortData.Resorts.Count; i++) belts[i].SetupResort(DataStore.ResortData.Resorts[i]);
+        for (int i = 0; i < belts.Length && i < DataStore.ResortData.Resorts.Count; i++)
+        {
+            belts[i].SetupResort(DataStore.ResortData.Resorts[i]);
+        }
     }
 
     public void GoToChestScreen(int chest)
@@ -1436,7 +1439,10 @@ public partial class MainMenuController : MonoBehaviour
 
     private void FailedPayTour()
     {
-        while (popups.Count > 0) ClosePopup(popups[0].popup);
+        while (popups.Count > 0)
+        {
+            ClosePopup(popups[0].popup);
+        }
         CloseMatchmakingScreen();
     }
     #endregion

@@ -794,7 +794,7 @@ public partial class EnemyNinjaBehavior : MonoBehaviour
         {
             GameObject exclam = Instantiate(exclamationPoint, aggroSocket);
             StartCoroutine(AggroExclaim(exclam));
-            if (soundController) ((EnemySoundController)soundController).PlayAggro();
+            ((EnemySoundController)soundController).PlayAggro();
         }
     }
 
