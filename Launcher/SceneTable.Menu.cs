@@ -1,7 +1,6 @@
 // The scene table's main menu: the menu scene and the screens and popups it instantiates.
 using System;
 using System.Linq;
-using NGCore.Data;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -53,7 +52,7 @@ public static partial class SceneTable
         MenuScreen("weaponScreen", go => go.AddComponent<WeaponScreenController>());
         MenuScreen("skinScreen", go => go.AddComponent<SkinScreenController>());
         MenuScreen("giftScreen", go => go.AddComponent<GiftScreenController>());
-        // The store's tabs hold the currency packs; its club cards are the clubs sold in the catalog.
+        // The store's tabs hold the currency packs; its club cards sit under Clubs.
         MenuScreen("storeScreen", go =>
         {
             var store = go.AddComponent<StoreScreenController>();
@@ -61,16 +60,10 @@ public static partial class SceneTable
             store.gemsPage = Child(go, "GemsPage");
             Set(store, "goldItemContent", Child(store.goldPage, "Items").transform);
             Set(store, "gemItemContent", Child(store.gemsPage, "Items").transform);
-            var clubs = Child(go, "Clubs");
-            foreach (var club in DataStore.ClubCatalog.GetItems().Where(c => c.CurrencyPrices.Any()))
-            {
-                var card = Child(clubs, club.ItemId, typeof(StoreClubController)).GetComponent<StoreClubController>();
-                card.golfClub = club;
-                card.clubNameText = Child(card.gameObject, "Name", typeof(Text)).GetComponent<Text>();
-                card.clubNameText.text = club.DisplayName;
-            }
+            Set(store, "clubItemContent", Child(go, "Clubs").transform);
         });
         MenuItem(typeof(StoreScreenController), "iapUiItemPrefab", typeof(IapItemUi));
+        MenuItem(typeof(StoreScreenController), "storeClubPrefab", typeof(StoreClubController));
         MenuItem(typeof(GearTabController), "clubPrefab", typeof(ClubController));
         MenuItem(typeof(GearTabController), "skinPrefab", typeof(SkinController));
         MenuItem(typeof(GearTabController), "weaponPrefab", typeof(WeaponController));

@@ -165,6 +165,8 @@ public class MenuTests
         var menu = Game.Find<MainMenuController>();
         int gold = DataStore.LocalPlayerData.Gold, gems = DataStore.LocalPlayerData.Gems;
         Game.Do("MainMenuController.GoToStoreScreen");
+        Assert.Equal(3, Game.All<StoreClubController>().Length);   // the clubs with a price, their cards set by the store
+        Assert.Contains(Game.All<StoreClubController>(), c => c.clubNameText.text == "Dragon Driver" && c.clubPriceText.text == "1000");
         Tap<StoreClubController>("ClickClub", c => c.golfClub.ItemId == "DragonDriver");
         Tap<StoreCompareController>("BuyWithGold");
         Assert.Null(Game.Find<StoreCompareController>());

@@ -35,6 +35,12 @@ public class StoreScreenController : MonoBehaviour
     [SerializeField] private IapItemUi iapUiItemPrefab;
     #endregion Iap UI
 
+    #region Club UI
+    [Header("Store Club Prefab")]
+    [SerializeField] private StoreClubController storeClubPrefab;
+    [SerializeField] private Transform clubItemContent = null;
+    #endregion Club UI
+
     #region References
     private MainMenuController mainMenuController;
     #endregion References
@@ -71,6 +77,7 @@ public class StoreScreenController : MonoBehaviour
         }
 
         LoadIapItems();
+        LoadClubs();
 
         switch (CurrentTab)
         {
@@ -97,6 +104,18 @@ public class StoreScreenController : MonoBehaviour
                 case CurrencyType.Gems:
                     AddIapItem(gemItemContent, product);
                     break;
+            }
+        }
+    }
+
+    private void LoadClubs()
+    {
+        foreach (var club in DataStore.ClubCatalog.GetItems())
+        {
+            if (club.CurrencyPrices.Any())
+            {
+                var item = Instantiate(storeClubPrefab, clubItemContent);
+                item.SetClub(club);
             }
         }
     }
