@@ -26,7 +26,7 @@ public class BootTests
     }
 
     [Fact]
-    public void OfflineShowsConnectionErrorAndRestartReloadsFirstScene()
+    public void OfflineShowsConnectionErrorAndRestartLogsInAgainWithOneInventory()
     {
         Game.Start(online: false);
         Assert.NotNull(Game.Find<ConnectionErrorPopupController>());
@@ -36,5 +36,13 @@ public class BootTests
         UnityEngine.Host.Run(3);
         Assert.Null(Game.Find<ConnectionErrorPopupController>());
         Assert.True(Game.SceneLoaded(MainController.FirstTimeSetupSceneName));
+        // The connection lost after a login: the restart's login loads the inventory in place of the last one's.
+        UnityEngine.Host.Reachability = UnityEngine.NetworkReachability.NotReachable;
+        UnityEngine.Host.Run(6);
+        UnityEngine.Host.Reachability = UnityEngine.NetworkReachability.ReachableViaLocalAreaNetwork;
+        Game.Call("ConnectionErrorPopupController.Restart");
+        UnityEngine.Host.Run(3);
+        var inv = DataStore.LocalPlayerData.Inventory;
+        Assert.Equal((6, 1, 1), (inv.Clubs.Count, inv.Chests.Count, inv.Weapons.Count));
     }
 }

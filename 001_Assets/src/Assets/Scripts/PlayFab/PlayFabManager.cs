@@ -232,6 +232,7 @@ public class PlayFabManager : MonoBehaviour
 
     private void LoadInventory()
     {
+        DataStore.LocalPlayerData.Inventory = new PlayerInventory();
         AddClubsToPlayerInventory();
         AddShardsToPlayerInventory();
 
