@@ -44,7 +44,7 @@ public static class Program
                 break;
             case "type":
                 var field = Nth(ActiveOf(typeof(UnityEngine.UI.InputField)).Concat(ActiveOf(typeof(TMPro.TMP_InputField))), command);
-                var text = line.Substring(line.IndexOf(' ') + 1);
+                var text = words.Length > 1 ? line.Substring(line.IndexOf(' ') + 1) : "";
                 if (field is UnityEngine.UI.InputField input)
                     input.text = text;
                 else
@@ -117,6 +117,12 @@ public static class Program
             return text;
         if (type.IsEnum)
             return Enum.Parse(type, text, true);
+        // A component or GameObject: the active object of that name (as a button passes itself).
+        if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
+        {
+            var named = ActiveOf(type == typeof(GameObject) ? typeof(Transform) : type).First(c => c.name == text);
+            return type == typeof(GameObject) ? named.gameObject : named;
+        }
         return Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
     }
 
