@@ -103,7 +103,7 @@ public static partial class SceneTable
             Enumerable.Range(1, 3).Select(hole =>
             {
                 var tab = Child(go, "Hole" + hole, typeof(Button), typeof(LeaderboardCourseTab));
-                Set(tab.GetComponent<LeaderboardCourseTab>(), "leaderboardKey", "1_" + hole + "_score");
+                Set(tab.GetComponent<LeaderboardCourseTab>(), "leaderboardKey", "0_" + hole + "_score");
                 return tab.GetComponent<Button>();
             }).ToArray()));
         MenuPopup("levelUpPopup", typeof(LevelUpPopupController), go =>

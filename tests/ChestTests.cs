@@ -117,6 +117,7 @@ public class ChestTests
         Game.StartReturningPlayer();
         Game.Do("HomeScreenController.PlayNinjaGolfButton");
         Assert.Contains("Belt/beltNameText [TourBeltController]: Bamboo Valley", Program.Screen());
+        Assert.Contains("Belt/beltTourNumberText [TourBeltController]: Tour 1\n", Program.Screen());
         Game.Call("TourBeltController.BeltClicked");
         Host.Run(0.5f);
         Assert.True(Game.SceneLoaded(MainController.MatchmakingSceneName));
@@ -130,7 +131,7 @@ public class ChestTests
     {
         Game.StartReturningPlayer();
         Game.Do("HomeScreenController.PlayNinjaGolfButton");
-        Assert.Contains("Make par at Bamboo Bend on Bamboo Bend", Program.Screen());
+        Assert.Contains("Make par on Bamboo Bend", Program.Screen());
         Assert.Matches(@"Time Left: \d\d:\d\d:\d\d", Program.Screen());
         Game.Call("MainMenuController.StartDailyChallenge");
         Host.Run(0.5f);

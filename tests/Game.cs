@@ -51,7 +51,7 @@ public static class Game
     public static GamePlayer Hole(int hole = 1, float seconds = 1, int wind = 5)
     {
         var main = Find<MainController>();
-        main.SetCourseInfo(1, hole, "Bamboo Bend", 4, wind, 90);
+        main.SetCourseInfo(0, hole, "Bamboo Bend", 4, wind, 90);
         MainMenuController.HoleScenePath = "Scenes/GolfHoles/TestHole" + hole;
         main.StartGame();
         Host.Run(seconds);

@@ -17,7 +17,7 @@ public class MenuTests
         Cloud("giveStars", new { starCount = 8 });
         Cloud("updateKillChest", new { killCount = 10 });
         for (int i = 0; i < 4; i++)
-            Cloud("endGame", new { resort = 1, hole = 1, score = 40, strokes = 3, coins = 1000, dailyChallenge = true, dailyChallengeServerId = 1 });
+            Cloud("endGame", new { resort = 0, hole = 1, score = 40, strokes = 3, coins = 1000, dailyChallenge = true, dailyChallengeServerId = 1 });
         for (int i = 0; i < 5; i++)
             PlayFabClientAPI.PurchaseItem(new PurchaseItemRequest { ItemId = "WoodenChest", Price = 200, VirtualCurrency = "GC" }, r => { }, fail);
         PlayFabClientAPI.GetUserInventory(new GetUserInventoryRequest(), r => r.Inventory.FindAll(i => i.ItemClass == "Chest").ForEach(c =>
