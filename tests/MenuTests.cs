@@ -123,6 +123,28 @@ public class MenuTests
     }
 
     [Fact]
+    public void AClubAtTheLastLevelIsRefusedAnUpgrade()
+    {
+        Game.StartReturningPlayer(() =>
+        {
+            for (int i = 0; i < 9; i++)   // 183 Dragon Driver shards: the unlock, four upgrades and the shards for one more
+            {
+                Winnings();
+                Host.Frame();
+            }
+        });
+        Game.Do("MainMenuController.GoToGearScreen");
+        Tap<ClubController>("ClubSelected", c => c.clubNameText.text == "Dragon Driver");
+        for (int i = 0; i < 5; i++)   // level 5 is the last that UpgradeData lists
+        {
+            Tap<ClubController>("ClubSelected", c => c.clubNameText.text == "Dragon Driver");
+            Tap<ClubUpgradePopupController>("UpgradeClub");
+            Game.Do("MainMenuController.ClosePopups");
+        }
+        Assert.Contains(Game.All<ClubController>(), c => c.clubNameText.text == "Dragon Driver" && c.levelText.text == "Level 5");
+    }
+
+    [Fact]
     public void WeaponsUnlockUpgradeCompareAndEquip()
     {
         var folder = Game.StartReturningPlayer(Winnings);

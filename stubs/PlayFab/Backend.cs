@@ -372,7 +372,7 @@ namespace PlayFab
             return new JsonObject { [resultKey] = ok ? Backend.Grant(player, itemId).ItemInstanceId : "-1" };
         }
 
-        // Raises an owned item's level by one for the shards and gold of UpgradeData[level].
+        // Raises an owned item's level by one for the shards and gold of UpgradeData[level], where UpgradeData lists the next level.
         static JsonObject Upgrade(Account player, string itemId, string shardId)
         {
             var item = player.Inventory.Find(i => i.ItemId == itemId)
@@ -380,7 +380,7 @@ namespace PlayFab
             var shard = player.Inventory.Find(i => i.ItemId == shardId);
             var upgrades = TitleArray("UpgradeData");
             int level = item.CustomData != null && item.CustomData.TryGetValue("Level", out var text) ? int.Parse(text) : 1;
-            if (level >= upgrades.Count)
+            if (level + 1 >= upgrades.Count)
                 throw new PlayFabException(PlayFabErrorCode.InvalidParams, itemId + " is at its highest level");
             int shards = (int)upgrades[level]["Shards"], gold = (int)upgrades[level]["Gold"];
             if ((string)Backend.Item(shardId).CustomData?["ShardItemID"] != itemId || (shard?.RemainingUses ?? 0) < shards || Backend.Balance(player, "GC") < gold)
