@@ -4,6 +4,7 @@ using NGCore.Data;
 using PlayFab;
 using PlayFab.ClientModels;
 using UnityEngine;
+using UnityEngine.Purchasing;
 using Xunit;
 using Menus = MainMenuController.MenuScreen;
 
@@ -209,9 +210,9 @@ public class MenuTests
     }
 
     [Fact]
-    public void NotEnoughGoldOffersAGoldPackWhichEndsUnpaid()
+    public void NotEnoughGoldOffersAGoldPackThatTheBackendCreditsOncePaid()
     {
-        Game.StartReturningPlayer();
+        var folder = Game.StartReturningPlayer();
         Game.Do("MainMenuController.GoToStoreScreen");
         Tap<StoreClubController>("ClickClub", c => c.golfClub.ItemId == "DragonDriver");
         Tap<StoreCompareController>("BuyWithGold");
@@ -221,5 +222,17 @@ public class MenuTests
         Assert.Contains("PaymentDeclined", Game.Output(() => Tap<CurrencyPurchaseController>("PurchaseGold", null, "1000")));
         Assert.Equal(500, DataStore.LocalPlayerData.Gold);
         Assert.DoesNotContain(Inventory.Clubs, c => c.CatalogData.ItemId == "DragonDriver");
+        StandardPurchasingModule.TestPurchasesSucceed = true;
+        try
+        {
+            Tap<CurrencyPurchaseController>("PurchaseGold", null, "1000");
+        }
+        finally
+        {
+            StandardPurchasingModule.TestPurchasesSucceed = false;
+        }
+        Assert.Equal(1500, DataStore.LocalPlayerData.Gold);
+        Game.Start(folder);
+        Assert.Equal(1500, DataStore.LocalPlayerData.Gold);
     }
 }

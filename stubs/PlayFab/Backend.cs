@@ -237,7 +237,7 @@ namespace PlayFab
                         (item.CustomData ??= new Dictionary<string, string>()).TryAdd("Level", "1");
                     return new JsonObject();
                 case "checkPurchases":
-                    return new JsonObject { ["Results"] = new object[0] };  // the billing stand-in never pays
+                    return CheckPurchases(player);
                 case "getAdReward":
                     return AdReward(player, I(p, "Credits"));
                 case "gemSpendResetChestTimer":
@@ -432,6 +432,20 @@ namespace PlayFab
                 Mark(player, chest.ItemInstanceId, ("Unlocking", "true"), ("UnlockedTime", (Now - minutes * 60000L).ToString()));
             }
             return new JsonObject { ["Result"] = ok ? "true" : "false" };
+        }
+
+        // Credits the currency packs that the store was paid for since the last check, as the title's IAP data gives them.
+        static JsonObject CheckPurchases(Account player)
+        {
+            var results = new List<JsonObject>();
+            foreach (var productId in UnityEngine.Purchasing.StandardPurchasingModule.UncheckedPurchases)
+            {
+                var iap = TitleArray("IAP").First(i => (string)i["ProductID"] == productId);
+                Backend.Add(player, (string)iap["CurrencyType"], (int)iap["CurrencyAmount"]);
+                results.Add(new JsonObject { ["CurrencyType"] = (string)iap["CurrencyType"], ["CurrencyAmount"] = (int)iap["CurrencyAmount"] });
+            }
+            UnityEngine.Purchasing.StandardPurchasingModule.UncheckedPurchases.Clear();
+            return new JsonObject { ["Results"] = results };
         }
     }
 }

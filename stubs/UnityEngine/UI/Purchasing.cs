@@ -48,6 +48,8 @@ namespace UnityEngine.Purchasing
         static readonly StandardPurchasingModule instance = new StandardPurchasingModule();
         // Test hook: nothing in the game or the Launcher sets it.
         public static bool TestPurchasesSucceed;
+        // The store's record of paid purchases (product ids) that the title's server has not checked yet: the backend stand-in takes them.
+        public static readonly List<string> UncheckedPurchases = new List<string>();
         public static StandardPurchasingModule Instance() => instance;
     }
 
@@ -113,7 +115,10 @@ namespace UnityEngine.Purchasing
                     else if (!StandardPurchasingModule.TestPurchasesSucceed)
                         listener.OnPurchaseFailed(product, PurchaseFailureReason.PaymentDeclined);
                     else
+                    {
+                        StandardPurchasingModule.UncheckedPurchases.Add(productId);
                         listener.ProcessPurchase(new PurchaseEventArgs(product));
+                    }
                 });
             }
         }

@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using NGCore.Data;
 using NGCore.IAP;
@@ -8,7 +7,6 @@ using UnityEngine.Purchasing;
 public class IAP : MonoBehaviour, IStoreListener
 {
     private static IStoreController storeController;
-    private static Action<bool> onPurchaseDone;
 
     public static IEnumerable<ProductDefinition> Products { get; private set; } = new List<ProductDefinition>();
 
@@ -25,29 +23,26 @@ public class IAP : MonoBehaviour, IStoreListener
         UnityPurchasing.Initialize(this, builder);
     }
 
-    public static void BuyCurrency(CurrencyType currencyType, int amount, Action<bool> onDone = null)
+    public static void BuyCurrency(CurrencyType currencyType, int amount)
     {
         IAPDefinition iap = DataStore.IAPData?.Iaps?.Find(i => CurrencyTypeConverter.FromString(i.CurrencyType) == currencyType && i.CurrencyAmount == amount);
         if (iap == null)
         {
             Debug.LogWarning($"IAP: no product gives {amount} {currencyType}");
-            onDone?.Invoke(false);
             return;
         }
 
-        BuyProductID(iap.ProductID, onDone);
+        BuyProductID(iap.ProductID);
     }
 
-    public static void BuyProductID(string productId, Action<bool> onDone = null)
+    public static void BuyProductID(string productId)
     {
         if (storeController == null)
         {
             Debug.LogWarning("IAP: the store is not initialized");
-            onDone?.Invoke(false);
             return;
         }
 
-        onPurchaseDone = onDone;
         storeController.InitiatePurchase(productId);
     }
 
@@ -61,30 +56,22 @@ public class IAP : MonoBehaviour, IStoreListener
         Debug.LogWarning("IAP: initialization failed: " + error);
     }
 
+    // The backend checks the store's purchases and credits them to the account; the device shows what it credited
     public PurchaseProcessingResult ProcessPurchase(PurchaseEventArgs e)
     {
-        string productId = e.purchasedProduct.definition.id;
-        IAPDefinition iap = DataStore.IAPData.Iaps.Find(i => i.ProductID == productId);
-        if (iap != null)
+        Debug.Log("IAP: purchased " + e.purchasedProduct.definition.id);
+        CloudScriptFunctions.CheckStorePurchases(results =>
         {
-            FindObjectOfType<PlayFabManager>().AddVirtualCurrency(CurrencyTypeConverter.FromString(iap.CurrencyType), iap.CurrencyAmount);
-        }
-
-        Debug.Log("IAP: purchased " + productId);
-        Finish(true);
+            foreach (var result in results)
+            {
+                FindObjectOfType<PlayFabManager>().AddVirtualCurrency(CurrencyTypeConverter.FromString(result.CurrencyType), result.CurrencyAmount);
+            }
+        }, () => { });
         return PurchaseProcessingResult.Complete;
     }
 
     public void OnPurchaseFailed(Product product, PurchaseFailureReason reason)
     {
         Debug.Log($"IAP: purchase of {product.definition.id} failed: {reason}");
-        Finish(false);
-    }
-
-    private static void Finish(bool paid)
-    {
-        Action<bool> done = onPurchaseDone;
-        onPurchaseDone = null;
-        done?.Invoke(paid);
     }
 }
