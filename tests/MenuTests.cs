@@ -4,6 +4,7 @@ using NGCore.Data;
 using PlayFab;
 using PlayFab.ClientModels;
 using UnityEngine;
+using UnityEngine.Purchasing;
 using Xunit;
 using Menus = MainMenuController.MenuScreen;
 
@@ -17,7 +18,7 @@ public class MenuTests
         Cloud("giveStars", new { starCount = 8 });
         Cloud("updateKillChest", new { killCount = 10 });
         for (int i = 0; i < 4; i++)
-            Cloud("endGame", new { resort = 1, hole = 1, score = 40, strokes = 3, coins = 1000, dailyChallenge = true, dailyChallengeServerId = 1 });
+            Cloud("endGame", new { resort = 0, hole = 1, score = 40, strokes = 3, coins = 1000, dailyChallenge = true, dailyChallengeServerId = 1 });
         for (int i = 0; i < 5; i++)
             PlayFabClientAPI.PurchaseItem(new PurchaseItemRequest { ItemId = "WoodenChest", Price = 200, VirtualCurrency = "GC" }, r => { }, fail);
         PlayFabClientAPI.GetUserInventory(new GetUserInventoryRequest(), r => r.Inventory.FindAll(i => i.ItemClass == "Chest").ForEach(c =>
@@ -125,6 +126,28 @@ public class MenuTests
     }
 
     [Fact]
+    public void AClubAtTheLastLevelIsRefusedAnUpgrade()
+    {
+        Game.StartReturningPlayer(() =>
+        {
+            for (int i = 0; i < 9; i++)   // 183 Dragon Driver shards: the unlock, four upgrades and the shards for one more
+            {
+                Winnings();
+                Host.Frame();
+            }
+        });
+        Game.Do("MainMenuController.GoToGearScreen");
+        Tap<ClubController>("ClubSelected", c => c.clubNameText.text == "Dragon Driver");
+        for (int i = 0; i < 5; i++)   // level 5 is the last that UpgradeData lists
+        {
+            Tap<ClubController>("ClubSelected", c => c.clubNameText.text == "Dragon Driver");
+            Tap<ClubUpgradePopupController>("UpgradeClub");
+            Game.Do("MainMenuController.ClosePopups");
+        }
+        Assert.Contains(Game.All<ClubController>(), c => c.clubNameText.text == "Dragon Driver" && c.levelText.text == "Level 5");
+    }
+
+    [Fact]
     public void WeaponsUnlockUpgradeCompareAndEquip()
     {
         var folder = Game.StartReturningPlayer(Winnings);
@@ -167,6 +190,8 @@ public class MenuTests
         var menu = Game.Find<MainMenuController>();
         int gold = DataStore.LocalPlayerData.Gold, gems = DataStore.LocalPlayerData.Gems;
         Game.Do("MainMenuController.GoToStoreScreen");
+        Assert.Equal(3, Game.All<StoreClubController>().Length);   // the clubs with a price, their cards set by the store
+        Assert.Contains(Game.All<StoreClubController>(), c => c.clubNameText.text == "Dragon Driver" && c.clubPriceText.text == "1000");
         Tap<StoreClubController>("ClickClub", c => c.golfClub.ItemId == "DragonDriver");
         Tap<StoreCompareController>("BuyWithGold");
         Assert.Null(Game.Find<StoreCompareController>());
@@ -187,9 +212,9 @@ public class MenuTests
     }
 
     [Fact]
-    public void NotEnoughGoldOffersAGoldPackWhichEndsUnpaid()
+    public void NotEnoughGoldOffersAGoldPackThatTheBackendCreditsOncePaid()
     {
-        Game.StartReturningPlayer();
+        var folder = Game.StartReturningPlayer();
         Game.Do("MainMenuController.GoToStoreScreen");
         Tap<StoreClubController>("ClickClub", c => c.golfClub.ItemId == "DragonDriver");
         Tap<StoreCompareController>("BuyWithGold");
@@ -199,5 +224,17 @@ public class MenuTests
         Assert.Contains("PaymentDeclined", Game.Output(() => Tap<CurrencyPurchaseController>("PurchaseGold", null, "1000")));
         Assert.Equal(500, DataStore.LocalPlayerData.Gold);
         Assert.DoesNotContain(Inventory.Clubs, c => c.CatalogData.ItemId == "DragonDriver");
+        StandardPurchasingModule.TestPurchasesSucceed = true;
+        try
+        {
+            Tap<CurrencyPurchaseController>("PurchaseGold", null, "1000");
+        }
+        finally
+        {
+            StandardPurchasingModule.TestPurchasesSucceed = false;
+        }
+        Assert.Equal(1500, DataStore.LocalPlayerData.Gold);
+        Game.Start(folder);
+        Assert.Equal(1500, DataStore.LocalPlayerData.Gold);
     }
 }

@@ -237,7 +237,7 @@ namespace PlayFab
                         (item.CustomData ??= new Dictionary<string, string>()).TryAdd("Level", "1");
                     return new JsonObject();
                 case "checkPurchases":
-                    return new JsonObject { ["Results"] = new object[0] };  // the billing stand-in never pays
+                    return CheckPurchases(player);
                 case "gemSpendResetChestTimer":
                     return ResetChestTimer(player, S(p, "chestType") == "star" ? "Star" : "Kill", I(p, "expectedGemCost"));
                 case "finishUnlockChest":
@@ -368,7 +368,7 @@ namespace PlayFab
             return new JsonObject { [resultKey] = ok ? Backend.Grant(player, itemId).ItemInstanceId : "-1" };
         }
 
-        // Raises an owned item's level by one for the shards and gold of UpgradeData[level].
+        // Raises an owned item's level by one for the shards and gold of UpgradeData[level], where UpgradeData lists the next level.
         static JsonObject Upgrade(Account player, string itemId, string shardId)
         {
             var item = player.Inventory.Find(i => i.ItemId == itemId)
@@ -376,7 +376,7 @@ namespace PlayFab
             var shard = player.Inventory.Find(i => i.ItemId == shardId);
             var upgrades = TitleArray("UpgradeData");
             int level = item.CustomData != null && item.CustomData.TryGetValue("Level", out var text) ? int.Parse(text) : 1;
-            if (level >= upgrades.Count)
+            if (level + 1 >= upgrades.Count)
                 throw new PlayFabException(PlayFabErrorCode.InvalidParams, itemId + " is at its highest level");
             int shards = (int)upgrades[level]["Shards"], gold = (int)upgrades[level]["Gold"];
             if ((string)Backend.Item(shardId).CustomData?["ShardItemID"] != itemId || (shard?.RemainingUses ?? 0) < shards || Backend.Balance(player, "GC") < gold)
@@ -417,6 +417,20 @@ namespace PlayFab
                 Mark(player, chest.ItemInstanceId, ("Unlocking", "true"), ("UnlockedTime", (Now - minutes * 60000L).ToString()));
             }
             return new JsonObject { ["Result"] = ok ? "true" : "false" };
+        }
+
+        // Credits the currency packs that the store was paid for since the last check, as the title's IAP data gives them.
+        static JsonObject CheckPurchases(Account player)
+        {
+            var results = new List<JsonObject>();
+            foreach (var productId in UnityEngine.Purchasing.StandardPurchasingModule.UncheckedPurchases)
+            {
+                var iap = TitleArray("IAP").First(i => (string)i["ProductID"] == productId);
+                Backend.Add(player, (string)iap["CurrencyType"], (int)iap["CurrencyAmount"]);
+                results.Add(new JsonObject { ["CurrencyType"] = (string)iap["CurrencyType"], ["CurrencyAmount"] = (int)iap["CurrencyAmount"] });
+            }
+            UnityEngine.Purchasing.StandardPurchasingModule.UncheckedPurchases.Clear();
+            return new JsonObject { ["Results"] = results };
         }
     }
 }
