@@ -139,6 +139,9 @@ public class GolfTests
         Assert.Equal(cam.aerialCameraPos.transform.position, cam.transform.position);
         Assert.True(golf.ClubSelect.activeSelf);
         Assert.Contains("AerialViewButton/Label [GolfHUD]: Take Shot", Program.Screen());
+        Game.Call("Slider.set_value", "0.2");
+        Host.Frame();
+        Assert.Equal(0.3f * 0.2f, golf.target3d.transform.localScale.x, 3);
         Swing(400);
         Assert.Equal(0, GamePlayerManager.LocalPlayer.GameStats.Strokes);
         Game.Key(KeyCode.Space);

@@ -2012,9 +2012,9 @@ public partial class GolfController : MonoBehaviour
             newRot.x += 90;
             target3d.transform.eulerAngles = newRot;
 
-            if (GetComponent<AerialCameraPositionController>())
+            if (FindObjectOfType<AerialCameraPositionController>())
             { 
-                float target3dScale = GetComponent<AerialCameraPositionController>().CurrentPercent;
+                float target3dScale = FindObjectOfType<AerialCameraPositionController>().CurrentPercent;
                 Vector3 temp = target3d.transform.localScale;
                 temp = (new Vector3(0.3f, 0.3f, 0.3f)) * target3dScale;
 
