@@ -114,7 +114,7 @@ public class GolfTests
         Assert.Equal(ClubType.Wedge, Club());
         Assert.Contains("ClubCard/Name [ClubCardController]: Wedge", Program.Screen());
 
-        PlaceBall(golf, GolfTerrain.TerrainType.FAIRWAY, new Vector3(0, 0.1f, 900));
+        PlaceBall(golf, GolfTerrain.TerrainType.FAIRWAY, new Vector3(0, 0.1f, 700));
         Assert.Equal(ClubType.Wood, Club());
         Game.Call("ClubChangeController.NextClub");
         Assert.Equal(ClubType.Iron, Club());
@@ -126,6 +126,41 @@ public class GolfTests
         PlaceBall(golf, GolfTerrain.TerrainType.GREEN, new Vector3(0, 0.1f, 1380));
         Assert.Equal(ClubType.Putter, Club());
         Assert.Equal(GolfController.GolfState.PREPPING_PUT, golf.state);
+    }
+
+    [Fact]
+    public void EachClubsFullShotLandsAtItsFullPowerPositionAndTheAutoPickGoesByIt()
+    {
+        Game.StartReturningPlayer();
+        var golf = Game.Hole(1, 1, 0).GolfController;   // no wind: the guide's flight leaves it out
+        var ball = Ball(golf);
+        var tee = ball.transform.position - Vector3.up * 0.5f;
+        float Rise()
+        {
+            float y = ball.transform.position.y;
+            Host.Frame();
+            return ball.transform.position.y - y;
+        }
+        foreach (var club in new[] { ClubType.Driver, ClubType.Wood, ClubType.Iron, ClubType.Wedge, ClubType.NinjaIron })
+        {
+            PlaceBall(golf, GolfTerrain.TerrainType.TEE, tee);
+            Game.Call("GolfController.SetClub" + club);
+            var full = golf.CalculateMaxPowerPosition(golf.CurrentClub.CatalogData);
+            Game.Key(KeyCode.H);   // the full-power straight drive; it lands where the ball stops falling
+            for (int i = 0; i < 300 && Rise() >= 0; i++) { }
+            for (int i = 0; i < 300 && Rise() < 0; i++) { }
+            var landing = ball.transform.position;
+            // The guide's flight ends a step above the ground, a little short of the bounce
+            Assert.InRange(Vector3.Distance(full, tee) / Vector3.Distance(landing, tee), 0.85f, 1f);
+            UntilLanded(golf);
+            Host.Run(2.5f);
+            if (club == ClubType.Iron)
+            {
+                // From as far out on the fairway as the Iron flies, the auto pick takes the Iron
+                PlaceBall(golf, GolfTerrain.TerrainType.FAIRWAY, golf.holeLocation - (landing - tee));
+                Assert.Equal(ClubType.Iron, golf.CurrentClub.CatalogData.ClubType);
+            }
+        }
     }
 
     [Fact]
@@ -199,7 +234,7 @@ public class GolfTests
     {
         var golf = Play(2);
         var tee = Ball(golf).transform.position;
-        Swing(120);
+        Swing(180);
         UntilLanded(golf);
         Assert.False(golf.ballRef.activeSelf);
         Host.Run(2.5f);

@@ -74,12 +74,12 @@ public partial class GolfController : MonoBehaviour
     private Vector3 guideGravity;
     private Vector3 hiddenAimPoint;
 
-    // Launch velocities (forward, loft) per club, as EquipmentDefs holds them
-    private Vector3 driverProto = EquipmentDefs.driverProto;
-    private Vector3 woodProto = EquipmentDefs.woodProto;
-    private Vector3 ironProto = EquipmentDefs.ironProto;
-    private Vector3 wedgeProto = EquipmentDefs.wedgeProto;
-    private Vector3 ninjaIronProto = EquipmentDefs.ninjaIronProto;
+    // Launch velocities (forward, loft) of the equipped clubs, as the shot gets them (set with the max distances)
+    private Vector3 driverProto;
+    private Vector3 woodProto;
+    private Vector3 ironProto;
+    private Vector3 wedgeProto;
+    private Vector3 ninjaIronProto;
 
     public GameObject target3d;
     public float guideStep = 0.128f;
@@ -812,6 +812,19 @@ public partial class GolfController : MonoBehaviour
         ball.currentClubProto.backSpinModifier = (EquipmentDefs.backSpinMin + (currentClubStats.backSpin + ( xtraLevelMod * EquipmentDefs.backSpinInc)) * EquipmentDefs.backSpinMax);
         ball.currentClubProto.topSpinModifier = EquipmentDefs.topSpinMin + (currentClubStats.topSpin + (xtraLevelMod * EquipmentDefs.topSpinInc)) * EquipmentDefs.topSpinMax;
         ball.currentClubProto.extraDamp = GetDampModifier();
+    }
+
+    // The club's launch velocities with its power and level added, as SetupCurrentClubParams gives them
+    private Vector3 ClubLaunchProto(InventoryItem<NGCore.Data.GolfClub> club, Vector3 proto, Vector3 protoInc)
+    {
+        float xtraLevelMod = 0;
+        float clubPowerMod = EquipmentDefs.GetClubStats(club.CatalogData, 3).power;
+        if (club.InstanceData.CustomData != null)
+        {
+            xtraLevelMod = (Convert.ToInt32(club.InstanceData.CustomData["Level"])-1) * 0.02f;
+        }
+
+        return proto + protoInc * (xtraLevelMod + clubPowerMod);
     }
 
     public float GetDampModifier()
@@ -1836,6 +1849,11 @@ public partial class GolfController : MonoBehaviour
 
     public void CalculateMaxShotDistances()
     {
+        driverProto = ClubLaunchProto(playerClubs[ClubType.Driver], EquipmentDefs.driverProto, EquipmentDefs.driverProtoInc);
+        woodProto = ClubLaunchProto(playerClubs[ClubType.Wood], EquipmentDefs.woodProto, EquipmentDefs.woodProtoInc);
+        ironProto = ClubLaunchProto(playerClubs[ClubType.Iron], EquipmentDefs.ironProto, EquipmentDefs.ironProtoInc);
+        wedgeProto = ClubLaunchProto(playerClubs[ClubType.Wedge], EquipmentDefs.wedgeProto, EquipmentDefs.wedgeProtoInc);
+        ninjaIronProto = ClubLaunchProto(playerClubs[ClubType.NinjaIron], EquipmentDefs.ninjaIronProto, EquipmentDefs.ninjaIronProtoInc);
         Vector3 facingDirection = golfNinja.parent.transform.forward;
         Vector3 driveStartingVel = ball.CalculateStartingBallVelocity(1, facingDirection, ball.SetupProto(driverProto.x, driverProto.y, driverProto.z));
         Vector3 woodStartingVel = ball.CalculateStartingBallVelocity(1, facingDirection, ball.SetupProto(woodProto.x, woodProto.y, woodProto.z));
