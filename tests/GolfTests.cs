@@ -112,6 +112,7 @@ public class GolfTests
         Game.Call("GolfController.SetClubWedge");
         Host.Frame();
         Assert.Equal(ClubType.Wedge, Club());
+        Assert.True(Vector3.Distance(golf.CalculateMaxPowerPosition(golf.CurrentClub.CatalogData), golf.guidePos.transform.position) < 0.01f);
         Assert.Contains("ClubCard/Name [ClubCardController]: Wedge", Program.Screen());
 
         PlaceBall(golf, GolfTerrain.TerrainType.FAIRWAY, new Vector3(0, 0.1f, 700));

@@ -539,6 +539,11 @@ public partial class GolfController : MonoBehaviour
     {
 		// Update ball's forward guide depending on club, ball position, wind, etc..
 		// Moved to top of update to draw before scene fades in
+        if (guideChanged)
+        {
+            ResetGuide();
+            guideChanged = false;
+        }
         UpdateBallGuide();
 
         // Lets the click scene wait to fade in until the ball drive is done
