@@ -66,8 +66,14 @@ public static partial class SceneTable
         Child(Tagged(canvas, "GameTimer", "GameTimer"), "Timer", typeof(Text));
         Tagged(canvas, "StartShotLocation", "StartShotLocation").transform.position = ShotStart;
         Tagged(canvas, "Target", "Target").transform.position = ShotTarget;
-        foreach (var tag in new[] { "PullBackBall", "ShotAim", "Arrow", "FlagPointer", "ClubSelection", "RunningHUD", "VictoryOverlay", "PersistentHUD", "ShotHUD", "DebugMenu", "TouchPosTarget", "BallPointer", "Waypoints" })
+        foreach (var tag in new[] { "PullBackBall", "ShotAim", "Arrow", "FlagPointer", "ClubSelection", "RunningHUD", "VictoryOverlay", "PersistentHUD", "ShotHUD", "TouchPosTarget", "BallPointer", "Waypoints" })
             Tagged(canvas, tag, tag);
+        // The debug menu: its contents (the ball's position and terrain) and the club picker, both closed
+        var debug = Tagged(canvas, "DebugMenu", "DebugMenu", typeof(DebugGolfMenu));
+        var contents = Inactive(Child(debug, "DebugContents"));
+        Child(contents, "BallPos", typeof(Text));
+        Child(contents, "Terrain", typeof(Text));
+        debug.GetComponent<DebugGolfMenu>().clubSelect = Inactive(Child(debug, "ClubSelect", typeof(DebugClubSelect)));
         Child(Tagged(canvas, "PowerPercent", "PowerPercent", typeof(Image)), "Percent", typeof(Text));
         Child(Tagged(canvas, "PowerMeter", "PowerMeter", typeof(Image)), "PowerMeterFill", typeof(Image));
         var power = Tagged(canvas, "UsePower", "UsePower", typeof(Button));
@@ -225,6 +231,11 @@ public static partial class SceneTable
         });
         Host.AddPrefab(typeof(GolfInput), "shotResultsPrefab", go =>
             go.AddComponent<ShotResultsController>().textMesh = Child(go, "Text", typeof(TextMeshProUGUI)).GetComponent<TextMeshProUGUI>());
+        Host.AddPrefab(typeof(DebugClubSelect), "DebugClubPrefab", go =>
+        {
+            go.AddComponent<ClubDebugButtonController>();
+            Child(go, "Label", typeof(Text));
+        });
         Host.AddPrefab(typeof(Resources), "UI/Prefabs/ChatBubble", go =>
         {
             go.AddComponent<Animator>();

@@ -188,6 +188,24 @@ public class GolfTests
     }
 
     [Fact]
+    public void DebugMenuShowsTheBallAndItsTerrainAndItsPickerSetsTheClubsInPlay()
+    {
+        var golf = Play();
+        Assert.DoesNotContain("BallPos", Program.Screen());
+        Game.Call("DebugGolfMenu.ClickDebug");
+        Host.Frame();
+        Assert.Contains("DebugContents/BallPos [DebugGolfMenu]: " + golf.GetBallPosition(), Program.Screen());
+        Assert.Contains("DebugContents/Terrain [DebugGolfMenu]: TEE", Program.Screen());
+        Game.Call("DebugGolfMenu.OpenClubSelect");
+        Host.Frame();
+        Game.All<ClubDebugButtonController>().First(b => b.GetComponentInChildren<UnityEngine.UI.Text>().text == "Dragon Driver").ButtonClicked();
+        Game.Call("DebugClubSelect.AcceptButton");
+        Assert.Equal("Dragon Driver", golf.CurrentClub.CatalogData.DisplayName);
+        Game.Call("ClubChangeController.NextClub");
+        Assert.Equal("Offline Wood", golf.CurrentClub.CatalogData.DisplayName);
+    }
+
+    [Fact]
     public void SpinPopupOpensAndConfirmsTheSpinForTheShot()
     {
         var golf = Play();

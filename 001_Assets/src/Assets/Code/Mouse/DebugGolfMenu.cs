@@ -106,10 +106,12 @@ public class DebugGolfMenu : MonoBehaviour
 
     private void UpdateBallPos()
     {
+        ballPos.text = golfController.GetBallPosition().ToString();
     }
 
     private void UpdateTerrain()
     {
+        terrain.text = golfController.GetCurrentTerrain().ToString();
     }
 
     public void SwitchToRunningDebug()
