@@ -1,5 +1,5 @@
 // A golf hole from the Launcher's scene table: the hole's start, aiming and swinging, the ball's flight, clubs,
-// cameras, spin, emotes and the putt; then the rules the shot rests on.
+// cameras, spin, emotes, the debug menu and the putt; then the rules the shot rests on.
 using System.Linq;
 using NGCore.Data;
 using UnityEngine;
