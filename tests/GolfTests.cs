@@ -1,5 +1,5 @@
 // A golf hole from the Launcher's scene table: the hole's start, aiming and swinging, the ball's flight, clubs,
-// cameras, spin, emotes and the putt; then the rules the shot rests on.
+// cameras, spin, emotes, the debug menu and the putt; then the rules the shot rests on.
 using System.Linq;
 using NGCore.Data;
 using UnityEngine;
@@ -112,9 +112,10 @@ public class GolfTests
         Game.Call("GolfController.SetClubWedge");
         Host.Frame();
         Assert.Equal(ClubType.Wedge, Club());
+        Assert.True(Vector3.Distance(golf.CalculateMaxPowerPosition(golf.CurrentClub.CatalogData), golf.guidePos.transform.position) < 0.01f);
         Assert.Contains("ClubCard/Name [ClubCardController]: Wedge", Program.Screen());
 
-        PlaceBall(golf, GolfTerrain.TerrainType.FAIRWAY, new Vector3(0, 0.1f, 900));
+        PlaceBall(golf, GolfTerrain.TerrainType.FAIRWAY, new Vector3(0, 0.1f, 700));
         Assert.Equal(ClubType.Wood, Club());
         Game.Call("ClubChangeController.NextClub");
         Assert.Equal(ClubType.Iron, Club());
@@ -129,6 +130,41 @@ public class GolfTests
     }
 
     [Fact]
+    public void EachClubsFullShotLandsAtItsFullPowerPositionAndTheAutoPickGoesByIt()
+    {
+        Game.StartReturningPlayer();
+        var golf = Game.Hole(1, 1, 0).GolfController;   // no wind: the guide's flight leaves it out
+        var ball = Ball(golf);
+        var tee = ball.transform.position - Vector3.up * 0.5f;
+        float Rise()
+        {
+            float y = ball.transform.position.y;
+            Host.Frame();
+            return ball.transform.position.y - y;
+        }
+        foreach (var club in new[] { ClubType.Driver, ClubType.Wood, ClubType.Iron, ClubType.Wedge, ClubType.NinjaIron })
+        {
+            PlaceBall(golf, GolfTerrain.TerrainType.TEE, tee);
+            Game.Call("GolfController.SetClub" + club);
+            var full = golf.CalculateMaxPowerPosition(golf.CurrentClub.CatalogData);
+            Game.Key(KeyCode.H);   // the full-power straight drive; it lands where the ball stops falling
+            for (int i = 0; i < 300 && Rise() >= 0; i++) { }
+            for (int i = 0; i < 300 && Rise() < 0; i++) { }
+            var landing = ball.transform.position;
+            // The guide's flight ends a step above the ground, a little short of the bounce
+            Assert.InRange(Vector3.Distance(full, tee) / Vector3.Distance(landing, tee), 0.85f, 1f);
+            UntilLanded(golf);
+            Host.Run(2.5f);
+            if (club == ClubType.Iron)
+            {
+                // From as far out on the fairway as the Iron flies, the auto pick takes the Iron
+                PlaceBall(golf, GolfTerrain.TerrainType.FAIRWAY, golf.holeLocation - (landing - tee));
+                Assert.Equal(ClubType.Iron, golf.CurrentClub.CatalogData.ClubType);
+            }
+        }
+    }
+
+    [Fact]
     public void AerialViewTogglesWithTheCameraFlyingBetweenItsSockets()
     {
         var golf = Play();
@@ -139,6 +175,9 @@ public class GolfTests
         Assert.Equal(cam.aerialCameraPos.transform.position, cam.transform.position);
         Assert.True(golf.ClubSelect.activeSelf);
         Assert.Contains("AerialViewButton/Label [GolfHUD]: Take Shot", Program.Screen());
+        Game.Call("Slider.set_value", "0.2");
+        Host.Frame();
+        Assert.Equal(0.3f * 0.2f, golf.target3d.transform.localScale.x, 3);
         Swing(400);
         Assert.Equal(0, GamePlayerManager.LocalPlayer.GameStats.Strokes);
         Game.Key(KeyCode.Space);
@@ -146,6 +185,24 @@ public class GolfTests
         Assert.False(cam.aerialView);
         Assert.Equal(golf.mainCameraLocked.transform.position, cam.transform.position);
         Assert.Contains("AerialViewButton/Label [GolfHUD]: Aerial View", Program.Screen());
+    }
+
+    [Fact]
+    public void DebugMenuShowsTheBallAndItsTerrainAndItsPickerSetsTheClubsInPlay()
+    {
+        var golf = Play();
+        Assert.DoesNotContain("BallPos", Program.Screen());
+        Game.Call("DebugGolfMenu.ClickDebug");
+        Host.Frame();
+        Assert.Contains("DebugContents/BallPos [DebugGolfMenu]: " + golf.GetBallPosition(), Program.Screen());
+        Assert.Contains("DebugContents/Terrain [DebugGolfMenu]: TEE", Program.Screen());
+        Game.Call("DebugGolfMenu.OpenClubSelect");
+        Host.Frame();
+        Game.All<ClubDebugButtonController>().First(b => b.GetComponentInChildren<UnityEngine.UI.Text>().text == "Dragon Driver").ButtonClicked();
+        Game.Call("DebugClubSelect.AcceptButton");
+        Assert.Equal("Dragon Driver", golf.CurrentClub.CatalogData.DisplayName);
+        Game.Call("ClubChangeController.NextClub");
+        Assert.Equal("Offline Wood", golf.CurrentClub.CatalogData.DisplayName);
     }
 
     [Fact]
@@ -196,7 +253,7 @@ public class GolfTests
     {
         var golf = Play(2);
         var tee = Ball(golf).transform.position;
-        Swing(120);
+        Swing(180);
         UntilLanded(golf);
         Assert.False(golf.ballRef.activeSelf);
         Host.Run(2.5f);
