@@ -69,6 +69,10 @@ public class MultiplayerTests
         var ball = bot.Ball.transform.position;
         Assert.True(ball.z > 800);
         Assert.Equal(NinjaGameMode.Running, bot.GameMode);
+        var runner = bot.RunningBehavior;
+        runner.TakeDamage(1, runner.transform.position - Vector3.right);   // hit from its left, as a gopher's throw does
+        Host.Run(0.5f);
+        Assert.InRange(runner.transform.position.x, 20, 60);   // slid back, as the player does
         Host.Run(16);
         Assert.Equal(NinjaGameMode.Golf, bot.GameMode);
         Assert.True(Vector3.Distance(bot.RunningBehavior.transform.position, ball) < 1);

@@ -46,12 +46,14 @@ public class BotPlayer : MonoBehaviour
     {
         var runner = _gamePlayer.RunningBehavior;
 
+        // Set each frame, as the player's stick sets the player's velocity: a knock-back the locomotion adds to it then passes
+        Vector3 toBall = _gamePlayer.Ball.transform.position - runner.transform.position;
+        toBall.y = 0f;
+        runner.SetBotHeading(toBall);
+
         if (!_running)
         {
             _running = true;
-            Vector3 toBall = _gamePlayer.Ball.transform.position - runner.transform.position;
-            toBall.y = 0f;
-            runner.SetBotHeading(toBall);
             runner.InitBot();
         }
 
