@@ -1,4 +1,4 @@
-// The scene table's hole-out: the reward canvas, the end-game screen and the victory screen.
+// The scene table's hole-out: the reward canvas and the end-game screen.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -38,19 +38,6 @@ public static partial class SceneTable
         Set(results.GetComponent<EndGameResults>(), "_starSpawn", spawns);
         foreach (var part in new MonoBehaviour[] { Child(screen, "Header", typeof(EndGameHeader)).GetComponent<EndGameHeader>(), results.GetComponent<EndGameResults>(), chest.GetComponent<EndGameChest>() })
             Set(part, "endGameController", end);
-    }
-
-    // The victory screen: nothing in the scripts shows it (its Start takes the ninjas away, so it cannot sit
-    // in the reward canvas on a ninja); built as a root of the active scene where a scene would hold it.
-    public static VictoryController VictoryScreen()
-    {
-        var screen = Root("Victory");
-        screen.SetActive(false);
-        var victory = screen.AddComponent<VictoryController>();
-        Set(victory, "playerObjects", Rows(screen, "Name", "Win", "StrokesData", "NinjasData", "CoinsData", "CoinsCollected", "ChestsEarned"));
-        Set(victory, "ninjaObjects", Enumerable.Range(1, 4).Select(n => Child(screen, "Ninja" + n)).ToArray());
-        screen.SetActive(true);
-        return victory;
     }
 
     static GameObject[] Rows(GameObject parent, params string[] parts)

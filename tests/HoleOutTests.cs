@@ -15,7 +15,9 @@ public class HoleOutTests
         Game.StartReturningPlayer();
         Game.Hole(1, 8, 0);
         Game.Sink(3, kills: 2);
-        Host.Run(8);   // the timeline reaches the reward screen, whose results slide in
+        Host.Run(3.5f);   // the timeline shows the players' rows
+        Assert.Contains("VictoryOverlay/Player1/StrokesNumber [VictoryOverlayController]: 3", Program.Screen());
+        Host.Run(4.5f);   // then the reward screen, whose results slide in
         var end = Game.Find<EndGameController>();
         Assert.Equal((2, 2), (end.ParStars, end.EnemiesKilled));
         Assert.Contains("parText [EndGameResults]: Birdie", Program.Screen());
@@ -49,26 +51,6 @@ public class HoleOutTests
         Assert.Null(Game.Find<GamePlayerManager>());
         Assert.Equal(chests, DataStore.LocalPlayerData.Inventory.Chests.Count);   // the chests refreshed, none lost
         Assert.Contains("Gold [StoreButton]: " + (gold + 7), Program.Screen());
-    }
-
-    [Fact]
-    public void VictoryShowsThePlayersRowsAndAwardsAChest()
-    {
-        Game.StartReturningPlayer();
-        Game.Hole(1, 8, 0);
-        Game.Sink(3, kills: 1, coins: 2);
-        Host.Run(3.5f);   // the timeline shows the players' rows
-        Assert.Contains("VictoryOverlay/Player1/StrokesNumber [VictoryOverlayController]: 3", Program.Screen());
-        int chests = DataStore.LocalPlayerData.Inventory.Chests.Count;
-        SceneTable.VictoryScreen();
-        Host.Frame();
-        var screen = Program.Screen();
-        Assert.Contains("Victory/Player1/Win [VictoryController]: Winner", screen);
-        Assert.Contains("Victory/Player1/NinjasData [VictoryController]: 1", screen);
-        Assert.Equal(chests + 1, DataStore.LocalPlayerData.Inventory.Chests.Count);
-        Game.Call("VictoryController.ExitToMain");
-        Host.Run(1);
-        Assert.True(Game.SceneLoaded(MainController.MainMenuSceneName));
     }
 
     [Fact]

@@ -56,10 +56,10 @@ public class MultiplayerTests
         Assert.False(Game.SceneLoaded(MainController.MatchmakingSceneName));
     }
 
-    // A bot shoots, runs to its ball and shoots from there; the bots hole out, then the player does, and the victory
-    // screen ranks the four while the player's stats go to the server.
+    // A bot shoots, runs to its ball (knocked back on the way) and shoots from there; the bots hole out, then the player
+    // does, and the reward timeline shows the four players' rows.
     [Fact]
-    public void BotsPlayTheHoleAndTheVictoryScreenRanksThePlayers()
+    public void BotsPlayTheHoleAndTheRewardTimelineShowsThePlayers()
     {
         Lobby(4);
         Game.Hole(1, 7, 0);
@@ -78,19 +78,9 @@ public class MultiplayerTests
         Assert.True(Vector3.Distance(bot.RunningBehavior.transform.position, ball) < 1);
         Host.Run(25);
         Assert.All(GamePlayerManager.LocalPlayer.GetComponentInParent<GamePlayerManager>().GamePlayers.Where(p => p.IsBot), p => Assert.True(p.IsGameOver));
-        var server = Game.Output(() =>
-        {
-            Game.Sink(2);
-            Host.Run(3.9f);   // the reward timeline reaches the players' rows
-            SceneTable.VictoryScreen();
-            Host.Frame();
-        });
-        var screen = Program.Screen();
-        Assert.Contains("Victory/Player1/Win [VictoryController]: Winner", screen);
-        Assert.Contains("Victory/Player2/Name [VictoryController]: NinjaFemale", screen);
-        Assert.Contains("Victory/Player2/Win [VictoryController]: Loser", screen);
-        Assert.Contains("sent CmdSetGameStats(2, 0, 0", server);
-        Assert.Contains("sent CmdNotifyGameEnd(1)", server);
+        Game.Sink(2);
+        Host.Run(3.9f);   // the reward timeline reaches the players' rows
+        Assert.Contains("VictoryOverlay/Player2/Name [VictoryOverlayController]: NinjaFemale", Program.Screen());
     }
 
     // Another client joins the same server: here its player is remote, and what it sends reaches its ninja.
