@@ -57,9 +57,9 @@ public class MultiplayerTests
     }
 
     // A bot shoots, runs to its ball (knocked back on the way) and shoots from there; the bots hole out, then the player
-    // does, and the reward timeline shows the four players' rows.
+    // does, the reward timeline shows the four players' rows, and the way back from the reward screen leaves the match.
     [Fact]
-    public void BotsPlayTheHoleAndTheRewardTimelineShowsThePlayers()
+    public void BotsPlayTheHoleAndTheWayBackFromTheRewardScreenLeavesTheMatch()
     {
         Lobby(4);
         Game.Hole(1, 7, 0);
@@ -81,6 +81,13 @@ public class MultiplayerTests
         Game.Sink(2);
         Host.Run(3.9f);   // the reward timeline reaches the players' rows
         Assert.Contains("VictoryOverlay/Player2/Name [VictoryOverlayController]: NinjaFemale", Program.Screen());
+        Host.Run(4.1f);
+        Game.Call("EndGameController.ExitRewardScreen");
+        Host.Run(1);
+        Assert.Null(Game.Find<ClientConnection>());   // the match is left: a second tour fills its lobby
+        Game.Call("MainController.TransitionToMatchmaking", "0");
+        Host.Run(4);
+        Assert.Equal("NinjaOni", Name(Game.Find<MatchmakingController>(), 3));
     }
 
     // Another client joins the same server: here its player is remote, and what it sends reaches its ninja.

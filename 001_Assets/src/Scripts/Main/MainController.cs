@@ -104,8 +104,10 @@ public class MainController : MonoBehaviour
         LoadSubScene(TutorialSceneName);
     }
 
+    //Back to the main menu, out of any match: from the end of a game, the reward screen or a chest
     public void TransitionToMainMenu()
     {
+        Disconnect();
         LoadSubScene(MainMenuSceneName);
     }
 
@@ -170,7 +172,6 @@ public class MainController : MonoBehaviour
         {
             Destroy(players.gameObject);
         }
-        Disconnect();
         TransitionToMainMenu();
     }
 
