@@ -49,9 +49,6 @@ namespace UnityEngine.Networking
         internal static bool AddPlayer(NetworkConnection conn)
         {
             var server = Current;
-            // A match that has started is over for a client that asks to join: the server ends it and seats a new one
-            if (server.started && !server.players.Exists(p => p.conn == conn))
-                Leave(server.players[0].conn);
             if (server.Taken == Seats || server.players.Exists(p => p.conn == conn))
                 return false;
             int seat = Enumerable.Range(0, Seats).First(i => !server.players.Exists(p => p.seat == i) && !server.botSeats.Contains(i));
