@@ -3,8 +3,8 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Networking;
 
-// A player carried over the network. Its CallCmd* senders reach the server, which records what it keeps
-// and relays the command to the clients where this player is remote.
+// A player carried over the network. Its CallCmd* senders reach the server, which relays the command to the
+// clients where this player is remote.
 public class NetworkPlayer : NetworkBehaviour
 {
     public enum PlayerGameState
@@ -82,7 +82,6 @@ public class NetworkPlayer : NetworkBehaviour
 
     public void CallCmdHitBall(Vector3 ballPosition, float power, float hookSlice)
     {
-        Record(state => state.BallPosition = ballPosition);
         Relay("CmdHitBall", new object[] { ballPosition, power, hookSlice }, player =>
         {
             player.Ball.SetLocation(ballPosition);
@@ -118,11 +117,6 @@ public class NetworkPlayer : NetworkBehaviour
 
     private void SetStats(string command, object[] args, int strokes, int ninjasKilled, int coinsCollected)
     {
-        Record(state =>
-        {
-            state.Strokes = strokes;
-            state.NinjasKilled = ninjasKilled;
-        });
         Relay(command, args, player =>
         {
             player.GameStats.Strokes = strokes;
@@ -133,7 +127,6 @@ public class NetworkPlayer : NetworkBehaviour
 
     public void CallCmdNotifyGameEnd(int place)
     {
-        Record(state => state.CurrentMode = PlayerServerStateData.Mode.Observing);
         PlayerState = PlayerGameState.Observing;
         SendCommand("CmdNotifyGameEnd", 0, new object[] { place }, () => { });
     }
@@ -141,12 +134,6 @@ public class NetworkPlayer : NetworkBehaviour
     public void CallCmdSendAck()
     {
         SendCommand("CmdSendAck", 0, new object[0], () => { });
-        var server = FindObjectOfType<Server>();
-        if (server && server.AckBarrierCount != null)
-        {
-            server.AckBarrierCount.TryGetValue(netId, out int acks);
-            server.AckBarrierCount[netId] = acks + 1;
-        }
     }
     #endregion
 
@@ -175,17 +162,6 @@ public class NetworkPlayer : NetworkBehaviour
         else if (state == PlayerGameState.Running)
         {
             EventManager.SendSwitchToRunning();
-        }
-    }
-
-    // What the server keeps about this player
-    private void Record(Action<PlayerServerStateData> update)
-    {
-        var server = FindObjectOfType<Server>();
-        var state = server && server.GameState != null ? server.GameState.PlayerStates.Find(s => s.NetPlayer == this) : null;
-        if (state != null)
-        {
-            update(state);
         }
     }
 
