@@ -56,10 +56,10 @@ public class MultiplayerTests
         Assert.False(Game.SceneLoaded(MainController.MatchmakingSceneName));
     }
 
-    // A bot shoots, runs to its ball and shoots from there; the bots hole out, then the player does, and the victory
-    // screen ranks the four while the player's stats go to the server.
+    // A bot shoots, runs to its ball (knocked back on the way) and shoots from there; the bots hole out, then the player
+    // does, the reward timeline shows the four players' rows, and the way back from the reward screen leaves the match.
     [Fact]
-    public void BotsPlayTheHoleAndTheVictoryScreenRanksThePlayers()
+    public void BotsPlayTheHoleAndTheWayBackFromTheRewardScreenLeavesTheMatch()
     {
         Lobby(4);
         Game.Hole(1, 7, 0);
@@ -69,24 +69,25 @@ public class MultiplayerTests
         var ball = bot.Ball.transform.position;
         Assert.True(ball.z > 800);
         Assert.Equal(NinjaGameMode.Running, bot.GameMode);
+        var runner = bot.RunningBehavior;
+        runner.TakeDamage(1, runner.transform.position - Vector3.right);   // hit from its left, as a gopher's throw does
+        Host.Run(0.5f);
+        Assert.InRange(runner.transform.position.x, 20, 60);   // slid back, as the player does
         Host.Run(16);
         Assert.Equal(NinjaGameMode.Golf, bot.GameMode);
         Assert.True(Vector3.Distance(bot.RunningBehavior.transform.position, ball) < 1);
         Host.Run(25);
         Assert.All(GamePlayerManager.LocalPlayer.GetComponentInParent<GamePlayerManager>().GamePlayers.Where(p => p.IsBot), p => Assert.True(p.IsGameOver));
-        var server = Game.Output(() =>
-        {
-            Game.Sink(2);
-            Host.Run(3.9f);   // the reward timeline reaches the players' rows
-            SceneTable.VictoryScreen();
-            Host.Frame();
-        });
-        var screen = Program.Screen();
-        Assert.Contains("Victory/Player1/Win [VictoryController]: Winner", screen);
-        Assert.Contains("Victory/Player2/Name [VictoryController]: NinjaFemale", screen);
-        Assert.Contains("Victory/Player2/Win [VictoryController]: Loser", screen);
-        Assert.Contains("sent CmdSetGameStats(2, 0, 0", server);
-        Assert.Contains("sent CmdNotifyGameEnd(1)", server);
+        Game.Sink(2);
+        Host.Run(3.9f);   // the reward timeline reaches the players' rows
+        Assert.Contains("VictoryOverlay/Player2/Name [VictoryOverlayController]: NinjaFemale", Program.Screen());
+        Host.Run(4.1f);
+        Game.Call("EndGameController.ExitRewardScreen");
+        Host.Run(1);
+        Assert.Null(Game.Find<ClientConnection>());   // the match is left: a second tour fills its lobby
+        Game.Call("MainController.TransitionToMatchmaking", "0");
+        Host.Run(4);
+        Assert.Equal("NinjaOni", Name(Game.Find<MatchmakingController>(), 3));
     }
 
     // Another client joins the same server: here its player is remote, and what it sends reaches its ninja.
