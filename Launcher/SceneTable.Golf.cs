@@ -211,6 +211,8 @@ public static partial class SceneTable
             runner.pointerController = pointers;
             Set(runner, "ninjaModel", model.transform);
             running.ninjaRef = runNinja;
+            pointers.ball = ball;
+            pointers.runNinja = runNinja;
             golf.ballRef = ball;
             golf.ninjaRef = ninja;
             golf.runNinjaRef = runNinja;
