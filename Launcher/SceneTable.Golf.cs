@@ -227,6 +227,12 @@ public static partial class SceneTable
         });
         Host.AddPrefab(typeof(GolfInput), "shotResultsPrefab", go =>
             go.AddComponent<ShotResultsController>().textMesh = Child(go, "Text", typeof(TextMeshProUGUI)).GetComponent<TextMeshProUGUI>());
+        // The arrow over the ball in a run: its mesh turns colour while enemies are after the runner
+        Host.AddPrefab(typeof(Resources), "GolfGameObjects/ArrowToBall", go =>
+        {
+            go.AddComponent<ArrowToBallController>();
+            Child(go, "Arrow", typeof(MeshRenderer));
+        });
         Host.AddPrefab(typeof(Resources), "UI/Prefabs/ChatBubble", go =>
         {
             go.AddComponent<Animator>();

@@ -113,18 +113,21 @@ public class RunningTests
         var run = player.RunningBehavior;
         var ball = player.Ball.transform.position;
         bool aggro = false, hurt = false;
+        string Arrow() => Game.Find<ArrowToBallController>().GetComponentInChildren<MeshRenderer>().material.name;
+        Assert.Equal("Arrow_Green_MAT", Arrow());
         for (int i = 0, chased = 0; i < 600 && player.GameMode == NinjaGameMode.Running; i++)
         {
             Host.SetKey(KeyCode.W, run.aggroCount == 0);
             run.SetCameraFacing(ball - run.transform.position);
             aggro |= run.aggroCount > 0;
             chased = run.aggroCount > 0 ? chased + 1 : 0;
-            if (chased == 3)   // the pointers to the enemies and the ball stand at the runner, the ball's aims at it
+            if (chased == 3)   // the pointers to the enemies and the ball stand at the runner, the ball's aims at it; the arrow turns red
             {
                 var pointers = player.transform.Cast<Transform>().Where(t => t.name.EndsWith("Pointer(Clone)")).ToList();
                 Assert.True(pointers.Count > 1);
                 Assert.All(pointers, p => Assert.InRange(Vector3.Distance(p.position, run.transform.position), 0, 8));
                 Assert.InRange(Vector3.Angle(player.transform.Find("GolfPointer(Clone)").forward, ball - run.transform.position), 0, 2);
+                Assert.Equal("Arrow_MAT", Arrow());
             }
             hurt |= run.currentHealth < run.GetMaxHealth();
             if (run.aggroCount > 0 && hurt && i % 5 == 0)
