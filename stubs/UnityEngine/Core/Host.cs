@@ -89,6 +89,7 @@ namespace UnityEngine
             var arrived = nextFrame.ToList();
             nextFrame.Clear();
             foreach (var action in arrived) action();
+            Physics.SendTriggers();
             foreach (var m in Monos())
                 if (m.isOn && !m.destroyed)
                 {
@@ -175,20 +176,21 @@ namespace UnityEngine
         // --- messages and lifecycle
 
         static readonly Dictionary<(Type, string), MethodInfo> messages = new Dictionary<(Type, string), MethodInfo>();
-        static MethodInfo Message(Type type, string name)
+        static MethodInfo Message(Type type, string name, Type[] parameters)
         {
             if (messages.TryGetValue((type, name), out var m)) return m;
             for (var t = type; t != null && m == null; t = t.BaseType)
-                m = t.GetMethod(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null);
+                m = t.GetMethod(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, parameters, null);
             return messages[(type, name)] = m;
         }
 
-        internal static void Send(MonoBehaviour b, string name)
+        // A message with no argument, or with one (OnTriggerEnter's collider)
+        internal static void Send(MonoBehaviour b, string name, Collider arg = null)
         {
-            var m = Message(b.GetType(), name);
+            var m = Message(b.GetType(), name, arg == null ? Type.EmptyTypes : new[] { typeof(Collider) });
             if (m == null) return;
             object r;
-            try { r = m.Invoke(b, null); }
+            try { r = m.Invoke(b, arg == null ? null : new object[] { arg }); }
             catch (TargetInvocationException e) { Report(e.InnerException); return; }
             if (r is IEnumerator routine) StartCoroutine(b, routine);
         }

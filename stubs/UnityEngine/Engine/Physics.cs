@@ -1,7 +1,9 @@
 // Stand-in for Unity's Physics queries and colliders: not Unity, only what the game's scripts call.
-// Raycasts test the enabled box colliders (oriented, scaled) of active objects. No rigidbody simulation.
+// Raycasts test the enabled box colliders (oriented, scaled) of active objects. No rigidbody simulation: a Rigidbody only
+// lets its colliders' trigger messages go out, as in Unity.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -56,12 +58,58 @@ namespace UnityEngine
             hits.Sort((a, b) => a.distance.CompareTo(b.distance));
             return hits;
         }
+
+        // The physics step's trigger messages: OnTriggerEnter to the scripts of both objects when a trigger collider
+        // and another collider meet (their world boxes overlap), one of them on a Rigidbody.
+        static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
+
+        internal static void SendTriggers()
+        {
+            Collider.all.RemoveAll(c => c == null);
+            var live = Collider.all.Where(c => c.enabled && !c.go.Asleep && c.go.activeInHierarchy && c.LocalBox(out _, out _)).ToList();
+            var now = new HashSet<(Collider, Collider)>();
+            foreach (Collider a in live.Where(c => c.isTrigger))
+                foreach (Collider b in live)
+                    if (a != b && !now.Contains((b, a)) && (a.OnBody || b.OnBody) && a.WorldBounds.Intersects(b.WorldBounds))
+                    {
+                        now.Add((a, b));
+                        if (!touching.Contains((a, b)) && !touching.Contains((b, a)))
+                        {
+                            Enter(a, b);
+                            Enter(b, a);
+                        }
+                    }
+            touching = now;
+        }
+
+        static void Enter(Collider c, Collider other)
+        {
+            foreach (var m in c.go.comps.OfType<MonoBehaviour>().ToList())
+                if (m.isOn && !m.destroyed)
+                    Host.Send(m, "OnTriggerEnter", other);
+        }
+    }
+
+    public class Rigidbody : Component
+    {
     }
 
     public class Collider : Component
     {
         internal static readonly List<Collider> all = new List<Collider>();
         public bool enabled = true;
+        public bool isTrigger;
+
+        internal bool OnBody => transform.GetComponentInParent<Rigidbody>() != null;
+
+        internal Bounds WorldBounds
+        {
+            get
+            {
+                LocalBox(out Vector3 center, out Vector3 size);
+                return WorldBox(transform, center, size);
+            }
+        }
 
         public Collider()
         {

@@ -25,6 +25,12 @@ namespace UnityEngine
             Vector3 lo = center - size * 0.5f, hi = center + size * 0.5f;
             return p.x >= lo.x && p.x <= hi.x && p.y >= lo.y && p.y <= hi.y && p.z >= lo.z && p.z <= hi.z;
         }
+
+        public bool Intersects(Bounds b)
+        {
+            Vector3 d = center - b.center, reach = (size + b.size) * 0.5f;
+            return Math.Abs(d.x) <= reach.x && Math.Abs(d.y) <= reach.y && Math.Abs(d.z) <= reach.z;
+        }
     }
 
     public struct Rect
