@@ -213,6 +213,12 @@ public static partial class SceneTable
             running.ninjaRef = runNinja;
             pointers.ball = ball;
             pointers.runNinja = runNinja;
+            // The runner's body meets the coins' triggers; it is on Ignore Raycast, so the ground rays pass it
+            runNinja.layer = 2;
+            runNinja.AddComponent<Rigidbody>();
+            var body = runNinja.AddComponent<BoxCollider>();
+            body.center = new Vector3(0, 5, 0);
+            body.size = new Vector3(4, 10, 4);
             golf.ballRef = ball;
             golf.ninjaRef = ninja;
             golf.runNinjaRef = runNinja;

@@ -1,4 +1,4 @@
-// The scene table's running: the enemies and pickups on each hole (the course runs along +z from the tee),
+// The scene table's running: the enemies, pickups and coins on each hole (the course runs along +z from the tee),
 // and the power-up text the pickups show.
 using System;
 using System.Linq;
@@ -29,6 +29,23 @@ public static partial class SceneTable
             pickup.GetComponent<PickupController>().type = type;
             Child(pickup, "Model", typeof(MeshRenderer));
         }
+        // A few coins along the start of the run from the tee: two before the double coins, two after
+        foreach (var (x, z) in new[] { (-10, 50), (-8, 100), (-4, 170), (-3, 190) })
+            Coin(new Vector3(x, 3, z));
+    }
+
+    // A coin: a trigger that the runner's body meets (RunningController.HitObject knows it by its tag), on Ignore Raycast
+    // so that the ground rays pass it
+    static void Coin(Vector3 position)
+    {
+        var coin = Root("Coin", typeof(BoxCollider));
+        coin.tag = "Coin";
+        coin.layer = 2;
+        coin.transform.position = position;
+        var box = coin.GetComponent<BoxCollider>();
+        box.isTrigger = true;
+        box.size = new Vector3(6, 6, 6);
+        Child(coin, "Model", typeof(MeshRenderer));
     }
 
     // An enemy: its model (a renderer, for the hit flash and the damage number's height) and, for the gophers,

@@ -59,13 +59,11 @@ public static class Game
     }
 
     // The local player's ball put in the cup after that many strokes; GameOver follows 2 s later.
-    public static GamePlayer Sink(int strokes, int kills = 0, int coins = 0)
+    public static GamePlayer Sink(int strokes, int kills = 0)
     {
         var player = GamePlayerManager.LocalPlayer;
         player.GameStats.Strokes = strokes;
         player.GameStats.NinjasKilled = kills;
-        for (int i = 0; i < coins; i++)
-            player.GameStats.IncCoinsCollected();
         player.Ball.SetLocation(Find<HoleController>().HoleLocation);
         Host.Run(2.1f);
         Assert.True(player.IsGameOver);

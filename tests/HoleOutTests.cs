@@ -33,22 +33,28 @@ public class HoleOutTests
     {
         Game.StartReturningPlayer();
         int gold = DataStore.LocalPlayerData.Gold, chests = DataStore.LocalPlayerData.Inventory.Chests.Count;
-        Game.Hole(1, 8, 0);
-        var player = Game.Sink(4, coins: 7);
-        Assert.Equal(gold + 7, DataStore.LocalPlayerData.Gold);
+        var player = Game.Hole(1, 8, 0);
+        Game.Key(KeyCode.H);   // the debug full drive; the run starts 2 s after it lands
+        Host.Run(8);
+        Host.SetKey(KeyCode.W, true);   // through the coins by the tee: two, the double coins, two more counted twice
+        Host.Run(1.4f);
+        Host.SetKey(KeyCode.W, false);
+        Assert.Equal(6, player.GameStats.CoinsCollected);
+        Game.Sink(4);
+        Assert.Equal(gold + 6, DataStore.LocalPlayerData.Gold);
         Dictionary<string, int> stats = null;
         PlayFabClientAPI.GetPlayerStatistics(new GetPlayerStatisticsRequest(), r => stats = r.Statistics.ToDictionary(s => s.StatisticName, s => s.Value), null);
         Host.Frame();
-        Assert.Equal((1, 4, 7, player.GameStats.TotalScore), (stats["GamesPlayed"], stats["Strokes"], stats["CoinsCollected"], stats["Exp"]));
+        Assert.Equal((1, 4, 6, player.GameStats.TotalScore), (stats["GamesPlayed"], stats["Strokes"], stats["CoinsCollected"], stats["Exp"]));
         Host.Run(8);
         Game.Call("EndGameResults.AdRewardButtonClicked");   // no rewarded video: no double gold
-        Assert.Equal(7, Game.Find<EndGameController>().GoldEarned);
+        Assert.Equal(6, Game.Find<EndGameController>().GoldEarned);
         Game.Call("EndGameController.ExitRewardScreen");
         Host.Run(1);
         Assert.True(Game.SceneLoaded(MainController.MainMenuSceneName));
         Assert.Null(Game.Find<GamePlayerManager>());
         Assert.Equal(chests, DataStore.LocalPlayerData.Inventory.Chests.Count);   // the chests refreshed, none lost
-        Assert.Contains("Gold [StoreButton]: " + (gold + 7), Program.Screen());
+        Assert.Contains("Gold [StoreButton]: " + (gold + 6), Program.Screen());
     }
 
     [Fact]
@@ -56,7 +62,7 @@ public class HoleOutTests
     {
         Game.StartReturningPlayer();
         Game.Hole(1, 8, 0);
-        Game.Sink(3, kills: 1, coins: 2);
+        Game.Sink(3, kills: 1);
         Host.Run(3.5f);   // the timeline shows the players' rows
         Assert.Contains("VictoryOverlay/Player1/StrokesNumber [VictoryOverlayController]: 3", Program.Screen());
         int chests = DataStore.LocalPlayerData.Inventory.Chests.Count;

@@ -219,6 +219,12 @@ public class RunningController : MonoBehaviour
         {
             GetPickup(col.GetComponent<PickupController>());
         }
+        // For if we hit a coin
+        else if(colTag == "Coin")
+        {
+            PickupCoin();
+            Destroy(col.gameObject);
+        }
     }
 
     private void GetPickup(PickupController pickup)
@@ -228,6 +234,7 @@ public class RunningController : MonoBehaviour
 
     public void PickupCoin()
     {
+        this.GetGamePlayer().GameStats.IncCoinsCollected();
     }
 
 }
