@@ -131,13 +131,25 @@ public static partial class SceneTable
             return spot;
         }).ToList();
 
+        if (number == 2)
+        {
+            // A raft of fairway that slides over the water and back, carrying the ball, golfer or runner on it; on the
+            // Terrain layer, where the golfer's check for a moving platform looks
+            var raft = Patch(GolfTerrain.TerrainType.FAIRWAY, 20, 60, 200, 240, 0.6f);
+            raft.name = "Raft";
+            raft.layer = 8;
+            var mover = raft.AddComponent<MovingTerrainController>();
+            mover.speed = 40;
+            mover.travelDistance = 240;
+        }
+
         var info = Root("HoleInfo", typeof(CourseInformationController)).GetComponent<CourseInformationController>();
         foreach (var field in new[] { "courseNameText", "parText", "distanceText" })
             Set(info, field, Child(info.gameObject, field, typeof(TextMeshProUGUI)).GetComponent<TextMeshProUGUI>());
         Enemies(number);
     }
 
-    static void Patch(GolfTerrain.TerrainType type, float x0, float x1, float z0, float z1, float top)
+    static GameObject Patch(GolfTerrain.TerrainType type, float x0, float x1, float z0, float z1, float top)
     {
         var box = Root(type.ToString(), typeof(BoxCollider), typeof(GolfTerrain));
         box.transform.position = new Vector3((x0 + x1) / 2, top - 5, (z0 + z1) / 2);
@@ -150,6 +162,7 @@ public static partial class SceneTable
             box.transform.rotation = Quaternion.Euler(-90, 0, 0);
             box.GetComponent<BoxCollider>().size = new Vector3(x1 - x0, z1 - z0, 10);
         }
+        return box;
     }
 
     static float Number(string text)

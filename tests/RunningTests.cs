@@ -105,6 +105,20 @@ public class RunningTests
         Assert.True(run.transform.position.y > 40);
     }
 
+    [Fact]
+    public void RaftCarriesTheRunnerOverTheWater()
+    {
+        var run = RunOnHole2(Play(2, false));
+        Host.Frame();
+        var raft = GameObject.Find("Raft").transform;
+        run.transform.position = new Vector3(raft.position.x, 0.6f, raft.position.z);   // on its top
+        var z = raft.position.z;
+        Host.Run(0.5f);
+        Assert.InRange(raft.position.z - z, 15f, 25f);
+        Assert.Equal(raft.position.z, run.transform.position.z, 0);
+        Assert.False(run.IsDead());
+    }
+
     // Run for the ball (keys); whoever comes hits first, then gets the attack button's combo; on to the ball.
     [Fact]
     public void RunToTheBallFightingTheEnemiesThenBackToGolfAtTheBall()
