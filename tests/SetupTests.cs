@@ -70,7 +70,13 @@ public class SetupTests
             ("mouse down 1000 300\nmouse move 1100 300\nmouse up 1100 300", "left half of your device to run"),
             ("mouse down 300 300\nmouse move 300 400\nmouse up 300 400", "taught you everything"),
         });
-        Game.Do(Continue, 0.5f);
+        Game.Do(Continue, 0.5f);   // the master leaves the player to finish the hole
+        Assert.Equal("", Master());
+        Assert.True(Game.SceneLoaded(MainController.TutorialSceneName));
+        Game.Sink(3);
+        Host.Run(8);
+        Game.Call("EndGameController.ExitRewardScreen");
+        Host.Run(1);
         Assert.True(Game.SceneLoaded(MainController.MainMenuSceneName));
         Assert.False(Game.SceneLoaded(MainController.TutorialSceneName));
         Assert.Null(Game.Find<GamePlayerManager>());

@@ -43,13 +43,10 @@ public class TutorialController : MonoBehaviour
         }
     }
 
+    // After the last step the player finishes the hole; its hole-out leaves for the main menu
     public void Continue()
     {
-        if (Done(Action.Continue) && step == steps.Length)
-        {
-            // End of the tutorial: leave the hole for the main menu
-            FindObjectOfType<MainController>().EndGame();
-        }
+        Done(Action.Continue);
     }
 
     public void RotateShot() { Done(Action.RotateShot); }
