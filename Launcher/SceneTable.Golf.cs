@@ -139,11 +139,9 @@ public static partial class SceneTable
 
         if (number == 2)
         {
-            // A raft of fairway that slides over the water and back, carrying the ball, golfer or runner on it; on the
-            // Terrain layer, where the golfer's check for a moving platform looks
+            // A raft of fairway that slides over the water and back, carrying the ball, golfer or runner on it
             var raft = Patch(GolfTerrain.TerrainType.FAIRWAY, 20, 60, 200, 240, 0.6f);
             raft.name = "Raft";
-            raft.layer = 8;
             var mover = raft.AddComponent<MovingTerrainController>();
             mover.speed = 40;
             mover.travelDistance = 240;
