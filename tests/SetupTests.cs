@@ -76,6 +76,8 @@ public class SetupTests
         Assert.True(Game.SceneLoaded(MainController.TutorialSceneName));
         Game.Sink(3);
         Host.Run(8);
+        var endGame = Game.Find<EndGameController>();   // the tutorial hole is the first resort's first hole
+        Assert.Equal(("Bamboo Bend", 4, 2), (endGame.CourseName, endGame.Par, endGame.ParStars));
         Game.Call("EndGameController.ExitRewardScreen");
         Host.Run(1);
         Assert.True(Game.SceneLoaded(MainController.MainMenuSceneName));

@@ -1,3 +1,4 @@
+using NGCore.Data;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
@@ -97,9 +98,13 @@ public class MainController : MonoBehaviour
         LoadSubScene(FirstTimeSetupSceneName);
     }
 
+    //The tutorial hole is laid out as the first resort's first hole, played with no wind
     public void ReloadTutorial()
     {
         IsDailyChallengeAttempt = false;
+        Resort resort = DataStore.ResortData.Resorts[0];
+        Hole hole = resort.Holes[0];
+        SetCourseInfo(resort.ID, hole.ID, hole.Name, hole.Par, 0, 0);
         holeScene = null;
         LoadSubScene(TutorialSceneName);
     }
