@@ -68,10 +68,11 @@ namespace UnityEngine
             Collider.all.RemoveAll(c => c == null);
             var live = Collider.all.Where(c => c.enabled && !c.go.Asleep && c.go.activeInHierarchy && c.LocalBox(out _, out _)).ToList();
             var onBody = live.Where(c => c.OnBody).ToHashSet();
+            var bounds = live.ToDictionary(c => c, c => c.WorldBounds);
             var now = new HashSet<(Collider, Collider)>();
             foreach (Collider a in live.Where(c => c.isTrigger))
                 foreach (Collider b in live)
-                    if (a != b && !now.Contains((b, a)) && (onBody.Contains(a) || onBody.Contains(b)) && a.WorldBounds.Intersects(b.WorldBounds))
+                    if (a != b && !now.Contains((b, a)) && (onBody.Contains(a) || onBody.Contains(b)) && bounds[a].Intersects(bounds[b]))
                     {
                         now.Add((a, b));
                         if (!touching.Contains((a, b)) && !touching.Contains((b, a)))
