@@ -112,6 +112,23 @@ public class ChestTests
     }
 
     [Fact]
+    public void WhileAnUnlockedChestOpensItsSlotEmptiesAndAnotherChestCanStartUnlocking()
+    {
+        Game.StartReturningPlayer();
+        Buy("WhiteBeltChest");
+        Game.Do("MainMenuController.GoToHomeScreen");
+        Game.Do("HomeScreenController.ChestButton", 1, "0");
+        var unlocking = DataStore.LocalPlayerData.Inventory.Chests[0].InstanceData.CustomData;
+        var next = DataStore.LocalPlayerData.Inventory.Chests[1].InstanceData;
+        unlocking["UnlockedTime"] = (long.Parse(unlocking["UnlockedTime"].Split('.')[0]) - 15 * 60000).ToString();
+        Game.Do("HomeScreenController.ChestButton", 0.1f, "0");
+        Assert.False(Game.Find<HomeScreenController>().chestsObjs[0].GetComponent<UnityEngine.UI.Button>().interactable);
+        Game.Do("HomeScreenController.ChestButton", 1, "1");
+        Assert.Equal("true", next.CustomData["Unlocking"]);
+        Assert.True(Game.SceneLoaded(MainController.ChestScreenSceneName));
+    }
+
+    [Fact]
     public void APaidTourGoesThroughMatchmakingToTheGolfGame()
     {
         Game.StartReturningPlayer();

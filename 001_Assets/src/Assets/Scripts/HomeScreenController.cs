@@ -283,7 +283,10 @@ public class HomeScreenController : MonoBehaviour
             for (int i = 0; i < unlockSlotsUsed.Length; i++)
             {
                 if (unlockSlotsUsed[i] == currChest)
+                {
                     unlockSlotsUsed[i] = -1;
+                    chestsObjs[i].GetComponent<ChestSlotController>().SetEmpty();
+                }
             }
 
             return;
@@ -298,6 +301,7 @@ public class HomeScreenController : MonoBehaviour
         int numChests = DataStore.LocalPlayerData.Inventory.Chests.Count;
 
         chestUnlocking = -1;
+        unlockSlotTaken = false;
 
         for (int i = 0; i < unlockSlotsUsed.Length; i++)
         {
