@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using NGCore.Data;
 using UnityEngine;
@@ -156,6 +157,19 @@ public class ChestTests
         PlayFabManager.ReloadUserReadOnlyData(null);
         Host.Run(0.1f);
         Assert.Equal(2, DataStore.LocalPlayerData.DailyChallengeTicketCount);
+    }
+
+    [Fact]
+    public void TheDailyChallengeTimerTellsALaterListenerWhenItRunsOut()
+    {
+        Game.StartReturningPlayer();
+        int expired = 0;
+        Action listener = () => expired++;
+        Timers.OnDailyChallengeTimerExpiredEvent += listener;
+        Timers.DailyChallengeTimer.TimeRemaining = 0.05f;
+        Host.Run(0.1f);
+        Timers.OnDailyChallengeTimerExpiredEvent -= listener;
+        Assert.Equal(1, expired);
     }
 
     [Fact]

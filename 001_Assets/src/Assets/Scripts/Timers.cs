@@ -51,7 +51,7 @@ public class Timers : MonoBehaviour {
 
 	void Awake() {
 		DailyChallengeTimer = new BasicTimer {
-			OnExpiredAction = _onDailyChallengeTimerExpiredEvent,
+			OnExpiredAction = () => _onDailyChallengeTimerExpiredEvent?.Invoke(),
 			TimeRemaining = 0,
 			CurrentState = TimerState.Stopped
 		};
