@@ -15,6 +15,9 @@ public static class IronSourceHelper
         get { return IronSource.Agent.isOfferwallAvailable(); }
     }
 
+    // The handler of the video shown last, until it rewards or another video replaces it
+    static Action<IronSourcePlacement> rewarded;
+
     public static void PlayAdRewardVideo(Action onRewarded)
     {
         if (!IsRewardedVideoAvailable)
@@ -22,7 +25,7 @@ public static class IronSourceHelper
             return;
         }
 
-        Action<IronSourcePlacement> rewarded = null;
+        IronSourceEvents.onRewardedVideoAdRewardedEvent -= rewarded;
         rewarded = placement =>
         {
             IronSourceEvents.onRewardedVideoAdRewardedEvent -= rewarded;
