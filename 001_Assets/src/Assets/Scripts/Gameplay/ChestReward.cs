@@ -39,6 +39,23 @@ public class ChestReward
             var split = id.Split('-');
             Amount = int.Parse(split[1]);
         }
+        else if (DataStore.ClubCatalog.Items.ContainsKey(id))
+        {
+            Type = RewardType.CLUB;
+            Amount = 1;
+            SetupClub(id);
+        }
+        else if (DataStore.WeaponCatalog.Items.ContainsKey(id))
+        {
+            Type = RewardType.WEAPON;
+            Amount = 1;
+            SetupWeapon(id);
+        }
+        else if (DataStore.SkinCatalog.Items.ContainsKey(id))
+        {
+            Type = RewardType.SKIN;
+            Amount = 1;
+        }
     }
 
     public ChestReward(string id, int numberOfShards)
