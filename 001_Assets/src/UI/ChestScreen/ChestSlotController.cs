@@ -58,9 +58,9 @@ public class ChestSlotController : MonoBehaviour
     public void SetTimeRemaining(TimeSpan timeRem)
     {
         string s = "";
-        if (timeRem.Hours > 0)
+        if ((int)timeRem.TotalHours > 0)
         {
-            s += timeRem.Hours + "H ";
+            s += (int)timeRem.TotalHours + "H ";
         }
         if (timeRem.Minutes > 0)
         {
@@ -86,9 +86,9 @@ public class ChestSlotController : MonoBehaviour
     {
         TimeSpan timeRem = new TimeSpan(0, minutes, 0);
         string s = "";
-        if(timeRem.Hours > 0)
+        if((int)timeRem.TotalHours > 0)
         {
-            s += timeRem.Hours + "H ";
+            s += (int)timeRem.TotalHours + "H ";
         }
         if(timeRem.Minutes > 0)
         {

@@ -28,9 +28,9 @@ public class FinishUnlockPopupController : MonoBehaviour
         {
             string timeRemString = "";
 
-            if (timeRemaining.Hours > 0)
+            if ((int)timeRemaining.TotalHours > 0)
             {
-                timeRemString = timeRemString + timeRemaining.Hours + " Hours ";
+                timeRemString = timeRemString + (int)timeRemaining.TotalHours + " Hours ";
             }
             if (timeRemaining.Minutes > 0)
             {
