@@ -127,7 +127,7 @@ public class RankPopupController : MonoBehaviour
 
                     if (entry.StatValue == 0)
                     {
-                        positionOffset = 0;
+                        positionOffset--;
                     }
 
                     if (entry.StatValue != 0)
@@ -141,7 +141,7 @@ public class RankPopupController : MonoBehaviour
     public void TabClicked(Button source)
     {
         // Disable duplicate calls.
-        if (selectedButton == source)
+        if (selectedButton == source || waitingForDataLoad)
         {
             return;
         }
