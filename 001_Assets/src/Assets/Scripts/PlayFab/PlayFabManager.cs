@@ -474,7 +474,7 @@ public class PlayFabManager : MonoBehaviour
             return;
         }
         
-        updateUserData.Add("CurrentSkin", DataStore.LocalPlayerData.Inventory.CurrentSkin.InstanceData.ItemInstanceId);
+        updateUserData["CurrentSkin"] = DataStore.LocalPlayerData.Inventory.CurrentSkin.InstanceData.ItemInstanceId;
     }
 
     public void SaveCurrentWeapon(InventoryItem<Weapon> currentWeapon)
@@ -494,7 +494,7 @@ public class PlayFabManager : MonoBehaviour
             return;
         }
         
-        updateUserData.Add("CurrentWeapon", DataStore.LocalPlayerData.Inventory.CurrentWeapon.InstanceData.ItemInstanceId);
+        updateUserData["CurrentWeapon"] = DataStore.LocalPlayerData.Inventory.CurrentWeapon.InstanceData.ItemInstanceId;
     }
 
     private void AddGolfClubToInventory(GolfClub club, ItemInstance playerItem)
@@ -669,6 +669,7 @@ public class PlayFabManager : MonoBehaviour
         }, () =>
         {
             Debug.LogError("Failed to get server time!");
+            EventManager.SendConnectionFailure();
         });
     }
 
