@@ -60,7 +60,7 @@ public class DailyChallengeInfoDisplay : MonoBehaviour
                 var isPlayer = i.PlayFabId == PlayFabManager.PlayFabId;
                 if (i.StatValue == 0)
                 {
-                    playerNegativeScoreCount = 0;
+                    playerNegativeScoreCount--;
                 }
                 if (i.StatValue != 0)
                 {
