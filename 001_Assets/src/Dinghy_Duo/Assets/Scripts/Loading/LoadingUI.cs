@@ -88,6 +88,7 @@ public class LoadingUI : MonoBehaviour
         if (playerProfileModel != null && !string.IsNullOrEmpty(playerProfileModel.DisplayName))
         {
             nameInput.text = playerProfileModel.DisplayName;
+            nameInput.gameObject.SetActive(true);
             PlayFabManager.DisplayName = nameInput.text;
         }
         else
