@@ -396,7 +396,7 @@ public static class CloudScriptFunctions
                     {
                         if (weapon.CatalogData.ItemId == itemId)
                         {
-
+                            weapon.InstanceData.CustomData ??= new Dictionary<string, string>();
                             if (weapon.InstanceData.CustomData.TryGetValue("Level", out string levelStr))
                             {
                                 level = Convert.ToInt32(levelStr);
