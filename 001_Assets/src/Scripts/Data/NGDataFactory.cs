@@ -51,7 +51,7 @@ public class NGDataFactory
         item.ItemClass = catalogItem.ItemClass;
         item.CurrencyPrices = new List<Cost>();
 
-        foreach (KeyValuePair<string, uint> currency in catalogItem.VirtualCurrencyPrices)
+        foreach (KeyValuePair<string, uint> currency in catalogItem.VirtualCurrencyPrices ?? new Dictionary<string, uint>())
         {
             item.CurrencyPrices.Add(new Cost
             {
