@@ -124,6 +124,7 @@ public class ClubUpgradePopupController : MonoBehaviour
         currLevelText.text = level.ToString();
         upgradeLevelText.text = (level + 1).ToString();
 
+        upgradeButton.interactable = true;
         if (_shards.Owned >= _shards.Cost)
         {
             shardCost.color = Color.green;
