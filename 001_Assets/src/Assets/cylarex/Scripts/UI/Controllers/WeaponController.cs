@@ -53,6 +53,7 @@ public class WeaponController : MonoBehaviour
         SetImage(weapon.CatalogData.ItemId);
         var quantity = DataStore.LocalPlayerData.Inventory.ShardsForItem(weapon.CatalogData);
         _locked = locked;
+        _readyForUpgrade = false;
 
         if (!locked)
         {
@@ -74,7 +75,10 @@ public class WeaponController : MonoBehaviour
         if (_shardsNeeded != 0)
         {
             progress.value = (float)quantity / (float)_shardsNeeded;
-            progressText.text = quantity + "/" + _shardsNeeded;
+            if (!_readyForUpgrade)
+            {
+                progressText.text = quantity + "/" + _shardsNeeded;
+            }
         }
 
         if (locked)
