@@ -1104,6 +1104,8 @@ public partial class MainMenuController : MonoBehaviour
     private void StartShrinkGrow(MenuScreen shrinkButton, MenuScreen growButton)
     {
         // start the logik
+        shrink = null;
+        grow = null;
         switch (shrinkButton)
         {
             case MenuScreen.home:
