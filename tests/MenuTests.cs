@@ -31,6 +31,14 @@ public class MenuTests
         Game.Do(typeof(T).Name + ":" + Game.All<T>().Where(c => c.gameObject.activeInHierarchy).ToList().FindIndex(c => which?.Invoke(c) ?? true) + "." + method, 1, args);
     }
 
+    // A tap on the first active T that matches, with no frame after it.
+    static void TapNow<T>(string method, Func<T, bool> which) where T : Component
+    {
+        Game.Call(typeof(T).Name + ":" + Game.All<T>().Where(c => c.gameObject.activeInHierarchy).ToList().FindIndex(c => which(c)) + "." + method);
+    }
+
+    static void EndGame(object game) => PlayFabClientAPI.ExecuteCloudScript(new ExecuteCloudScriptRequest { FunctionName = "endGame", FunctionParameter = game }, r => { }, e => Assert.Fail(e.ErrorMessage));
+
     static PlayerInventory Inventory => DataStore.LocalPlayerData.Inventory;
 
     [Fact]
@@ -236,5 +244,50 @@ public class MenuTests
         Assert.Equal(1500, DataStore.LocalPlayerData.Gold);
         Game.Start(folder);
         Assert.Equal(1500, DataStore.LocalPlayerData.Gold);
+    }
+
+    [Fact]
+    public void ARankTabTappedWhileTheFirstTabLoadsLoadsWhenTappedAgain()
+    {
+        Game.StartReturningPlayer(() =>
+        {
+            EndGame(new { resort = 0, hole = 1, score = 40, strokes = 3 });
+            EndGame(new { resort = 0, hole = 2, score = 30, strokes = 4 });
+        });
+        Game.Do("MainMenuController.OpenPopupRank", 0);
+        Host.Frame();   // the first tab asks for its leaderboard
+        Game.Do("RankPopupController.TabClicked", 0.5f, "Hole2");
+        Game.Do("RankPopupController.TabClicked", 0.5f, "Hole2");
+        Assert.Contains("score [LeaderboardEntry]: 30", Program.Screen());
+    }
+
+    [Fact]
+    public void TwoSkinChangesInOneFrameAreSaved()
+    {
+        var folder = Game.StartReturningPlayer(Winnings);
+        Game.Do("MainMenuController.GoToSkinScreen");
+        Tap<SkinController>("SkinSelected", s => s.skinNameText.text == "Oni");   // unlocked
+        TapNow<SkinController>("SkinSelected", s => s.skinNameText.text == "Kunoichi");   // and at once Oni again
+        TapNow<SkinController>("SkinSelected", s => s.skinNameText.text == "Oni");
+        Host.Frame();
+        Game.Start(folder);
+        Assert.Equal("NinjaOni", Inventory.CurrentSkin.CatalogData.ItemId);
+    }
+
+    [Fact]
+    public void DailyChallengeRanksCountNoSkippedZeroScores()
+    {
+        Game.StartReturningPlayer(() =>
+        {
+            EndGame(new { resort = 0, hole = 1, score = 40, strokes = 3, dailyChallenge = true, dailyChallengeServerId = 1 });
+            foreach (var (device, score) in new[] { ("zero-1", 0), ("zero-2", 0), ("below", -3) })   // other players
+            {
+                PlayFabClientAPI.LoginWithAndroidDeviceID(new LoginWithAndroidDeviceIDRequest { AndroidDeviceId = device, CreateAccount = true }, r => { }, e => Assert.Fail(e.ErrorMessage));
+                EndGame(new { resort = 0, hole = 1, score, strokes = 9, dailyChallenge = true, dailyChallengeServerId = 1 });
+            }
+        });
+        Game.Do("HomeScreenController.PlayNinjaGolfButton");   // the course select's daily challenge card
+        var ranks = Program.Screen().Split('\n').Where(l => l.Contains("/rank [LeaderboardEntry]")).Select(l => l.Substring(l.LastIndexOf(' ') + 1));
+        Assert.Equal(new[] { "1", "2" }, ranks);   // the zero scores are not shown, and take no rank
     }
 }

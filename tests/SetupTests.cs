@@ -84,4 +84,22 @@ public class SetupTests
         Assert.False(Game.SceneLoaded(MainController.TutorialSceneName));
         Assert.Null(Game.Find<GamePlayerManager>());
     }
+
+    [Fact]
+    public void AReturningPlayersNameShowsOnTheLoadingScreen()
+    {
+        var folder = Game.Start();
+        string shown = null;
+        System.Action allData = () => shown = Game.Find<UnityEngine.UI.InputField>()?.text;   // before the loading screen moves on
+        EventManager.OnHasAllData += allData;
+        try
+        {
+            Game.Start(folder);
+        }
+        finally
+        {
+            EventManager.OnHasAllData -= allData;
+        }
+        Assert.Equal(PlayFabManager.DisplayName, shown);
+    }
 }
