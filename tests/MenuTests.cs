@@ -247,18 +247,18 @@ public class MenuTests
     }
 
     [Fact]
-    public void ARankTabTappedWhileTheFirstTabLoadsLoadsWhenTappedAgain()
+    public void ARankTabTappedWhileAnotherLoadsLoadsWhenTappedAgain()
     {
         Game.StartReturningPlayer(() =>
         {
             EndGame(new { resort = 0, hole = 1, score = 40, strokes = 3 });
             EndGame(new { resort = 0, hole = 2, score = 30, strokes = 4 });
         });
-        Game.Do("MainMenuController.OpenPopupRank", 0);
-        Host.Frame();   // the first tab asks for its leaderboard
-        Game.Do("RankPopupController.TabClicked", 0.5f, "Hole2");
-        Game.Do("RankPopupController.TabClicked", 0.5f, "Hole2");
-        Assert.Contains("score [LeaderboardEntry]: 30", Program.Screen());
+        Game.Do("MainMenuController.OpenPopupRank", 0.5f);
+        Game.Do("RankPopupController.TabClicked", 0, "Hole2");
+        Game.Do("RankPopupController.TabClicked", 0.5f, "Hole1");   // while the second tab loads
+        Game.Do("RankPopupController.TabClicked", 0.5f, "Hole1");
+        Assert.Contains("score [LeaderboardEntry]: 40", Program.Screen());
     }
 
     [Fact]
