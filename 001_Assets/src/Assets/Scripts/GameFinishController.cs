@@ -33,7 +33,7 @@ public class GameFinishController : MonoBehaviour
 
         for (int i = 0; i < this.PlayerStats.Length; i++)
         {
-            if (this.PlayerStats[i].Strokes < lowestStrokes)
+            if (this.PlayerStats[i].Strokes > 0 && this.PlayerStats[i].Strokes < lowestStrokes)
             {
                 lowestStrokes = this.PlayerStats[i].Strokes;
             }
