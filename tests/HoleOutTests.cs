@@ -17,6 +17,7 @@ public class HoleOutTests
         Game.Sink(3, kills: 2);
         Host.Run(3.5f);   // the timeline shows the players' rows
         Assert.Contains("VictoryOverlay/Player1/StrokesNumber [VictoryOverlayController]: 3", Program.Screen());
+        Assert.Equal(new[] { 0 }, Game.Find<GameFinishController>().winners);   // not the unset rows
         Host.Run(4.5f);   // then the reward screen, whose results slide in
         var end = Game.Find<EndGameController>();
         Assert.Equal((2, 2), (end.ParStars, end.EnemiesKilled));
@@ -28,6 +29,20 @@ public class HoleOutTests
         Game.Call("EndGameChest.SlideInFinished");
         Host.Run(2);
         Assert.Contains("sliderText [EndGameChest]: " + end.StarChest.newValue + "/", Program.Screen());
+    }
+
+    [Fact]
+    public void StarChestShowsItsStarsWhileTheEnemyChestCoolsDown()
+    {
+        Game.StartReturningPlayer(() => CloudScriptFunctions.UpdateKillChest(10, null, null));   // ten kills: the enemy chest's cooldown runs
+        Game.Hole(1, 8, 0);
+        Game.Sink(3, kills: 1);
+        Host.Run(8);
+        Game.Call("EndGameChest.SlideInFinished");
+        Host.Run(1);
+        Game.Call("EndGameChest.SlideOutFinished");
+        Host.Run(0.5f);
+        Assert.Contains("sliderText [EndGameChest]: " + Game.Find<EndGameController>().StarChest.prevValue + "/", Program.Screen());
     }
 
     [Fact]

@@ -137,6 +137,7 @@ public class EndGameChest : MonoBehaviour
             var percent = (float)numberOfStars / DataStore.StarChestStarsRequired;
             sliderText.text = numberOfStars + "/" + DataStore.StarChestStarsRequired;
             slider.value = percent;
+            updateEnemyTime = false;
         }
         else
         {
