@@ -78,7 +78,7 @@ public class EndGameController : MonoBehaviour
 				ParStars = 2;
 			} else if (Strokes == (Par - 2)) {
 				ParStars = 3;
-			} else if (Strokes == (Par - 3)) {
+			} else if (Strokes <= (Par - 3)) {
 				ParStars = 4;
 			} else {
 				ParStars = 0;
@@ -102,7 +102,7 @@ public class EndGameController : MonoBehaviour
                 ParStars = 2;
             } else if (Strokes == (Par - 2)) {
                 ParStars = 3;
-            } else if (Strokes == (Par - 3)) {
+            } else if (Strokes <= (Par - 3)) {
                 ParStars = 4;
             } else {
                 ParStars = 0;
@@ -232,5 +232,7 @@ public class EndGameController : MonoBehaviour
 	}
 
     void FailedSequence() {
+        ParStars = 0;
+        StartCoroutine(results.SlideIn());
     }
 }
