@@ -4,7 +4,7 @@ using UnityEngine;
 
 public class UICoinController : MonoBehaviour
 {
-    public IEnumerable Die(float animationTime)
+    public IEnumerator Die(float animationTime)
     {
         yield return new WaitForSeconds(animationTime);
         Destroy(gameObject);
