@@ -81,7 +81,7 @@ public static class Program
         var dot = target.LastIndexOf('.');
         var typeName = target.Substring(0, dot).Split(':');
         var type = FindType(typeName[0]) ?? throw new ArgumentException("no type " + typeName[0]);
-        var instance = Nth(ActiveOf(type), typeName);
+        var instance = new Lazy<Component>(() => Nth(ActiveOf(type), typeName));
         var name = target.Substring(dot + 1);
         foreach (var method in type.GetMethods(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static)
             .Where(m => m.Name == name && m.GetParameters().Length == args.Length))
@@ -95,9 +95,9 @@ public static class Program
             {
                 continue;
             }
-            var result = method.Invoke(method.IsStatic ? null : instance, values);
+            var result = method.Invoke(method.IsStatic ? null : instance.Value, values);
             if (result is System.Collections.IEnumerator routine)
-                ((MonoBehaviour)instance).StartCoroutine(routine);
+                ((MonoBehaviour)instance.Value).StartCoroutine(routine);
             else if (method.ReturnType != typeof(void))
                 Console.WriteLine(result);
             return result;

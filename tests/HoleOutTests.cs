@@ -102,6 +102,16 @@ public class HoleOutTests
     }
 
     [Fact]
+    public void CoinDiesAfterItsAnimation()
+    {
+        Game.Start();
+        var coin = new GameObject("Coin").AddComponent<UICoinController>();
+        Game.Call("UICoinController.Die", "0.5");
+        Host.Run(1);
+        Assert.True(coin == null);
+    }
+
+    [Fact]
     public void ScoreRewardsStrokesUnderParTimeAndKills()
     {
         Assert.Equal(250 + 0 + 6, Score.GetTotalScore(2, 4, 300, 3));
@@ -109,6 +119,7 @@ public class HoleOutTests
         Assert.Equal(50, Score.GetStrokesScore(4, 4));
         Assert.Equal(25, Score.GetStrokesScore(5, 4));
         Assert.Equal(0, Score.GetStrokesScore(6, 4));
+        Assert.Equal(150, Game.Call("Score.GetStrokesScore", "3", "4"));   // a static call, with no instance to call it on
     }
 
     [Fact]
