@@ -95,8 +95,8 @@ public static partial class SceneTable
 
         var spin = Child(canvas, "SpinControl", typeof(Animator), typeof(SpinControlController)).GetComponent<SpinControlController>();
         spin.transform.position = new Vector3(1080, 360, 0);
-        spin.bigBall = Child(spin.gameObject, "BigBall", typeof(Image));
-        spin.bigBall.AddComponent<RectTransform>().sizeDelta = new Vector2(400, 400);
+        spin.bigBall = Child(spin.gameObject, "BigBall", typeof(RectTransform), typeof(Image));
+        spin.bigBall.GetComponent<RectTransform>().sizeDelta = new Vector2(400, 400);
         spin.littleBall = Child(spin.bigBall, "LittleBall");
         spin.littleBall.AddComponent<RectTransform>().sizeDelta = new Vector2(80, 80);
 
