@@ -62,9 +62,11 @@ public class RewardCanvas : MonoBehaviour
     PlayableDirector director;
     float time;
 
+    class Track : PlayableAsset { }
+
     class Timeline : PlayableAsset
     {
-        readonly PlayableBinding[] tracks = Array.ConvertAll(Streams, s => new PlayableBinding { streamName = s, sourceObject = new PlayableAsset { name = s } });
+        readonly PlayableBinding[] tracks = Array.ConvertAll(Streams, s => new PlayableBinding { streamName = s, sourceObject = new Track { name = s } });
         public override IEnumerable<PlayableBinding> outputs => tracks;
     }
 

@@ -12,15 +12,16 @@ namespace UnityEngine.Playables
     }
 
     // A timeline asset; a blank one has no tracks.
-    public class PlayableAsset : ScriptableObject
+    public abstract class PlayableAsset : ScriptableObject
     {
         public virtual IEnumerable<PlayableBinding> outputs => new PlayableBinding[0];
     }
 
     public class PlayableDirector : Behaviour
     {
+        class Blank : PlayableAsset { }
         readonly Dictionary<Object, Object> bindings = new Dictionary<Object, Object>();
-        public PlayableAsset playableAsset { get; set; } = new PlayableAsset();
+        public PlayableAsset playableAsset { get; set; } = new Blank();
         public PlayState state { get; private set; }
         public void Play() => state = PlayState.Playing;
         public void SetGenericBinding(Object key, Object value)
