@@ -122,4 +122,30 @@ public class MultiplayerTests
         Host.Run(0.5f);
         Assert.True(remote.Ball.InFlight());
     }
+
+    // The rival's client sends its position only while it moves: after standing still, its ninja follows it again at once.
+    [Fact]
+    public void ARemotePlayerWhoStoodStillIsFollowedAgainWhenItMoves()
+    {
+        Lobby(0.5f);
+        var other = new NetworkClient();
+        var own = Game.Find<ClientConnection>();
+        other.Connect(own.ServerIpAddress, own.ServerPort);
+        Host.Frame();
+        ClientScene.Ready(other.connection);
+        ClientScene.AddPlayer(0);
+        Host.Frame();
+        var rival = Game.All<NetworkPlayer>().Single(p => !p.isLocalPlayer);
+        (rival.DisplayName, rival.PlayFabId, rival.CurrentSkinName) = ("Rival", "rival", "NinjaOni");
+        Host.Run(3);
+        Game.Hole(1, 7, 0);
+        var remote = GamePlayerManager.GetGamePlayer(rival.PlayerNumber).RunningBehavior.transform;
+        for (int z = 10; z <= 60; z += 10)
+        {
+            rival.CallCmdSyncTransform(new Vector3(5, 0, z), Vector3.zero);
+            Host.Run(z == 10 ? 3 : 0.2f);   // it stands still for 3 s after the first
+        }
+        Host.Run(0.2f);
+        Assert.InRange(remote.position.z, 45, 60);
+    }
 }

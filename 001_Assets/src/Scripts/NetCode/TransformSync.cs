@@ -106,6 +106,8 @@ public partial class TransformSync : MonoBehaviour
         {
             currentPos = nextPos;
             nextPos = null;
+            if (interpolateTime < currentPos.timestamp)
+                interpolateTime = currentPos.timestamp;
         }
     }
 
