@@ -1,4 +1,6 @@
 using System.Linq;
+using PlayFab;
+using PlayFab.ClientModels;
 using UnityEngine;
 using UnityEngine.Networking;
 using UnityEngine.UI;
@@ -147,5 +149,18 @@ public class MultiplayerTests
         }
         Host.Run(0.2f);
         Assert.InRange(remote.position.z, 45, 60);
+    }
+
+    // The rank popup asks for a hole's board; a new game clears the leaderboard cache before the answer comes.
+    [Fact]
+    public void ALeaderboardAnswerAfterTheCacheIsClearedStillReachesTheRankPopup()
+    {
+        Game.StartReturningPlayer(() => PlayFabClientAPI.ExecuteCloudScript(new ExecuteCloudScriptRequest
+            { FunctionName = "endGame", FunctionParameter = new { resort = 0, hole = 2, score = 40, strokes = 3, coins = 0 } }, r => { }, e => { }));
+        Game.Do("MainMenuController.OpenPopupRank", 0.5f);
+        Game.Call("RankPopupController.TabClicked", "Hole2");
+        Game.Find<LeaderboardData>().ClearCache();
+        Host.Run(0.5f);
+        Assert.Contains("playerName [LeaderboardEntry]: " + PlayFabManager.DisplayName, Program.Screen());
     }
 }

@@ -64,6 +64,12 @@ public class LeaderboardData : MonoBehaviour
 
     private void CacheLeaderboardEntries(string key, LeaderboardType leaderboardType, List<PlayerLeaderboardEntry> leaderboardEntries)
     {
+        // the cache was cleared while the request was pending
+        if (!leaderboardCacheEntries.ContainsKey(key))
+        {
+            return;
+        }
+
         LeaderboardCacheEntry cacheEntry = new LeaderboardCacheEntry
         {
             leaderboardEntries = leaderboardEntries,
