@@ -45,7 +45,7 @@ public class GolfSelectionController : MonoBehaviour
                 currentClub = golfController.CurrentClub.CatalogData;
             }
         }
-        if (golfController.FlybyAnimation)
+        if (!golfController || golfController.FlybyAnimation)
             return;
 
         Vector3 pos = target.transform.position;
