@@ -71,7 +71,10 @@ public class MatchmakingScreenController : MonoBehaviour
 
     private void ShowSpinner(int index)
     {
-        spinners[index].SetActive(true);
+        if (spinners[index] != null)
+        {
+            spinners[index].SetActive(true);
+        }
     }
 
     private void HideSpinner(int index)
@@ -322,6 +325,7 @@ public class MatchmakingScreenController : MonoBehaviour
                         ShowSpinner(matchedPlayer.playerNumber);
             nameLocations[matchedPlayer.playerNumber].GetComponent<Text>().text = "";
             StopCoroutine( matchedPlayer.loadRoutine );
+            remainingPlayersToJump--;
             Destroy( matchedPlayer.playerModel );
             matchedPlayers.Remove( playFabId );
         }
