@@ -115,7 +115,10 @@ public class GolfChatController : MonoBehaviour
 
         currentChat.GetComponent<ChatBubbleController>().Setup(emote, chatTime, isPlayer);
 
-        CloseChat();
+        if (isPlayer)
+        {
+            CloseChat();
+        }
     }
 
     public void DespawnChat(GameObject chat, bool isPlayer)
@@ -137,7 +140,10 @@ public class GolfChatController : MonoBehaviour
         {
             foreach (GamePlayer player in FindObjectOfType<GamePlayerManager>().GamePlayers)
             {
-                golfController = player.GolfController;
+                if (player.IsLocalPlayer())
+                {
+                    golfController = player.GolfController;
+                }
             }
         }
 
@@ -157,7 +163,10 @@ public class GolfChatController : MonoBehaviour
         {
             foreach (GamePlayer player in FindObjectOfType<GamePlayerManager>().GamePlayers)
             {
-                golfController = player.GolfController;
+                if (player.IsLocalPlayer())
+                {
+                    golfController = player.GolfController;
+                }
             }
         }
         chatButtons.SetBool("ShowChat", true);
@@ -171,7 +180,10 @@ public class GolfChatController : MonoBehaviour
         {
             foreach (GamePlayer player in FindObjectOfType<GamePlayerManager>().GamePlayers)
             {
-                golfController = player.GolfController;
+                if (player.IsLocalPlayer())
+                {
+                    golfController = player.GolfController;
+                }
             }
         }
         chatButtons.SetBool("ShowChat", false);
