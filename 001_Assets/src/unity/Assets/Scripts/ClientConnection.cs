@@ -56,6 +56,7 @@ public class ClientConnection : MonoBehaviour
             if (result.Status != MatchmakeStatus.Complete)
             {
                 Debug.Log(string.Format("Problem finding match: {0}", result.Status));
+                EventManager.SendCancelMatchmaking();
                 return;
             }
 
