@@ -249,4 +249,22 @@ public class RunningTests
         Host.Frame();
         Assert.True(Of(EnemyNinjaBehavior.EnemyType.BombGopher).IsSpawned());
     }
+
+    // Enemies that always aggro (distance 0) stay aggroed however far the runner is: a default one and a shield one.
+    [Fact]
+    public void AlwaysAggroEnemiesStayAggroedFarAway()
+    {
+        var player = Play(3, false);
+        var run = player.RunningBehavior;
+        Game.Do("GolfCameraBehaviour.EndAnimatedFlyby", 2.5f);
+        player.Ball.SetLocation(new Vector3(0, 0.7f, 520));
+        Game.Key(KeyCode.R);
+        foreach (var enemy in Game.All<EnemyNinjaBehavior>().Where(e => e.type == EnemyNinjaBehavior.EnemyType.Default || e.type == EnemyNinjaBehavior.EnemyType.Shield))
+        {
+            enemy.aggroDistance = 0;
+            enemy.PoofSpawn();
+        }
+        Host.Run(0.5f);
+        Assert.Equal(2, run.aggroCount);
+    }
 }

@@ -566,7 +566,7 @@ public partial class EnemyNinjaBehavior : MonoBehaviour
             }
         }
 
-        if (aggroed && dif.magnitude > aggroDistance + 100f)
+        if (aggroed && aggroDistance != 0 && dif.magnitude > aggroDistance + 100f)
         {
             aggroed = false;
             runNinja.RemoveAggroEnemy(this.gameObject);
@@ -831,7 +831,7 @@ public partial class EnemyNinjaBehavior : MonoBehaviour
             }
         }
 
-        if (aggroed && dif.magnitude > aggroDistance + 75f)
+        if (aggroed && aggroDistance != 0f && dif.magnitude > aggroDistance + 75f)
         {
             aggroed = false;
             runNinja.RemoveAggroEnemy(this.gameObject);
