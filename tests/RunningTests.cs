@@ -267,4 +267,18 @@ public class RunningTests
         Host.Run(0.5f);
         Assert.Equal(2, run.aggroCount);
     }
+
+    // An enemy chasing the runner past the edge of the ground keeps its height.
+    [Fact]
+    public void EnemyPastTheGroundsEdgeKeepsItsHeight()
+    {
+        var run = Play().RunningBehavior;
+        var enemy = Game.All<EnemyNinjaBehavior>().First(e => e.type == EnemyNinjaBehavior.EnemyType.Default);
+        run.transform.position = new Vector3(1450, 100, 300);
+        enemy.transform.position = new Vector3(1540, 20, 300);
+        enemy.PoofSpawn();
+        Host.Run(0.3f);
+        Assert.True(enemy.transform.position.x < 1535);
+        Assert.Equal(20f, enemy.transform.position.y);
+    }
 }

@@ -469,7 +469,7 @@ public partial class EnemyNinjaBehavior : MonoBehaviour
             Ray r = new Ray(transform.position + Vector3.up * 100, -Vector3.up);
 
             RaycastHit h = GetClosestCollision(r);
-            if(h.point.y > transform.position.y)
+            if(h.collider && h.point.y > transform.position.y)
             {
                 transform.position = h.point;
             }
@@ -630,7 +630,8 @@ public partial class EnemyNinjaBehavior : MonoBehaviour
 
         Ray r = new Ray(transform.position + Vector3.up * 12f, -Vector3.up);
         RaycastHit h = GetClosestCollision(r);
-        pos.y = h.point.y;
+        if (h.collider)
+            pos.y = h.point.y;
 
         transform.position = pos;
     }
