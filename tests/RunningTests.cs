@@ -281,4 +281,15 @@ public class RunningTests
         Assert.True(enemy.transform.position.x < 1535);
         Assert.Equal(20f, enemy.transform.position.y);
     }
+
+    // A runner off the edge of the ground falls where it is.
+    [Fact]
+    public void RunnerOffTheGroundFallsWhereItIs()
+    {
+        var run = Play().RunningBehavior;
+        run.transform.position = new Vector3(2000, 30, 500);
+        Host.Run(1);
+        Assert.Equal(2000f, run.transform.position.x);
+        Assert.True(run.transform.position.y < 0);
+    }
 }

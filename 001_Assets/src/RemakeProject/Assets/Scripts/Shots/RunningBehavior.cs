@@ -1102,7 +1102,7 @@ public partial class RunningBehavior : MonoBehaviour
             Ray ray = new Ray(transform.position + Vector3.up * waistHeight * 1.1f, -Vector3.up);
             RaycastHit hit = GetClosestCollision(ray);
 
-            if( ((npos.y - hit.point.y < jumpVelocity.magnitude * Time.deltaTime) && jumpVelocity.y < 0) || (hit.point.y > npos.y))
+            if(hit.collider && (((npos.y - hit.point.y < jumpVelocity.magnitude * Time.deltaTime) && jumpVelocity.y < 0) || (hit.point.y > npos.y)))
             {
                 Debug.Log("Landed");
                 npos = hit.point;
