@@ -292,4 +292,17 @@ public class RunningTests
         Assert.Equal(2000f, run.transform.position.x);
         Assert.True(run.transform.position.y < 0);
     }
+
+    // A run starts heading for the nearest enemy ahead where it stands now, not where it spawned.
+    [Fact]
+    public void RunStartsTowardTheNearestEnemyAheadWhereItIs()
+    {
+        var player = Play(2, false);
+        var run = player.RunningBehavior;
+        var enemy = Game.All<EnemyNinjaBehavior>().First(e => e.type == EnemyNinjaBehavior.EnemyType.Default);
+        enemy.transform.position = run.transform.position + new Vector3(30, 0, 60);
+        RunOnHole2(player);
+        Host.Frame();
+        Assert.InRange(Vector3.Angle(run.transform.forward, enemy.transform.position - run.transform.position), 0, 2);
+    }
 }

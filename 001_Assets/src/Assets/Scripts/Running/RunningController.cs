@@ -156,11 +156,11 @@ public class RunningController : MonoBehaviour
         Vector3 curPos = Vector3.zero;
         foreach(EnemyNinjaBehavior e in enemies)
         {
-            dif = e.startingPos - p;
+            dif = e.transform.position - p;
             if(dif.magnitude < minDistance && !e.IsDead() && Vector3.Dot(dif.normalized, t) > threshold)
             {
                 minDistance = dif.magnitude;
-                curPos = e.startingPos;
+                curPos = e.transform.position;
             }
         }
         if(pickups != null)
