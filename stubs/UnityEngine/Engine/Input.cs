@@ -12,7 +12,7 @@ namespace UnityEngine
         DownArrow = 274, RightArrow = 275, LeftArrow = 276
     }
 
-    public enum TouchPhase { Began, Moved, Stationary, Ended }
+    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
 
     public struct Touch
     {

@@ -311,7 +311,7 @@ public partial class GolfInput : MonoBehaviour
                     {
                         inputEvents.Enqueue(GolfCommand.CreateFromInputData(InputData.CreateMouseEvent(InputType.MouseMove, newposition)));
                     }
-                    else if (myTouch.phase == TouchPhase.Ended && myTouch.fingerId == touchID)
+                    else if ((myTouch.phase == TouchPhase.Ended || myTouch.phase == TouchPhase.Canceled) && myTouch.fingerId == touchID)
                     {
                         touchID = -1;
                         inputEvents.Enqueue(GolfCommand.CreateFromInputData(InputData.CreateMouseEvent(InputType.MouseUp, newposition)));

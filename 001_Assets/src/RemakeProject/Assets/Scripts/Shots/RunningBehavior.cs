@@ -268,7 +268,7 @@ public partial class RunningBehavior : MonoBehaviour
                 }
 			}
 
-            if (touch.phase == TouchPhase.Ended)
+            if (touch.phase == TouchPhase.Ended || touch.phase == TouchPhase.Canceled)
 			{
                 if(touch.fingerId == vStickID)
                 {
