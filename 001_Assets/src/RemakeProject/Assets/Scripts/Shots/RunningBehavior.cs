@@ -337,8 +337,6 @@ public partial class RunningBehavior : MonoBehaviour
                         vCameraID = -1;
                 }        
             }     
-
-            i ++;
         }
 
         if(vStickID == -1)
