@@ -849,6 +849,7 @@ public partial class RunningBehavior : MonoBehaviour
 
     void DoAttack(Vector3 heading)
     {
+        currentHeading = heading;
         if(readyToAttackTimer <= 0.1)
 		{
             PlayComboAttack();
