@@ -683,6 +683,8 @@ public partial class GolfInput : MonoBehaviour
             newPosition = Random.insideUnitCircle * ((power * 100) - 100) + powerMeterPos;
             powerMeter.transform.position = newPosition;
         }
+        else
+            powerMeter.transform.position = powerMeterPos;
         power = Mathf.Clamp(power, 0, 1f);
 
         float max = 330f;
