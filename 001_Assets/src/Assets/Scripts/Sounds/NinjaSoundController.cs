@@ -58,10 +58,10 @@ public class NinjaSoundController : SoundController
 
     public void PlayAttack()
     {
-        if (attackHit.Count > 0)
+        if (attackMiss.Count > 0)
         {
-            int getSound = Random.Range(0, attackHit.Count);
-            AudioClip clip = attackHit[getSound];
+            int getSound = Random.Range(0, attackMiss.Count);
+            AudioClip clip = attackMiss[getSound];
             audioSource.clip = clip;
             audioSource.Play();
         }
