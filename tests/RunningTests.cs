@@ -249,4 +249,60 @@ public class RunningTests
         Host.Frame();
         Assert.True(Of(EnemyNinjaBehavior.EnemyType.BombGopher).IsSpawned());
     }
+
+    // Enemies that always aggro (distance 0) stay aggroed however far the runner is: a default one and a shield one.
+    [Fact]
+    public void AlwaysAggroEnemiesStayAggroedFarAway()
+    {
+        var player = Play(3, false);
+        var run = player.RunningBehavior;
+        Game.Do("GolfCameraBehaviour.EndAnimatedFlyby", 2.5f);
+        player.Ball.SetLocation(new Vector3(0, 0.7f, 520));
+        Game.Key(KeyCode.R);
+        foreach (var enemy in Game.All<EnemyNinjaBehavior>().Where(e => e.type == EnemyNinjaBehavior.EnemyType.Default || e.type == EnemyNinjaBehavior.EnemyType.Shield))
+        {
+            enemy.aggroDistance = 0;
+            enemy.PoofSpawn();
+        }
+        Host.Run(0.5f);
+        Assert.Equal(2, run.aggroCount);
+    }
+
+    // An enemy chasing the runner past the edge of the ground keeps its height.
+    [Fact]
+    public void EnemyPastTheGroundsEdgeKeepsItsHeight()
+    {
+        var run = Play().RunningBehavior;
+        var enemy = Game.All<EnemyNinjaBehavior>().First(e => e.type == EnemyNinjaBehavior.EnemyType.Default);
+        run.transform.position = new Vector3(1450, 100, 300);
+        enemy.transform.position = new Vector3(1540, 20, 300);
+        enemy.PoofSpawn();
+        Host.Run(0.3f);
+        Assert.True(enemy.transform.position.x < 1535);
+        Assert.Equal(20f, enemy.transform.position.y);
+    }
+
+    // A runner off the edge of the ground falls where it is.
+    [Fact]
+    public void RunnerOffTheGroundFallsWhereItIs()
+    {
+        var run = Play().RunningBehavior;
+        run.transform.position = new Vector3(2000, 30, 500);
+        Host.Run(1);
+        Assert.Equal(2000f, run.transform.position.x);
+        Assert.True(run.transform.position.y < 0);
+    }
+
+    // A run starts heading for the nearest enemy ahead where it stands now, not where it spawned.
+    [Fact]
+    public void RunStartsTowardTheNearestEnemyAheadWhereItIs()
+    {
+        var player = Play(2, false);
+        var run = player.RunningBehavior;
+        var enemy = Game.All<EnemyNinjaBehavior>().First(e => e.type == EnemyNinjaBehavior.EnemyType.Default);
+        enemy.transform.position = run.transform.position + new Vector3(30, 0, 60);
+        RunOnHole2(player);
+        Host.Frame();
+        Assert.InRange(Vector3.Angle(run.transform.forward, enemy.transform.position - run.transform.position), 0, 2);
+    }
 }

@@ -469,7 +469,7 @@ public partial class EnemyNinjaBehavior : MonoBehaviour
             Ray r = new Ray(transform.position + Vector3.up * 100, -Vector3.up);
 
             RaycastHit h = GetClosestCollision(r);
-            if(h.point.y > transform.position.y)
+            if(h.collider && h.point.y > transform.position.y)
             {
                 transform.position = h.point;
             }
@@ -566,7 +566,7 @@ public partial class EnemyNinjaBehavior : MonoBehaviour
             }
         }
 
-        if (aggroed && dif.magnitude > aggroDistance + 100f)
+        if (aggroed && aggroDistance != 0 && dif.magnitude > aggroDistance + 100f)
         {
             aggroed = false;
             runNinja.RemoveAggroEnemy(this.gameObject);
@@ -630,7 +630,8 @@ public partial class EnemyNinjaBehavior : MonoBehaviour
 
         Ray r = new Ray(transform.position + Vector3.up * 12f, -Vector3.up);
         RaycastHit h = GetClosestCollision(r);
-        pos.y = h.point.y;
+        if (h.collider)
+            pos.y = h.point.y;
 
         transform.position = pos;
     }
@@ -831,7 +832,7 @@ public partial class EnemyNinjaBehavior : MonoBehaviour
             }
         }
 
-        if (aggroed && dif.magnitude > aggroDistance + 75f)
+        if (aggroed && aggroDistance != 0f && dif.magnitude > aggroDistance + 75f)
         {
             aggroed = false;
             runNinja.RemoveAggroEnemy(this.gameObject);

@@ -268,7 +268,7 @@ public partial class RunningBehavior : MonoBehaviour
                 }
 			}
 
-            if (touch.phase == TouchPhase.Ended)
+            if (touch.phase == TouchPhase.Ended || touch.phase == TouchPhase.Canceled)
 			{
                 if(touch.fingerId == vStickID)
                 {
@@ -337,8 +337,6 @@ public partial class RunningBehavior : MonoBehaviour
                         vCameraID = -1;
                 }        
             }     
-
-            i ++;
         }
 
         if(vStickID == -1)
@@ -851,6 +849,7 @@ public partial class RunningBehavior : MonoBehaviour
 
     void DoAttack(Vector3 heading)
     {
+        currentHeading = heading;
         if(readyToAttackTimer <= 0.1)
 		{
             PlayComboAttack();
@@ -1102,7 +1101,7 @@ public partial class RunningBehavior : MonoBehaviour
             Ray ray = new Ray(transform.position + Vector3.up * waistHeight * 1.1f, -Vector3.up);
             RaycastHit hit = GetClosestCollision(ray);
 
-            if( ((npos.y - hit.point.y < jumpVelocity.magnitude * Time.deltaTime) && jumpVelocity.y < 0) || (hit.point.y > npos.y))
+            if(hit.collider && (((npos.y - hit.point.y < jumpVelocity.magnitude * Time.deltaTime) && jumpVelocity.y < 0) || (hit.point.y > npos.y)))
             {
                 Debug.Log("Landed");
                 npos = hit.point;
