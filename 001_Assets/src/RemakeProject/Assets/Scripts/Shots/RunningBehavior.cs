@@ -337,6 +337,8 @@ public partial class RunningBehavior : MonoBehaviour
                         vCameraID = -1;
                 }        
             }     
+
+            i ++;
         }
 
         if(vStickID == -1)
