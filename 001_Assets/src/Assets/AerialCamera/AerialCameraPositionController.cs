@@ -80,7 +80,7 @@ public partial class AerialCameraPositionController : MonoBehaviour
         float y = transform.position.y;
 
         float increment = 0.5f;
-        while (pos.y > y)
+        while (pos.y > y && dir.y < 0)
         {
             pos += increment * dir;
         }
