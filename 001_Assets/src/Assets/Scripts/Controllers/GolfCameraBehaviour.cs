@@ -488,7 +488,7 @@ public partial class GolfCameraBehaviour : MonoBehaviour
             GamePlayer localPlayer = GamePlayerManager.LocalPlayer;
             if (localPlayer != null)
                 golfController = localPlayer.GolfController;
-            else
+            if (golfController == null)
                 yield return null;
         }
         ResetLookAt();
