@@ -782,7 +782,7 @@ public partial class GolfController : MonoBehaviour
     {
         float xtraLevelMod = 0;
         float clubPowerMod = currentClubStats.power;
-        if (CurrentClub.InstanceData.CustomData != null)
+        if (CurrentClub.InstanceData?.CustomData != null)
         {
             xtraLevelMod = (Convert.ToInt32(CurrentClub.InstanceData.CustomData["Level"])-1) * 0.02f;
         }
@@ -929,9 +929,9 @@ public partial class GolfController : MonoBehaviour
                             timeline.SetGenericBinding(binding.sourceObject, rewardCanvasController.Sequences[3].GetComponent<Animator>());
                         }
                     }
-                }
 
-                timeline.Play();
+                    timeline.Play();
+                }
             }
         }
 
