@@ -118,7 +118,7 @@ public class GolfTerrain : MonoBehaviour
                 case TerrainType.SAND:          pc.PlayImpactBallSand(pos); break;
                 case TerrainType.ROCK:          pc.PlayImpactRock(pos); break;
                 case TerrainType.BRIDGE:        pc.PlayImpactBuilding(pos); break;
-                case TerrainType.WATER:         pc.PlayImpactWater(pos);
+                case TerrainType.WATER:         if (pc) pc.PlayImpactWater(pos);
                     if (!player.Ball.BouncyBall)
                         player.Ball.gameObject.SetActive(false);
                     break;
