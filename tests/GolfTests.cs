@@ -309,4 +309,18 @@ public class GolfTests
         Host.Run(1);
         Assert.True(Vector3.Distance(ball, rig.transform.position) < 5);
     }
+
+    // A thin object on a layer the ball flies through, lying on the fairway where the drive comes down
+    [Fact]
+    public void TheBallBouncesOnTheGroundUnderAnObjectItFliesThrough()
+    {
+        Game.StartReturningPlayer();
+        var golf = Game.Hole(1, 1, 0).GolfController;
+        var mat = new GameObject("Mat", typeof(BoxCollider)) { layer = 9 };
+        mat.transform.position = new Vector3(0, 0.2f, 700);
+        mat.GetComponent<BoxCollider>().size = new Vector3(120, 0.2f, 1300);
+        Game.Key(KeyCode.H);
+        UntilLanded(golf);
+        Assert.Equal(GolfTerrain.TerrainType.FAIRWAY, Ball(golf).currentTerrain.terrainType);   // not through it, out of bounds
+    }
 }

@@ -207,7 +207,7 @@ public partial class BallBehaviour : MonoBehaviour
             {
                 int idx = 1;
                 int bestIdx = 0;
-                float closest = hits[0].distance;
+                float closest = hits[0].transform.gameObject.layer != 9 ? hits[0].distance : float.MaxValue;
                 for (; idx < n; idx++)
                 {
                     if (hits[idx].distance < closest && hits[idx].transform.gameObject.layer != 9)
