@@ -323,4 +323,18 @@ public class GolfTests
         UntilLanded(golf);
         Assert.Equal(GolfTerrain.TerrainType.FAIRWAY, Ball(golf).currentTerrain.terrainType);   // not through it, out of bounds
     }
+
+    // A soft wedge on hole 2's raft as it slides over the water: the ball lands and rolls on the raft and rides it
+    [Fact]
+    public void TheBallRollsOnTheMovingRaftAndStaysOnIt()
+    {
+        var golf = Play(2);
+        var raft = GameObject.Find("Raft").transform;
+        PlaceBall(golf, GolfTerrain.TerrainType.FAIRWAY, raft.position + Vector3.up * 5.1f);
+        Game.Call("GolfController.SetClubWedge");
+        Swing(30);
+        UntilLanded(golf);
+        Assert.True(golf.ballRef.activeSelf);   // not carried off into the water
+        Assert.InRange(Ball(golf).transform.position.z - raft.position.z, -20, 20);
+    }
 }

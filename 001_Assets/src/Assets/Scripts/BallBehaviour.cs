@@ -125,13 +125,14 @@ public partial class BallBehaviour : MonoBehaviour
 
                 if (mtc)
                 {
+                    // The platform's move during one step (the steps run at twice the game's time)
                     if (mtc.Forward)
                     {
-                        pos += mtc.speed * mtc.direction * Time.deltaTime;
+                        pos += mtc.speed * mtc.direction * physicsStep * 0.5f;
                     }
                     else
                     {
-                        pos += mtc.speed * (mtc.direction * -1) * Time.deltaTime;
+                        pos += mtc.speed * (mtc.direction * -1) * physicsStep * 0.5f;
                     }
                 }
             }
