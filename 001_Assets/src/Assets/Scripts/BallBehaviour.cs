@@ -116,7 +116,7 @@ public partial class BallBehaviour : MonoBehaviour
             pos = pos + vel * physicsStep;
 
             RaycastHit outerHit;
-            Vector3 upPos = transform.position;
+            Vector3 upPos = pos;
             upPos.y += 5.0f;
 
             if (Physics.Raycast(upPos, Vector3.down, out outerHit))
@@ -380,7 +380,7 @@ public partial class BallBehaviour : MonoBehaviour
         if (Physics.Raycast(transform.position, Vector3.down, out hit, Mathf.Infinity, en))
         {
             GolfTerrain terrain = hit.collider.GetComponent<GolfTerrain>();
-            if (currentTerrain == null)
+            if (terrain != null)
             {
                 currentTerrain = terrain;
             }
@@ -475,6 +475,7 @@ public partial class BallBehaviour : MonoBehaviour
 
             hasBounced = false;
             rotationSpeed.x = 140.0f;
+            onMovingPlatform = false;
         }
     }
 
@@ -484,6 +485,7 @@ public partial class BallBehaviour : MonoBehaviour
         {
             inPut = true;
             isRolling = true;
+            onMovingPlatform = false;
             velocity = direction * puttingVelocity.z * power;
 
             sliceAccel = Vector3.Cross(direction, Vector3.up);
