@@ -118,6 +118,7 @@ public partial class SpinControlController : MonoBehaviour
     {
         littleBall.transform.localPosition = new Vector3(-214.45f, -214.45f, 0);
         Spin = 0; 
+        lastPosition = Vector2.zero;
         GamePlayerManager.LocalPlayer.GolfController.ballSpin = Spin;        
         shouldReset = true;
     }
