@@ -17,7 +17,7 @@ public class MovingTerrainController : MonoBehaviour
 
         if (travelled >= travelDistance)
         {
-            travelled = 0f;
+            travelled = travelDistance - travelled;   // the overshoot is made up on the way back
             Forward = !Forward;
         }
     }
