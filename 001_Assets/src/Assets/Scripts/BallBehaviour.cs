@@ -116,7 +116,7 @@ public partial class BallBehaviour : MonoBehaviour
             pos = pos + vel * physicsStep;
 
             RaycastHit outerHit;
-            Vector3 upPos = transform.position;
+            Vector3 upPos = pos;
             upPos.y += 5.0f;
 
             if (Physics.Raycast(upPos, Vector3.down, out outerHit))
@@ -125,13 +125,14 @@ public partial class BallBehaviour : MonoBehaviour
 
                 if (mtc)
                 {
+                    // The platform's move during one step (the steps run at twice the game's time)
                     if (mtc.Forward)
                     {
-                        pos += mtc.speed * mtc.direction * Time.deltaTime;
+                        pos += mtc.speed * mtc.direction * physicsStep * 0.5f;
                     }
                     else
                     {
-                        pos += mtc.speed * (mtc.direction * -1) * Time.deltaTime;
+                        pos += mtc.speed * (mtc.direction * -1) * physicsStep * 0.5f;
                     }
                 }
             }
@@ -207,7 +208,7 @@ public partial class BallBehaviour : MonoBehaviour
             {
                 int idx = 1;
                 int bestIdx = 0;
-                float closest = hits[0].distance;
+                float closest = hits[0].transform.gameObject.layer != 9 ? hits[0].distance : float.MaxValue;
                 for (; idx < n; idx++)
                 {
                     if (hits[idx].distance < closest && hits[idx].transform.gameObject.layer != 9)
@@ -379,7 +380,7 @@ public partial class BallBehaviour : MonoBehaviour
         if (Physics.Raycast(transform.position, Vector3.down, out hit, Mathf.Infinity, en))
         {
             GolfTerrain terrain = hit.collider.GetComponent<GolfTerrain>();
-            if (currentTerrain == null)
+            if (terrain != null)
             {
                 currentTerrain = terrain;
             }
@@ -474,6 +475,7 @@ public partial class BallBehaviour : MonoBehaviour
 
             hasBounced = false;
             rotationSpeed.x = 140.0f;
+            onMovingPlatform = false;
         }
     }
 
@@ -483,6 +485,7 @@ public partial class BallBehaviour : MonoBehaviour
         {
             inPut = true;
             isRolling = true;
+            onMovingPlatform = false;
             velocity = direction * puttingVelocity.z * power;
 
             sliceAccel = Vector3.Cross(direction, Vector3.up);
