@@ -57,7 +57,7 @@ public class GolfSoundController : SoundController
                 return;
             }
         }
-        // No club sound controller, or no swing clip on it: the club type's sound
+        else
         {
             switch(golfClub.ClubType)
             {
