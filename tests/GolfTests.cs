@@ -4,7 +4,6 @@ using System.Linq;
 using System.Threading;
 using NGCore.Data;
 using UnityEngine;
-using UnityEngine.Networking;
 using Xunit;
 
 public class GolfTests
@@ -263,33 +262,6 @@ public class GolfTests
         Assert.Equal(tee, Ball(golf).transform.position);
         Assert.Equal(GolfController.GolfState.PREPPING_SHOT, golf.state);
         Assert.Equal(1, GamePlayerManager.LocalPlayer.GameStats.Strokes);
-    }
-
-    // The club another client picks reaches its ninja here, and its shot then flies with that club
-    [Fact]
-    public void ARemotePlayersClubAndShotReachItsNinja()
-    {
-        Game.StartReturningPlayer();
-        CommandLineArgs.IsMultiplayer = true;
-        Game.Call("MainController.TransitionToMatchmaking", "0");
-        Host.Run(0.5f);
-        var other = new NetworkClient();
-        var own = Game.Find<ClientConnection>();
-        other.Connect(own.ServerIpAddress, own.ServerPort);
-        Host.Frame();
-        ClientScene.Ready(other.connection);
-        ClientScene.AddPlayer(0);
-        Host.Frame();
-        var rival = Game.All<NetworkPlayer>().Single(p => !p.isLocalPlayer);
-        (rival.DisplayName, rival.PlayFabId, rival.CurrentSkinName) = ("Rival", "rival", "NinjaOni");   // its client's own data
-        Host.Run(3);
-        Game.Hole(1, 7, 0);
-        var remote = GamePlayerManager.GetGamePlayer(rival.PlayerNumber);
-        rival.CallCmdSetClub("TigerIron");
-        Assert.Equal("TigerIron", remote.GolfController.CurrentClub.CatalogData.ItemId);
-        rival.CallCmdHitBall(remote.Ball.transform.position, 0.8f, 0);
-        Host.Run(0.5f);
-        Assert.True(remote.Ball.InFlight());
     }
 
     // The aerial rig sent back to a target above its pivot while the main camera looks up at it (as it follows a rising ball)

@@ -21,6 +21,22 @@ public class MultiplayerTests
 
     static string Name(MatchmakingController lobby, int seat) => lobby.nameLocations[seat].GetComponent<Text>().text;
 
+    // Another client joins the lobby's server; its player, remote here, with its client's own data.
+    static NetworkPlayer Rival()
+    {
+        var other = new NetworkClient();
+        var own = Game.Find<ClientConnection>();   // the address PlayFab's matchmaking gave the game's client
+        other.Connect(own.ServerIpAddress, own.ServerPort);
+        Host.Frame();
+        ClientScene.Ready(other.connection);
+        ClientScene.AddPlayer(0);
+        Host.Frame();
+        var rival = Game.All<NetworkPlayer>().Single(p => !p.isLocalPlayer);
+        (rival.DisplayName, rival.PlayFabId, rival.CurrentSkinName) = ("Rival", "rival", "NinjaOni");
+        Host.Run(3);
+        return rival;
+    }
+
     [Fact]
     public void CommandLineTurnsOnMultiplayerAndCanNameTheServer()
     {
@@ -97,16 +113,7 @@ public class MultiplayerTests
     public void AnotherClientsPlayerIsRemoteHereAndItsCommandsReachItsNinja()
     {
         var lobby = Lobby(0.5f);
-        var other = new NetworkClient();
-        var own = Game.Find<ClientConnection>();   // the address PlayFab's matchmaking gave the game's client
-        other.Connect(own.ServerIpAddress, own.ServerPort);
-        Host.Frame();
-        ClientScene.Ready(other.connection);
-        ClientScene.AddPlayer(0);
-        Host.Frame();
-        var rival = Game.All<NetworkPlayer>().Single(p => !p.isLocalPlayer);
-        (rival.DisplayName, rival.PlayFabId, rival.CurrentSkinName) = ("Rival", "rival", "NinjaOni");   // its client's own data
-        Host.Run(3);
+        var rival = Rival();
         Assert.Equal("Rival", Name(lobby, rival.PlayerNumber));
         Assert.Equal(2, NetworkPlayer.Bots.Count);
         Game.Hole(1, 7, 0);
@@ -120,6 +127,8 @@ public class MultiplayerTests
         Assert.InRange(remote.RunningBehavior.transform.position.z, 45, 60);
         rival.CallCmdSendChat(GolfChatController.Emotes.happy);
         Assert.NotNull(Game.Find<ChatBubbleController>());
+        rival.CallCmdSetClub("TigerIron");   // the club it picks, then its shot with it
+        Assert.Equal("TigerIron", remote.GolfController.CurrentClub.CatalogData.ItemId);
         rival.CallCmdHitBall(remote.Ball.transform.position, 0.8f, 0);
         Host.Run(0.5f);
         Assert.True(remote.Ball.InFlight());
@@ -130,16 +139,7 @@ public class MultiplayerTests
     public void ARemotePlayerWhoStoodStillIsFollowedAgainWhenItMoves()
     {
         Lobby(0.5f);
-        var other = new NetworkClient();
-        var own = Game.Find<ClientConnection>();
-        other.Connect(own.ServerIpAddress, own.ServerPort);
-        Host.Frame();
-        ClientScene.Ready(other.connection);
-        ClientScene.AddPlayer(0);
-        Host.Frame();
-        var rival = Game.All<NetworkPlayer>().Single(p => !p.isLocalPlayer);
-        (rival.DisplayName, rival.PlayFabId, rival.CurrentSkinName) = ("Rival", "rival", "NinjaOni");
-        Host.Run(3);
+        var rival = Rival();
         Game.Hole(1, 7, 0);
         var remote = GamePlayerManager.GetGamePlayer(rival.PlayerNumber).RunningBehavior.transform;
         for (int z = 10; z <= 60; z += 10)
