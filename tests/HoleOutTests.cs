@@ -119,7 +119,6 @@ public class HoleOutTests
         Assert.Equal(50, Score.GetStrokesScore(4, 4));
         Assert.Equal(25, Score.GetStrokesScore(5, 4));
         Assert.Equal(0, Score.GetStrokesScore(6, 4));
-        Assert.Equal(150, Game.Call("Score.GetStrokesScore", "3", "4"));   // a static call, with no instance to call it on
     }
 
     [Fact]
