@@ -14,7 +14,6 @@ public class MenuTests
     static void Winnings()
     {
         Action<PlayFabError> fail = e => Assert.Fail(e.ErrorMessage);
-        void Cloud(string function, object parameters) => PlayFabClientAPI.ExecuteCloudScript(new ExecuteCloudScriptRequest { FunctionName = function, FunctionParameter = parameters }, r => { }, fail);
         Cloud("giveStars", new { starCount = 8 });
         Cloud("updateKillChest", new { killCount = 10 });
         for (int i = 0; i < 4; i++)
@@ -25,19 +24,27 @@ public class MenuTests
             PlayFabClientAPI.UnlockContainerInstance(new UnlockContainerInstanceRequest { ContainerItemInstanceId = c.ItemInstanceId }, u => { }, fail)), fail);
     }
 
+    static void Cloud(string function, object parameters) => PlayFabClientAPI.ExecuteCloudScript(new ExecuteCloudScriptRequest { FunctionName = function, FunctionParameter = parameters }, r => { }, e => Assert.Fail(e.ErrorMessage));
+
+    static void EndGame(object game) => Cloud("endGame", game);
+
+    // The call target of the first active T that matches.
+    static string Target<T>(string method, Func<T, bool> which) where T : Component
+    {
+        return typeof(T).Name + ":" + Game.All<T>().Where(c => c.gameObject.activeInHierarchy).ToList().FindIndex(c => which?.Invoke(c) ?? true) + "." + method;
+    }
+
     // A tap on the first active T that matches, then frames.
     static void Tap<T>(string method, Func<T, bool> which = null, params string[] args) where T : Component
     {
-        Game.Do(typeof(T).Name + ":" + Game.All<T>().Where(c => c.gameObject.activeInHierarchy).ToList().FindIndex(c => which?.Invoke(c) ?? true) + "." + method, 1, args);
+        Game.Do(Target(method, which), 1, args);
     }
 
     // A tap on the first active T that matches, with no frame after it.
     static void TapNow<T>(string method, Func<T, bool> which) where T : Component
     {
-        Game.Call(typeof(T).Name + ":" + Game.All<T>().Where(c => c.gameObject.activeInHierarchy).ToList().FindIndex(c => which(c)) + "." + method);
+        Game.Call(Target(method, which));
     }
-
-    static void EndGame(object game) => PlayFabClientAPI.ExecuteCloudScript(new ExecuteCloudScriptRequest { FunctionName = "endGame", FunctionParameter = game }, r => { }, e => Assert.Fail(e.ErrorMessage));
 
     static PlayerInventory Inventory => DataStore.LocalPlayerData.Inventory;
 
