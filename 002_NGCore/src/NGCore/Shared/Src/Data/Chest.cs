@@ -10,10 +10,10 @@ namespace NGCore.Data
         public Chest()
         {
         }
-        public Chest(int minutes, bool unlocked)
+        public Chest(int minutes, bool unlocking)
         {
             MinutesToOpen = minutes;
-            this.Unlocking = unlocked;
+            this.Unlocking = unlocking;
         }
     }
 }
