@@ -83,9 +83,9 @@ public class GolfChatController : MonoBehaviour
             return;
         }
 
-        Sprite test = GetEmoteSprite(emote);
+        Sprite emoteSprite = GetEmoteSprite(emote);
 
-        SpawnChat(playerChat, test, true);
+        SpawnChat(playerChat, emoteSprite, true);
         playerEmote = true;
 
         if (CommandLineArgs.IsMultiplayer) {
@@ -102,8 +102,8 @@ public class GolfChatController : MonoBehaviour
         if (opEmote) {
             return;
         }
-        Sprite test = GetEmoteSprite(emote);
-        SpawnChat(opChat, test, false);
+        Sprite emoteSprite = GetEmoteSprite(emote);
+        SpawnChat(opChat, emoteSprite, false);
         opEmote = true;
     }
 
