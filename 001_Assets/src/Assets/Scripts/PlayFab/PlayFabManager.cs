@@ -116,7 +116,7 @@ public class PlayFabManager : MonoBehaviour
 
     private void Login()
     {
-        var params2 = new GetPlayerCombinedInfoRequestParams
+        var infoRequestParameters = new GetPlayerCombinedInfoRequestParams
         {
             GetTitleData = true,
             GetUserInventory = true,
@@ -131,7 +131,7 @@ public class PlayFabManager : MonoBehaviour
             AndroidDevice = SystemInfo.deviceModel,
             CreateAccount = true,
             OS = SystemInfo.operatingSystem,
-            InfoRequestParameters = params2
+            InfoRequestParameters = infoRequestParameters
         };
         PlayFabClientAPI.LoginWithAndroidDeviceID(request, OnLoginSuccess, OnLoginFailure);
     }
@@ -451,8 +451,8 @@ public class PlayFabManager : MonoBehaviour
                 }
                 
                 Debug.LogError("Your inventory is missing the default Katana. Add it in PlayFab!");
-                var defaultItemSkin = new InventoryItem<Weapon>(catalogItem, new ItemInstance());
-                DataStore.LocalPlayerData.Inventory.CurrentWeapon = defaultItemSkin;
+                var defaultItemWeapon = new InventoryItem<Weapon>(catalogItem, new ItemInstance());
+                DataStore.LocalPlayerData.Inventory.CurrentWeapon = defaultItemWeapon;
             }
         }
     }
@@ -562,29 +562,29 @@ public class PlayFabManager : MonoBehaviour
             {
                 if (item.ItemId == "StarChest")
                 {
-                    DataStore.ChestCatalog.TryGetItemById("StarChest", out Chest starchest);
-                    if (starchest.ItemId == "StarChest")
+                    DataStore.ChestCatalog.TryGetItemById("StarChest", out Chest catalogChest);
+                    if (catalogChest.ItemId == "StarChest")
                     {
-                        var starChest = new InventoryItem<Chest>(starchest, item);
-                        DataStore.LocalPlayerData.Inventory.Chests.Add(starChest);
+                        var inventoryChest = new InventoryItem<Chest>(catalogChest, item);
+                        DataStore.LocalPlayerData.Inventory.Chests.Add(inventoryChest);
                     }
                 }
                 else if (item.ItemId == "EnemyChest")
                 {
-                    DataStore.ChestCatalog.TryGetItemById("EnemyChest", out Chest starchest);
-                    if (starchest.ItemId == "EnemyChest")
+                    DataStore.ChestCatalog.TryGetItemById("EnemyChest", out Chest catalogChest);
+                    if (catalogChest.ItemId == "EnemyChest")
                     {
-                        var starChest = new InventoryItem<Chest>(starchest, item);
-                        DataStore.LocalPlayerData.Inventory.Chests.Add(starChest);
+                        var inventoryChest = new InventoryItem<Chest>(catalogChest, item);
+                        DataStore.LocalPlayerData.Inventory.Chests.Add(inventoryChest);
                     }
                 }
                 else if (item.ItemId == "DailyChallengeChest")
                 {
-                    DataStore.ChestCatalog.TryGetItemById("DailyChallengeChest", out Chest starchest);
-                    if (starchest.ItemId == "DailyChallengeChest")
+                    DataStore.ChestCatalog.TryGetItemById("DailyChallengeChest", out Chest catalogChest);
+                    if (catalogChest.ItemId == "DailyChallengeChest")
                     {
-                        var starChest = new InventoryItem<Chest>(starchest, item);
-                        DataStore.LocalPlayerData.Inventory.Chests.Add(starChest);
+                        var inventoryChest = new InventoryItem<Chest>(catalogChest, item);
+                        DataStore.LocalPlayerData.Inventory.Chests.Add(inventoryChest);
                     }
                 }
                 else if (DataStore.ChestCatalog.TryGetItemById(item.ItemId, out Chest chest))
@@ -718,9 +718,9 @@ public class PlayFabManager : MonoBehaviour
         }
 
         if (readOnlyData.ContainsKey("AdRewardsRemaining") &&
-            int.TryParse(readOnlyData["AdRewardsRemaining"].Value, out var ironsrcAd))
+            int.TryParse(readOnlyData["AdRewardsRemaining"].Value, out var adRewardsRemaining))
         {
-            IronSourceHelper.AdRewardsAvailable = ironsrcAd;
+            IronSourceHelper.AdRewardsAvailable = adRewardsRemaining;
         }
     }
 
@@ -1155,7 +1155,7 @@ public class PlayFabManager : MonoBehaviour
 
     public void GetExperience(Action<int> returnFunction)
     {
-        var getStrokesReq = new GetPlayerStatisticsRequest
+        var getExperienceReq = new GetPlayerStatisticsRequest
         {
             StatisticNames = new List<string>
             {
@@ -1163,7 +1163,7 @@ public class PlayFabManager : MonoBehaviour
             }
         };
 
-        PlayFabClientAPI.GetPlayerStatistics(getStrokesReq,
+        PlayFabClientAPI.GetPlayerStatistics(getExperienceReq,
             result =>
             {
                 if (result.Statistics.Count > 0)
