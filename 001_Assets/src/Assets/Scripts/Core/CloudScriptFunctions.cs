@@ -239,16 +239,16 @@ public static class CloudScriptFunctions
             var res = (PlayFab.Json.JsonObject) result.FunctionResult;
             
             int goldWon = 0;
-            object a;
-            if (res.TryGetValue("gold", out a))
+            object value;
+            if (res.TryGetValue("gold", out value))
             {
-                goldWon = Convert.ToInt32(a);
+                goldWon = Convert.ToInt32(value);
             }
         
             bool hasWon = false;
-            if (res.TryGetValue("hasWon", out a))
+            if (res.TryGetValue("hasWon", out value))
             {
-                hasWon = Convert.ToBoolean(a);
+                hasWon = Convert.ToBoolean(value);
             }
 
             EndGameResult parsedEndGameResult = new EndGameResult {HasWon = hasWon, GoldWon = goldWon};
@@ -280,13 +280,13 @@ public static class CloudScriptFunctions
         {
             if (DataStore.ClubCatalog.TryGetItemById(clubID, out var club))
             {
-                object val;
-                if (((PlayFab.Json.JsonObject)result.FunctionResult).TryGetValue("clubInstance", out val))
+                object instanceId;
+                if (((PlayFab.Json.JsonObject)result.FunctionResult).TryGetValue("clubInstance", out instanceId))
                 {
-                    if((string)val != "-1")
+                    if((string)instanceId != "-1")
                     {
                         ItemInstance clubInstance = new ItemInstance();
-                        clubInstance.ItemInstanceId = (string)val;
+                        clubInstance.ItemInstanceId = (string)instanceId;
                         clubInstance.ItemId = clubID;
                         clubInstance.CustomData ??= new Dictionary<string, string>();
                         clubInstance.CustomData.Add("Level", "1");
@@ -392,12 +392,12 @@ public static class CloudScriptFunctions
                     }
                     break;
                 case ShardTypes.Skin:
-                    foreach (var weapon in DataStore.LocalPlayerData.Inventory.Skins)
+                    foreach (var skin in DataStore.LocalPlayerData.Inventory.Skins)
                     {
-                        if (weapon.CatalogData.ItemId == itemId)
+                        if (skin.CatalogData.ItemId == itemId)
                         {
-                            weapon.InstanceData.CustomData ??= new Dictionary<string, string>();
-                            if (weapon.InstanceData.CustomData.TryGetValue("Level", out string levelStr))
+                            skin.InstanceData.CustomData ??= new Dictionary<string, string>();
+                            if (skin.InstanceData.CustomData.TryGetValue("Level", out string levelStr))
                             {
                                 level = Convert.ToInt32(levelStr);
                             }
@@ -407,7 +407,7 @@ public static class CloudScriptFunctions
                             }
 
                             int newLevel = level + 1;
-                            weapon.InstanceData.CustomData[$"Level"] = newLevel.ToString();
+                            skin.InstanceData.CustomData[$"Level"] = newLevel.ToString();
                             break;
                         }
                     }
@@ -455,13 +455,13 @@ public static class CloudScriptFunctions
         {
             if (DataStore.WeaponCatalog.TryGetItemById(weaponId, out var weapon))
             {
-                object val;
-                if (((PlayFab.Json.JsonObject)result.FunctionResult).TryGetValue("weaponInstance", out val))
+                object instanceId;
+                if (((PlayFab.Json.JsonObject)result.FunctionResult).TryGetValue("weaponInstance", out instanceId))
                 {
-                    if((string)val != "-1")
+                    if((string)instanceId != "-1")
                     {
                         ItemInstance weaponInstance = new ItemInstance();
-                        weaponInstance.ItemInstanceId = (string)val;
+                        weaponInstance.ItemInstanceId = (string)instanceId;
                         weaponInstance.ItemId = weaponId;
                         weaponInstance.CustomData ??= new Dictionary<string, string>();
                         weaponInstance.CustomData.Add("Level", "1");
@@ -517,13 +517,13 @@ public static class CloudScriptFunctions
         {
             if (DataStore.SkinCatalog.TryGetItemById(skinId, out var skin))
             {
-                object val;
-                if (((PlayFab.Json.JsonObject)result.FunctionResult).TryGetValue("skinInstance", out val))
+                object instanceId;
+                if (((PlayFab.Json.JsonObject)result.FunctionResult).TryGetValue("skinInstance", out instanceId))
                 {
-                    if((string)val != "-1")
+                    if((string)instanceId != "-1")
                     {
                         ItemInstance skinInstance = new ItemInstance();
-                        skinInstance.ItemInstanceId = (string)val;
+                        skinInstance.ItemInstanceId = (string)instanceId;
                         skinInstance.ItemId = skinId;
                         InventoryItem<NinjaSkin> newItem = new InventoryItem<NinjaSkin>(skin, skinInstance);
                         DataStore.LocalPlayerData.Inventory.Skins.Add(newItem);
@@ -660,15 +660,15 @@ public static class CloudScriptFunctions
             var res = (PlayFab.Json.JsonObject)result.FunctionResult;
 
             int gemCost = 0;
-            if (res.TryGetValue("GemCost", out var a))
+            if (res.TryGetValue("GemCost", out var gemCostValue))
             {
-                gemCost = Convert.ToInt32(a);
+                gemCost = Convert.ToInt32(gemCostValue);
             }
 
             bool ok = true;
-            if (res.TryGetValue("OK", out var b))
+            if (res.TryGetValue("OK", out var okValue))
             {
-                ok = Convert.ToBoolean(b);
+                ok = Convert.ToBoolean(okValue);
             }
 
             // Something went wrong
