@@ -10,12 +10,12 @@ public class PlayerStats
     public float BallTraveled;
     public int FinalScore { get; set; }
 
-    public PlayerStats(string name, int strokes, int ninjasKilled, int coinsCollected, float ball)
+    public PlayerStats(string name, int strokes, int ninjasKilled, int coinsCollected, float ballTraveled)
     {
         Name = name;
         Strokes = strokes;
         NinjasKilled = ninjasKilled;
         CoinsCollected = coinsCollected;
-        BallTraveled = ball;
+        BallTraveled = ballTraveled;
     }
 }
