@@ -3,8 +3,8 @@ using System.Collections;
 using UnityEngine;
 
 public static class SafeInvoke {
-    public static void Invoke(this MonoBehaviour obj, Action func, float time) {
-        obj.StartCoroutine(Execute(func, time));
+    public static void Invoke(this MonoBehaviour behaviour, Action func, float time) {
+        behaviour.StartCoroutine(Execute(func, time));
     }
 
     static IEnumerator Execute(Action func, float time) {
