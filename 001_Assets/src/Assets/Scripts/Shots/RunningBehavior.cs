@@ -456,9 +456,9 @@ public partial class RunningBehavior : MonoBehaviour
 	
 	public void Update3PLocomotion()
 	{
-        float num = 5;
-		float interval = Time.deltaTime / num;
-		for( ; num > 0; num--)
+        float steps = 5;
+		float interval = Time.deltaTime / steps;
+		for( ; steps > 0; steps--)
 		{
             UpdateKnockBack(interval);
 
@@ -496,11 +496,11 @@ public partial class RunningBehavior : MonoBehaviour
 
     public void UpdateBotLocomotion()
     {
-        float num = 5;
-		float interval = Time.deltaTime / num;
+        float steps = 5;
+		float interval = Time.deltaTime / steps;
 
         Debug.DrawRay(transform.position, currentHeading, Color.red);
-		for( ; num > 0; num--)
+		for( ; steps > 0; steps--)
 		{
             UpdateKnockBack(interval);
 
@@ -1175,13 +1175,13 @@ public partial class RunningBehavior : MonoBehaviour
     {
         RaycastHit[] hits = new RaycastHit[10];
 
-        int num = Physics.RaycastNonAlloc(r, hits);
+        int hitCount = Physics.RaycastNonAlloc(r, hits);
         int minIndex = 0;
-        if(num > 0)
+        if(hitCount > 0)
         {
             float minDist = hits[0].distance;
 
-            for(int i=1; i<num; i++)
+            for(int i=1; i<hitCount; i++)
             {
                 if(hits[i].distance < minDist)
                 {
