@@ -1515,7 +1515,7 @@ public partial class RunningBehavior : MonoBehaviour
         if(weaponSocket == null)
             return;
 
-        GameObject newWeapon = Resources.Load<GameObject>(Convert.ToString("WeaponModels/" + weapon.ItemId));
+        GameObject newWeapon = Resources.Load<GameObject>("WeaponModels/" + weapon.ItemId);
         currentWeaponModel = GameObject.Instantiate(newWeapon, weaponSocket, false);
         SetWeaponStats();
     }
