@@ -610,7 +610,7 @@ public partial class EnemyNinjaBehavior : MonoBehaviour
         {
            
             lungeTimer = lungeTime;
-            prepareAttackTimer = 1;
+            prepareAttackTimer = prepareAttackTime;
             ApproachTarget(dif, 60);
 
             if (animState != AnimState.ATTACK)
@@ -639,7 +639,7 @@ public partial class EnemyNinjaBehavior : MonoBehaviour
     void Attack()
     {
         SetAnimState(AnimState.ATTACK, 0.02f);
-        prepareAttackTimer = 1;
+        prepareAttackTimer = prepareAttackTime;
 
         if(soundController)
         {
@@ -852,7 +852,7 @@ public partial class EnemyNinjaBehavior : MonoBehaviour
         {
 
             lungeTimer = lungeTime;
-            prepareAttackTimer = 1;
+            prepareAttackTimer = prepareAttackTime;
             ApproachTarget(dif, 60);
         }
 
