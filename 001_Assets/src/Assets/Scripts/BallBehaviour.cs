@@ -375,9 +375,9 @@ public partial class BallBehaviour : MonoBehaviour
     {
         RaycastHit hit;
 
-        int en = (1 << 8);
+        int layerMask = (1 << 8);
 
-        if (Physics.Raycast(transform.position, Vector3.down, out hit, Mathf.Infinity, en))
+        if (Physics.Raycast(transform.position, Vector3.down, out hit, Mathf.Infinity, layerMask))
         {
             GolfTerrain terrain = hit.collider.GetComponent<GolfTerrain>();
             if (terrain != null)
