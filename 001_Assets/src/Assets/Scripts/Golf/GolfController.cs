@@ -2176,7 +2176,7 @@ public partial class GolfController : MonoBehaviour
             PerfectFocus = false;
             GameObject powerUpTextLocation = GameObject.Find("PowerupText");
             GameObject powerUpText;
-            powerUpText = Instantiate(powerUpTextPrefab, powerUpTextLocation.transform) as GameObject;
+            powerUpText = Instantiate(powerUpTextPrefab, powerUpTextLocation.transform);
             powerUpText.GetComponent<Text>().text = "- Perfect Focus";
             GetComponentInParent<GamePlayer>().GolfInput.DeactivatePerfectFocus();
         }
@@ -2184,7 +2184,7 @@ public partial class GolfController : MonoBehaviour
         {
             GameObject powerUpTextLocation = GameObject.Find("PowerupText");
             GameObject powerUpText;
-            powerUpText = Instantiate(powerUpTextPrefab, powerUpTextLocation.transform) as GameObject;
+            powerUpText = Instantiate(powerUpTextPrefab, powerUpTextLocation.transform);
             if (ExtraPower == 2)
             {
                 powerUpText.GetComponent<Text>().text = "- Double Power";
