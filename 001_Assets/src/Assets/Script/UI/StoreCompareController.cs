@@ -82,47 +82,47 @@ public class StoreCompareController : MonoBehaviour
     {
         if (selectClubItem.Power > currClubItem.Power)
         {
-            selectPower.color = new Color32((byte)0, (byte)255, (byte)0, (byte)255);
+            selectPower.color = new Color32(0, 255, 0, 255);
         }
         else if (selectClubItem.Power < currClubItem.Power)
         {
-            selectPower.color = new Color32((byte)255, (byte)0, (byte)0, (byte)255);
+            selectPower.color = new Color32(255, 0, 0, 255);
         }
 
         if (selectClubItem.Accuracy > currClubItem.Accuracy)
         {
-            selectAcc.color = new Color32((byte)0, (byte)255, (byte)0, (byte)255);
+            selectAcc.color = new Color32(0, 255, 0, 255);
         }
         else if (selectClubItem.Accuracy < currClubItem.Accuracy)
         {
-            selectAcc.color = new Color32((byte)255, (byte)0, (byte)0, (byte)255);
+            selectAcc.color = new Color32(255, 0, 0, 255);
         }
 
         if (selectClubItem.TopSpin > currClubItem.TopSpin)
         {
-            selectTop.color = new Color32((byte)0, (byte)255, (byte)0, (byte)255);
+            selectTop.color = new Color32(0, 255, 0, 255);
         }
         else if (selectClubItem.TopSpin < currClubItem.TopSpin)
         {
-            selectTop.color = new Color32((byte)255, (byte)0, (byte)0, (byte)255);
+            selectTop.color = new Color32(255, 0, 0, 255);
         }
 
         if (selectClubItem.BackSpin > currClubItem.BackSpin)
         {
-            selectBack.color = new Color32((byte)0, (byte)255, (byte)0, (byte)255);
+            selectBack.color = new Color32(0, 255, 0, 255);
         }
         else if (selectClubItem.BackSpin < currClubItem.BackSpin)
         {
-            selectBack.color = new Color32((byte)255, (byte)0, (byte)0, (byte)255);
+            selectBack.color = new Color32(255, 0, 0, 255);
         }
 
         if (selectClubItem.Focus > currClubItem.Focus)
         {
-            selectFocus.color = new Color32((byte)0, (byte)255, (byte)0, (byte)255);
+            selectFocus.color = new Color32(0, 255, 0, 255);
         }
         else if (selectClubItem.Focus < currClubItem.Focus)
         {
-            selectFocus.color = new Color32((byte)255, (byte)0, (byte)0, (byte)255);
+            selectFocus.color = new Color32(255, 0, 0, 255);
         }
     }
 
