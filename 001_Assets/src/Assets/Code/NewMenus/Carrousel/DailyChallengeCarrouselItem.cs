@@ -51,7 +51,7 @@ public class DailyChallengeCarrouselItem : MonoBehaviour
     void Update()
     {
         var time = Timers.DailyChallengeTimer.TimeRemaining;
-        var timeSpan = TimeSpan.FromSeconds((double)time);
+        var timeSpan = TimeSpan.FromSeconds(time);
 
         timeLeftText.text = string.Format("Time Left: {0:D2}:{1:D2}:{2:D2}", timeSpan.Hours, timeSpan.Minutes, timeSpan.Seconds);
     }
