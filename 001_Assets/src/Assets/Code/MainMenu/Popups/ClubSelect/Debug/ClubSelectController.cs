@@ -24,73 +24,73 @@ public class ClubSelectController : MonoBehaviour
     
     public void InitDriver()
     {
-        GameObject obj;
+        GameObject clubObject;
         foreach (var club in DataStore.LocalPlayerData.Inventory.GetClubsOfType(ClubType.Driver))
         {
-            obj = Instantiate(clubPrefab, content.transform);
-            obj.GetComponent<ClubController>().SetClub(club);
+            clubObject = Instantiate(clubPrefab, content.transform);
+            clubObject.GetComponent<ClubController>().SetClub(club);
 
-            clubObjects.Add(obj);
+            clubObjects.Add(clubObject);
         }
     }
     
     public void InitWood()
     {
-        GameObject obj;
+        GameObject clubObject;
         foreach (var club in DataStore.LocalPlayerData.Inventory.GetClubsOfType(ClubType.Wood))
         {
-            obj = Instantiate(clubPrefab, content.transform);
-            obj.GetComponent<ClubController>().SetClub(club);
+            clubObject = Instantiate(clubPrefab, content.transform);
+            clubObject.GetComponent<ClubController>().SetClub(club);
 
-            clubObjects.Add(obj);
+            clubObjects.Add(clubObject);
         }
     }
     
     public void InitIron()
     {
-        GameObject obj;
+        GameObject clubObject;
         foreach (var club in DataStore.LocalPlayerData.Inventory.GetClubsOfType(ClubType.Iron))
         {
-            obj = Instantiate(clubPrefab, content.transform);
-            obj.GetComponent<ClubController>().SetClub(club);
+            clubObject = Instantiate(clubPrefab, content.transform);
+            clubObject.GetComponent<ClubController>().SetClub(club);
 
-            clubObjects.Add(obj);
+            clubObjects.Add(clubObject);
         }
     }
     
     public void InitNinjaIron()
     {
-        GameObject obj;
+        GameObject clubObject;
         foreach (var club in DataStore.LocalPlayerData.Inventory.GetClubsOfType(ClubType.NinjaIron))
         {
-            obj = Instantiate(clubPrefab, content.transform);
-            obj.GetComponent<ClubController>().SetClub(club);
+            clubObject = Instantiate(clubPrefab, content.transform);
+            clubObject.GetComponent<ClubController>().SetClub(club);
 
-            clubObjects.Add(obj);
+            clubObjects.Add(clubObject);
         }
     }
     
     public void InitWedge()
     {
-        GameObject obj;
+        GameObject clubObject;
         foreach (var club in DataStore.LocalPlayerData.Inventory.GetClubsOfType(ClubType.Wedge))
         {
-            obj = Instantiate(clubPrefab, content.transform);
-            obj.GetComponent<ClubController>().SetClub(club);
+            clubObject = Instantiate(clubPrefab, content.transform);
+            clubObject.GetComponent<ClubController>().SetClub(club);
 
-            clubObjects.Add(obj);
+            clubObjects.Add(clubObject);
         }
     }
     
     public void InitPutter()
     {
-        GameObject obj;
+        GameObject clubObject;
         foreach (var club in DataStore.LocalPlayerData.Inventory.GetClubsOfType(ClubType.Putter))
         {
-            obj = Instantiate(clubPrefab, content.transform);
-            obj.GetComponent<ClubController>().SetClub(club);
+            clubObject = Instantiate(clubPrefab, content.transform);
+            clubObject.GetComponent<ClubController>().SetClub(club);
         
-            clubObjects.Add(obj);
+            clubObjects.Add(clubObject);
         }
     }
     
