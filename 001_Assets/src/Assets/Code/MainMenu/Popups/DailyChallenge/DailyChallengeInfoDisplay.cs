@@ -55,16 +55,16 @@ public class DailyChallengeInfoDisplay : MonoBehaviour
                 return;
             }
             var playerNegativeScoreCount = 1;
-            foreach (PlayerLeaderboardEntry i in entries)
+            foreach (PlayerLeaderboardEntry entry in entries)
             {
-                var isPlayer = i.PlayFabId == PlayFabManager.PlayFabId;
-                if (i.StatValue == 0)
+                var isPlayer = entry.PlayFabId == PlayFabManager.PlayFabId;
+                if (entry.StatValue == 0)
                 {
                     playerNegativeScoreCount--;
                 }
-                if (i.StatValue != 0)
+                if (entry.StatValue != 0)
                 {
-                    CreatePlayerRanking(i.Position + playerNegativeScoreCount, i.DisplayName, i.StatValue, isPlayer);
+                    CreatePlayerRanking(entry.Position + playerNegativeScoreCount, entry.DisplayName, entry.StatValue, isPlayer);
                 }
             }
         });
