@@ -62,9 +62,9 @@ public class FinishUnlockPopupController : MonoBehaviour
         }
     }
 
-    private void SetChest(int num)
+    private void SetChest(int chestNum)
     {
-        chestNumber = num;
+        chestNumber = chestNum;
     }
 
     public void SpendGemsButton()
