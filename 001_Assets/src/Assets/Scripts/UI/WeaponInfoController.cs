@@ -26,10 +26,10 @@ public class WeaponInfoController : MonoBehaviour
         {
             if(weap.ItemId == item.InstanceData.ItemId && item.InstanceData.CustomData!=null)
             {
-                string valStr = "";
-                if (item.InstanceData.CustomData.TryGetValue("Level", out valStr))
+                string levelString = "";
+                if (item.InstanceData.CustomData.TryGetValue("Level", out levelString))
                 {
-                    level = Convert.ToInt32(valStr);
+                    level = Convert.ToInt32(levelString);
                 }
             }
         }
