@@ -195,10 +195,10 @@ public class EndGameController : MonoBehaviour
 
     private void DeleteGameNinjas()
     {
-        GamePlayerManager localPlayer = FindObjectOfType<GamePlayerManager>();
-        if (localPlayer != null)
+        GamePlayerManager playerManager = FindObjectOfType<GamePlayerManager>();
+        if (playerManager != null)
         {
-            Destroy(localPlayer.gameObject);
+            Destroy(playerManager.gameObject);
         }
     }
 
