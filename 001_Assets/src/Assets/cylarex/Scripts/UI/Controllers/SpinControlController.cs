@@ -60,19 +60,19 @@ public partial class SpinControlController : MonoBehaviour
         if (touchDown && overUI)
         {
             Vector3 handleLocation = Input.mousePosition - touchOrigin;
-            Vector3 vector3 = littleBall.GetComponent<RectTransform>().anchoredPosition;
-            vector3.y = handleLocation.y + lastPosition.y;
+            Vector3 ballPosition = littleBall.GetComponent<RectTransform>().anchoredPosition;
+            ballPosition.y = handleLocation.y + lastPosition.y;
             
-            if (vector3.y >= maxSlide)
+            if (ballPosition.y >= maxSlide)
             {
-                vector3.y = maxSlide;
+                ballPosition.y = maxSlide;
             }
-            else if (vector3.y <= -maxSlide)
+            else if (ballPosition.y <= -maxSlide)
             {
-                vector3.y = -maxSlide;
+                ballPosition.y = -maxSlide;
             }
-            Spin = vector3.y / maxSlide;
-            littleBall.GetComponent<RectTransform>().anchoredPosition = vector3;
+            Spin = ballPosition.y / maxSlide;
+            littleBall.GetComponent<RectTransform>().anchoredPosition = ballPosition;
         }
     }
 
