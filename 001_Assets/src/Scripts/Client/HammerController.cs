@@ -94,9 +94,9 @@ public class HammerController : SoundController
 
         if (hitPoint && hitFX)
         {
-            GameObject obj = Instantiate(hitFX);
-            obj.transform.position = hitPoint.position;
-            obj.transform.rotation = hitPoint.rotation;
+            GameObject hitEffect = Instantiate(hitFX);
+            hitEffect.transform.position = hitPoint.position;
+            hitEffect.transform.rotation = hitPoint.rotation;
         }
     }
 
