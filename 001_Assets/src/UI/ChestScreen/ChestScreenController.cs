@@ -137,41 +137,41 @@ public class ChestScreenController : MonoBehaviour
 
     public void SetCards()
     {
-        ChestCardController b;
+        ChestCardController card;
 
         if (!mainController)
         {
-            b = Instantiate(cardPrefab, worldSpaceCanvas).GetComponent<ChestCardController>();
-            b.SetRewardDebug();
-            b.GetComponent<Animator>().SetTrigger("Spawn1");
-            cards.Add(b);
-            b = Instantiate(cardPrefab, worldSpaceCanvas).GetComponent<ChestCardController>();
-            b.SetRewardDebug();
-            b.GetComponent<Animator>().SetTrigger("Spawn2");
-            cards.Add(b);
-            b = Instantiate(cardPrefab, worldSpaceCanvas).GetComponent<ChestCardController>();
-            b.SetRewardDebug();
-            b.GetComponent<Animator>().SetTrigger("Spawn3");
-            cards.Add(b);
-            b = Instantiate(cardPrefab, worldSpaceCanvas).GetComponent<ChestCardController>();
-            b.SetRewardDebug();
-            b.GetComponent<Animator>().SetTrigger("Spawn4");
-            cards.Add(b);
+            card = Instantiate(cardPrefab, worldSpaceCanvas).GetComponent<ChestCardController>();
+            card.SetRewardDebug();
+            card.GetComponent<Animator>().SetTrigger("Spawn1");
+            cards.Add(card);
+            card = Instantiate(cardPrefab, worldSpaceCanvas).GetComponent<ChestCardController>();
+            card.SetRewardDebug();
+            card.GetComponent<Animator>().SetTrigger("Spawn2");
+            cards.Add(card);
+            card = Instantiate(cardPrefab, worldSpaceCanvas).GetComponent<ChestCardController>();
+            card.SetRewardDebug();
+            card.GetComponent<Animator>().SetTrigger("Spawn3");
+            cards.Add(card);
+            card = Instantiate(cardPrefab, worldSpaceCanvas).GetComponent<ChestCardController>();
+            card.SetRewardDebug();
+            card.GetComponent<Animator>().SetTrigger("Spawn4");
+            cards.Add(card);
         }
 
         for (int i = 0; i < rewards.Count; i++)
         {
-            b = Instantiate(cardPrefab, worldSpaceCanvas).GetComponent<ChestCardController>();
+            card = Instantiate(cardPrefab, worldSpaceCanvas).GetComponent<ChestCardController>();
 
             ChestReward reward = rewards[i];
             if (reward.Type == ChestReward.RewardType.GOLD)
             {
-                b.SetReward("Gold", "GOLD", reward.Amount, reward.Type);
+                card.SetReward("Gold", "GOLD", reward.Amount, reward.Type);
                 DataStore.LocalPlayerData.Gold += reward.Amount;
             }
             else if (reward.Type == ChestReward.RewardType.GEM)
             {
-                b.SetReward("Gems", "GEM", reward.Amount, reward.Type);
+                card.SetReward("Gems", "GEM", reward.Amount, reward.Type);
                 DataStore.LocalPlayerData.Gems += reward.Amount;
             }
             else if (reward.Type == ChestReward.RewardType.SHARD)
@@ -181,7 +181,7 @@ public class ChestScreenController : MonoBehaviour
                 {
                     if (DataStore.ClubCatalog.TryGetItemById(s.ShardItemID, out GolfClub c))
                     {
-                        b.SetReward(c.DisplayName, c.ItemId, reward.Amount, ChestReward.RewardType.CLUB);
+                        card.SetReward(c.DisplayName, c.ItemId, reward.Amount, ChestReward.RewardType.CLUB);
                         bool found = false;
                         foreach (var shard in DataStore.LocalPlayerData.Inventory.Shards)
                         {
@@ -209,7 +209,7 @@ public class ChestScreenController : MonoBehaviour
                 {
                     if (DataStore.SkinCatalog.TryGetItemById(s.ShardItemID, out NinjaSkin sk))
                     {
-                        b.SetReward(sk.DisplayName, sk.ItemId, reward.Amount, ChestReward.RewardType.SKIN);
+                        card.SetReward(sk.DisplayName, sk.ItemId, reward.Amount, ChestReward.RewardType.SKIN);
                         bool found = false;
                         foreach (var shard in DataStore.LocalPlayerData.Inventory.Shards)
                         {
@@ -237,7 +237,7 @@ public class ChestScreenController : MonoBehaviour
                 {
                     if (DataStore.WeaponCatalog.TryGetItemById(s.ShardItemID, out Weapon w))
                     {
-                        b.SetReward(w.DisplayName, w.ItemId, reward.Amount, ChestReward.RewardType.WEAPON);
+                        card.SetReward(w.DisplayName, w.ItemId, reward.Amount, ChestReward.RewardType.WEAPON);
                         bool found = false;
                         foreach (var shard in DataStore.LocalPlayerData.Inventory.Shards)
                         {
@@ -263,8 +263,8 @@ public class ChestScreenController : MonoBehaviour
                 }
             }
 
-            b.GetComponent<Animator>().SetTrigger("Spawn" + (cards.Count + 1));
-            cards.Add(b);
+            card.GetComponent<Animator>().SetTrigger("Spawn" + (cards.Count + 1));
+            cards.Add(card);
         }
     }
 
