@@ -74,7 +74,7 @@ public class WeaponController : MonoBehaviour
 
         if (_shardsNeeded != 0)
         {
-            progress.value = (float)quantity / (float)_shardsNeeded;
+            progress.value = (float)quantity / _shardsNeeded;
             if (!_readyForUpgrade)
             {
                 progressText.text = quantity + "/" + _shardsNeeded;
