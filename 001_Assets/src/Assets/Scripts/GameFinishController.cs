@@ -4,11 +4,11 @@ using UnityEngine;
 
 public class GameFinishController : MonoBehaviour
 {
-    public PlayerStats[] PlayerStats { get; private set; } = new PlayerStats[4];
+    public PlayerStats[] PlayerStats { get; private set; } = new PlayerStats[GamePlayerManager.PlayersPerGame];
     public int localPlayer;
     public int statsSet;
     public List<int> winners = new List<int>();
-    private bool[] finishedPlayers = new bool[4];
+    private bool[] finishedPlayers = new bool[GamePlayerManager.PlayersPerGame];
 
     const int GameFinishWaitSeconds = 5;
 

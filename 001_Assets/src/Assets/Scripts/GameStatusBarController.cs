@@ -13,7 +13,7 @@ public class GameStatusBarController : MonoBehaviour
 
     public bool                 IsReady {get; set;}
 
-    PlayerHUD[]                 playerHUDs = new PlayerHUD[4];
+    PlayerHUD[]                 playerHUDs = new PlayerHUD[GamePlayerManager.PlayersPerGame];
 
     // Start is called before the first frame update
     void Start()

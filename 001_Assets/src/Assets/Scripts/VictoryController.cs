@@ -45,7 +45,7 @@ public class VictoryController : MonoBehaviour {
 		public Transform chests;
 	}
 
-	Player[] players = new Player[4];
+	Player[] players = new Player[GamePlayerManager.PlayersPerGame];
 
 	void Start() {
 		HookupPlayers();

@@ -21,7 +21,7 @@ public class VictoryOverlayController : MonoBehaviour
         public int ninjasKilledData;
         public int goldData;
     };
-    private PlayerResults[] playerResults = new PlayerResults[4];
+    private PlayerResults[] playerResults = new PlayerResults[GamePlayerManager.PlayersPerGame];
     #endregion PlayerResults
 
     public GameObject[] players;
