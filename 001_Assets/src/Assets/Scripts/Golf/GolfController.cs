@@ -2038,10 +2038,7 @@ public partial class GolfController : MonoBehaviour
             if (FindObjectOfType<AerialCameraPositionController>())
             { 
                 float target3dScale = FindObjectOfType<AerialCameraPositionController>().CurrentPercent;
-                Vector3 temp = target3d.transform.localScale;
-                temp = (new Vector3(0.3f, 0.3f, 0.3f)) * target3dScale;
-
-                target3d.transform.localScale = temp;
+                target3d.transform.localScale = (new Vector3(0.3f, 0.3f, 0.3f)) * target3dScale;
             }
         }
     }
